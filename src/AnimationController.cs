@@ -21,7 +21,7 @@ public class AnimationController : MonoBehaviour
 		// Random offset of up to two seconds into the clip so identical objects do not start
 		// together.
 		float startTime = Random.Range (0.0f, 2.0f);
-		AnimationState animationState = animation[animName];
+		UnityEngine.AnimationState animationState = animation[animName];
 		animationState.time = startTime;
 		animation.Play(animName);
 	}

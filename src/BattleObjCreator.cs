@@ -132,6 +132,7 @@ public class BattleObjCreator : MonoBehaviour
 		NearToNormal,
 		NormalToFar,
 		FarToNormal,
+		FarAway,
 	}
 	public class CameraPara
 	{

@@ -1,15 +1,6 @@
 using UnityEngine;
 using Prj303.Control;
 
-class CameraInfo
-{
-    public Vector3 Pos;
-    public float Fov;
-    public Quaternion Rotation;
-    public Vector3 Forward;
-    public float initrf;
-    public float initdec;
-}
 public class CameraControl : MonoBehaviour
 {
     // 这个value决定移动速度

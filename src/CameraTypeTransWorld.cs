@@ -40,6 +40,14 @@ public class CameraTypeTransWorld : MonoBehaviour {
 
 	public TransToNearType transToNearType;
 
+	/// <summary>
+	/// Values of m_TypeNow; BATTLE is the near battle view that BattleObjCreator sets as 0.
+	/// </summary>
+	public enum CameraType
+	{
+		BATTLE = 0,
+	}
+
 	void Awake () {
 	
 	m_TypeNow = 1;
@@ -183,7 +191,7 @@ public class CameraTypeTransWorld : MonoBehaviour {
 					{
 						if(battleID != 0)
 						{
-							base.GetComponent<CameraControlWorld>().m_inBattleCamera = ((GameObject)headquater.FindChild("Base").GetComponent<BattleObjCreator>().nearCamera).transform;
+							base.GetComponent<CameraControlWorld>().m_inBattleCamera = headquater.FindChild("Base").GetComponent<BattleObjCreator>().nearCamera;
 							
 							//此时开始进入战场
 							headquater.FindChild("Base").GetComponent<BattleObjCreator>().ReadyToTransIn();

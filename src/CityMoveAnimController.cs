@@ -23,7 +23,7 @@ public class CityMoveAnimController : MonoBehaviour
 		// pose.
 		if (animation)
 		{
-			foreach (AnimationState state in animation)
+			foreach (UnityEngine.AnimationState state in animation)
 			{
 				if (state.name.Contains("_up"))
 				{

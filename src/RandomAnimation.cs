@@ -10,7 +10,7 @@ public class RandomAnimation : MonoBehaviour {
 		Animation anim = this.animation;
 		if(anim != null)
 		{
-			foreach(AnimationState animState in this.animation) {
+			foreach(UnityEngine.AnimationState animState in this.animation) {
 				// Starting each state at a random normalized time keeps copies of the same prefab
 				// from animating in lockstep.
 				animState.normalizedTime = Random.value;

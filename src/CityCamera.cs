@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The city's camera group script; it knows when the city's FTE camera animation runs.
+/// </summary>
+public class CityCamera : MonoBehaviour
+{
+	public static bool m_isInFteAni;
+
+	public void OnFTEAniStart()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnFTEAniEnd()
+	{
+		throw new NotImplementedException();
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An entry of the asset database, read from XML; DatabaseID names it.
+/// </summary>
+public class DatabaseEntry
+{
+	public string DatabaseID;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Debug switches.
+/// </summary>
+public static class DebugTest
+{
+	public static bool k_disableCitySwitch;
+}

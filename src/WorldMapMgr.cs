@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Keeps what the Lua layer tells of the world map (ocean points, troops, war icons, flags, the battle at a
+/// headquarters) and shows it.
+/// </summary>
+public class WorldMapMgr
+{
+	private static WorldMapMgr m_instance;
+
+	public static WorldMapMgr getInstance()
+	{
+		if (m_instance == null)
+			m_instance = new WorldMapMgr();
+		return m_instance;
+	}
+
+	public BattleObjCreator headquater;
+	public bool needResume;
+	public bool hideObjectForBattle;
+	public bool isFirstInMap;
+	public ONLOADOCEANTILE isLoadOceanTile = ONLOADOCEANTILE.INIT;
+	public int mapWidth = 1024;
+	public int mapHeight = 512;
+	public Vector3 updateFlagPointCamPos;
+
+	public List<GameObject> worldNumberPrefs = new List<GameObject>();
+	public List<Base> m_allBase = new List<Base>();
+	public List<ForDemoFakeBase> fordemo = new List<ForDemoFakeBase>();
+	public List<ForDemoFakeBase> m_allFlagPoint = new List<ForDemoFakeBase>();
+	public List<ForDemoFakeBase> m_allIconWarPointFriendly = new List<ForDemoFakeBase>();
+	public List<ForDemoFakeBase> m_allIconWarPointEnemy = new List<ForDemoFakeBase>();
+	public List<ForDemoFakeBase> m_allIconWarThird = new List<ForDemoFakeBase>();
+
+	public static string GetMapName(int mapType)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void Update()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void UpdateOceanPoint(string id, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void UpdateOceanPointsEnd(int count)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void UseCachedOceanPoints(int count)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void ResetMapInfo(int unused, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnOceanPointAdded(int unused, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnOceanPointDeleted(int unused, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnOceanPointChanged(int unused, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnCityNameChanged(int unused, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnCityLevelChanged(int unused, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnTroopBegin(int unused, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnBattleNotify(int unused, string[] fields)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnGridViewContentChanged(float time)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void UpdateTroopPop(long troopId)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void AddNewTroop(long troopId, Vector2 from, Vector2 to, float startTime, float endTime, int a, int b, float c, int d)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void RemoveTroopByID(long troopId)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void RemoveAllIconWar()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void UpdateIconWarPos()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void ProcessMoveToTroop(Vector2 from, Vector2 to)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void ProcessFocusOnTroop(Vector2 pos)
+	{
+		throw new NotImplementedException();
+	}
+
+	public bool ProcessSelectPointFlag(Vector2 screenPos)
+	{
+		throw new NotImplementedException();
+	}
+
+	public bool ProcessSelectTroop(Vector2 coordinate)
+	{
+		throw new NotImplementedException();
+	}
+
+	public bool IsKVEBossArea(int key, out int anchorKey)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void SetBattlePos(Vector2 pos)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void SetCameraTrans()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void HideAllTroops()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void ShowAllTroops()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void HideAllText()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void ShowAllText()
+	{
+		throw new NotImplementedException();
+	}
+
+	public void HideObjForBattle(bool hide, GameObject pointRoot = null)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void DestroyPoint(GameObject pointRoot)
+	{
+		throw new NotImplementedException();
+	}
+
+	public void OnMapUnload()
+	{
+		throw new NotImplementedException();
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// State of an ObjectZoom run; stop comes first so that a new ObjectZoom is stopped.
+/// </summary>
+public enum zoomstate
+{
+	stop,
+	start,
+}

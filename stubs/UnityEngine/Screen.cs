@@ -1,0 +1,71 @@
+// Stand-in for Unity's Screen (UnityEngine): the window size, set by the host; nothing is shown.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        internal const int DefaultWidth = 1280;
+        internal const int DefaultHeight = 720;
+
+        static int s_width = DefaultWidth;
+        static int s_height = DefaultHeight;
+        static bool s_fullScreen;
+
+        public static int width
+        {
+            get { return s_width; }
+        }
+
+        public static int height
+        {
+            get { return s_height; }
+        }
+
+        public static bool fullScreen
+        {
+            get { return s_fullScreen; }
+            set { s_fullScreen = value; }
+        }
+
+        // Unity's signature; the host uses it to size the screen.
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            s_width = width < 1 ? 1 : width;
+            s_height = height < 1 ? 1 : height;
+            s_fullScreen = fullscreen;
+        }
+
+        internal static void Reset()
+        {
+            s_width = DefaultWidth;
+            s_height = DefaultHeight;
+            s_fullScreen = false;
+        }
+    }
+
+    // Host API (not Unity): puts the rendering and media side of the stand-in (screen, GUI, shader keywords,
+    // render settings, asset bundles, movies, input, the Lua layer's touches) back to its start state.
+    public static class RenderHost
+    {
+        public static void Reset()
+        {
+            Screen.Reset();
+            GUI.ResetState();
+            Shader.ResetGlobals();
+            RenderSettings.Reset();
+            RenderTexture.active = null;
+            AssetBundle.ResetRegistry();
+            Caching.Reset();
+            Handheld.Reset();
+            Input.Reset();
+            AudioListener.Reset();
+            SwfInputReset();
+        }
+
+        // SwfInput lives in the global namespace, in the same assembly.
+        static void SwfInputReset()
+        {
+            global::SwfInput.Clear();
+            global::swf2D.is3DTo2DEnable = true;
+        }
+    }
+}
