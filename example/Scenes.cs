@@ -11,7 +11,25 @@ public static partial class Scenes
         EngineHost.RegisterScene("Game_01_test_start", BuildBoot);
         EngineHost.RegisterResource("_GameObject/LoadNavMesh", () => Prefab("LoadNavMesh", go => go.AddComponent<LoadNavMesh>()));
         EngineHost.RegisterScene("Game_03_City", BuildCity);
+        RegisterLoading();
+        RegisterData();
+        RegisterMap();
+        RegisterPoints();
+        RegisterBattle();
+        RegisterWeapons();
+        RegisterCityContent();
+        RegisterVisuals();
     }
+
+    // Each area registers its scenes, prefabs and pools in its own file.
+    static partial void RegisterLoading();
+    static partial void RegisterData();
+    static partial void RegisterMap();
+    static partial void RegisterPoints();
+    static partial void RegisterBattle();
+    static partial void RegisterWeapons();
+    static partial void RegisterCityContent();
+    static partial void RegisterVisuals();
 
     /// <summary>
     /// A GameObject under parent (or at the root), made by build before it wakes.

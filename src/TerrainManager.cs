@@ -17,6 +17,12 @@ public class TerrainManager
 		return m_instance;
 	}
 
+	/// <summary>
+	/// The map's prefabs lie under this resource folder, one subfolder a kind (Res, Pve, Battle, Particle, Troop,
+	/// FTE).
+	/// </summary>
+	private const string k_prefabRoot = "_GameObject/Battle&Worldmap/";
+
 	public Vector2 dataCenter;
 	public List<GameObject> m_clouds = new List<GameObject>();
 
@@ -37,31 +43,31 @@ public class TerrainManager
 
 	public GameObject GetMapResPrefabByName(string name)
 	{
-		throw new NotImplementedException();
+		return Resources.Load(k_prefabRoot + "Res/" + name) as GameObject;
 	}
 
 	public GameObject GetMapPvePrefabByName(string name)
 	{
-		throw new NotImplementedException();
+		return Resources.Load(k_prefabRoot + "Pve/" + name) as GameObject;
 	}
 
 	public GameObject GetMapBattlePrefabByName(string name)
 	{
-		throw new NotImplementedException();
+		return Resources.Load(k_prefabRoot + "Battle/" + name) as GameObject;
 	}
 
 	public GameObject GetMapParticlePrefabByName(string name)
 	{
-		throw new NotImplementedException();
+		return Resources.Load(k_prefabRoot + "Particle/" + name) as GameObject;
 	}
 
 	public GameObject GetMapTroopPrefabByName(string name)
 	{
-		throw new NotImplementedException();
+		return Resources.Load(k_prefabRoot + "Troop/" + name) as GameObject;
 	}
 
 	public GameObject GetMapFTEPrefabByName(string name)
 	{
-		throw new NotImplementedException();
+		return Resources.Load(k_prefabRoot + "FTE/" + name) as GameObject;
 	}
 }
