@@ -15,6 +15,7 @@ public class Harness
 
     public Harness()
     {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         ResetStatics(typeof(LuaMessageMgr).Assembly);
         GameHost.Boot(TextWriter.Null, () =>
         {
