@@ -26,12 +26,15 @@ public static class Common
 
 	public static void SetObjectVisible(Transform root, bool visible)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
+			r.enabled = visible;
 	}
 
 	public static void TraverseSetLayer(GameObject go, int layer)
 	{
-		throw new NotImplementedException();
+		go.layer = layer;
+		foreach (Transform child in go.transform)
+			TraverseSetLayer(child.gameObject, layer);
 	}
 
 	public static Bounds TransformBounds(Bounds bounds, Matrix4x4 matrix)

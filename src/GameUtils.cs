@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public static class GameUtils
 {
+	// The Flash stage that the 2D layer draws on.
+	private const int k_flashWidth = 960;
+	private const int k_flashHeight = 640;
+	private static double s_serverTime;
+	private static float s_serverTimeAt;
+
 	public static Vector3 GetVector3NoHeight(Vector3 v)
 	{
 		return new Vector3(v.x, 0, v.z);
@@ -23,12 +29,12 @@ public static class GameUtils
 
 	public static int TransTo2DFlashX(int x)
 	{
-		throw new NotImplementedException();
+		return x * k_flashWidth / Screen.width;
 	}
 
 	public static int TransTo2DFlashY(int y)
 	{
-		throw new NotImplementedException();
+		return (Screen.height - y) * k_flashHeight / Screen.height;
 	}
 
 	public static float TransFlashXToScreen(float x)
@@ -48,17 +54,27 @@ public static class GameUtils
 
 	public static Transform TraverseFindChildObj(Transform root, string name)
 	{
-		throw new NotImplementedException();
+		foreach (Transform child in root)
+		{
+			Transform found = child.name == name ? child : TraverseFindChildObj(child, name);
+			if (found != null)
+				return found;
+		}
+		return null;
 	}
 
 	public static Transform TraverseFindChildObjByName(Transform root, string name)
 	{
-		throw new NotImplementedException();
+		return root.name == name ? root : TraverseFindChildObj(root, name);
 	}
 
 	public static void ReplaceMaterial(Transform root, Material oldMat, Material newMat)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
+		{
+			if (r.sharedMaterial == oldMat)
+				r.sharedMaterial = newMat;
+		}
 	}
 
 	public static void ChangeLayersRecursively(Transform root, string layerName)
@@ -73,11 +89,12 @@ public static class GameUtils
 
 	public static void SetServerTime(double time)
 	{
-		throw new NotImplementedException();
+		s_serverTime = time;
+		s_serverTimeAt = Time.time;
 	}
 
 	public static double GetServerTime()
 	{
-		throw new NotImplementedException();
+		return s_serverTime + (Time.time - s_serverTimeAt);
 	}
 }

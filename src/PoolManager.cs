@@ -8,9 +8,9 @@ using UnityEngine;
 /// </summary>
 public static class PoolManager
 {
-	private static Dictionary<string, GameObject> m_prefabs = new Dictionary<string, GameObject>();
-	private static Dictionary<string, List<GameObject>> m_free = new Dictionary<string, List<GameObject>>();
-	private static List<GameObject> m_objects = new List<GameObject>();
+	private static readonly Dictionary<string, GameObject> m_prefabs = new Dictionary<string, GameObject>();
+	private static readonly Dictionary<string, List<GameObject>> m_free = new Dictionary<string, List<GameObject>>();
+	private static readonly List<GameObject> m_objects = new List<GameObject>();
 
 	public static void AddPool(string poolName, GameObject prefab)
 	{

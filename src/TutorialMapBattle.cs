@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -11,78 +10,126 @@ public class TutorialMapBattle : MonoBehaviour
 		SEC_2 = 1,
 	}
 
+	public GameObject m_monster;
+	public GameObject m_elite;
+	public GameObject m_mayDay;
+	public GameObject m_cityFlag;
+	public GameObject m_troop;
+	public GameObject m_spy;
+	public GameObject m_skill;
+	public Animator m_battleCamera;
+	public bool m_inBattle;
+	public bool m_cameraFollow;
+	private int m_battleIndex = -1;
+
+	void Awake()
+	{
+		TutorialMgr.getInstance().m_tutorialMap = this;
+	}
+
+	void OnDestroy()
+	{
+		if (TutorialMgr.getInstance().m_tutorialMap == this)
+			TutorialMgr.getInstance().m_tutorialMap = null;
+	}
+
+	// While the battle camera follows, the camera rig keeps over the tutorial troop.
+	void Update()
+	{
+		if (m_cameraFollow && Camera.main != null && Camera.main.transform.parent != null)
+		{
+			Transform rig = Camera.main.transform.parent;
+			rig.position = new Vector3(m_troop.transform.position.x, rig.position.y, m_troop.transform.position.z);
+		}
+	}
+
 	public int GetBattleIndex()
 	{
-		throw new NotImplementedException();
+		return m_battleIndex;
 	}
 
 	public void SetMonsterDead()
 	{
-		throw new NotImplementedException();
+		m_monster.SetActive(false);
+		m_inBattle = false;
 	}
 
 	public void SetEliteDead()
 	{
-		throw new NotImplementedException();
+		m_elite.SetActive(false);
+		m_inBattle = false;
 	}
 
 	public void CreateEliteMonster()
 	{
-		throw new NotImplementedException();
+		m_elite.SetActive(true);
 	}
 
 	public void ShowMayDay2DPos()
 	{
-		throw new NotImplementedException();
+		Send2DPos("ShowMayDay", m_mayDay);
 	}
 
 	public void ShowFlag2DPos()
 	{
-		throw new NotImplementedException();
+		Send2DPos("ShowCityFlag", m_cityFlag);
+	}
+
+	private void Send2DPos(string cmd, GameObject go)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
+		LuaMessageMgr.SendMessage(cmd, GameUtils.TransTo2DFlashX((int)screen.x) + "\x01" + GameUtils.TransTo2DFlashY((int)screen.y));
 	}
 
 	public void TutorialCreateTroop()
 	{
-		throw new NotImplementedException();
+		m_troop.SetActive(true);
 	}
 
 	public void TutorialCreateSpy()
 	{
-		throw new NotImplementedException();
+		m_spy.SetActive(true);
 	}
 
 	public void TutorialEnterBattleLua(int battle)
 	{
-		throw new NotImplementedException();
+		m_battleIndex = battle;
+		m_inBattle = true;
+		m_cameraFollow = true;
+		m_battleCamera.enabled = true;
 	}
 
+	// The camera reached the battle: the tutorial goes on to its next step.
 	public void TutorialEnterBattleCS()
 	{
-		throw new NotImplementedException();
+		LuaMessageMgr.SendMessage("SetCSNextStep", string.Empty);
 	}
 
 	public void SetResumeFromPause()
 	{
-		throw new NotImplementedException();
+		m_battleCamera.speed = 1;
 	}
 
 	public void SetResumePauseRound()
 	{
-		throw new NotImplementedException();
+		m_battleCamera.speed = 0;
 	}
 
 	public void TutorialCastSkill()
 	{
-		throw new NotImplementedException();
+		m_skill.SetActive(true);
+		m_skill.particleSystem.Play();
 	}
 
 	public void SetTutorialMapEnd()
 	{
-		throw new NotImplementedException();
+		m_inBattle = false;
+		m_battleIndex = -1;
+		Destroy(gameObject);
 	}
 
 	public void SetCameraStopFollow()
 	{
-		throw new NotImplementedException();
+		m_cameraFollow = false;
 	}
 }

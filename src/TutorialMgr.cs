@@ -19,7 +19,7 @@ public class TutorialMgr
 
 	public bool isInTutorialMapBattle()
 	{
-		throw new NotImplementedException();
+		return m_tutorialMap != null && m_tutorialMap.m_inBattle;
 	}
 
 	public void removeTroopInfo(int side)

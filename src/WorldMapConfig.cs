@@ -25,7 +25,7 @@ public static class WorldMapConfig
 
 	public static Vector2 PosToCoordinate(float x, float z)
 	{
-		throw new NotImplementedException();
+		return new Vector2(Mathf.Round(x), Mathf.Round(z));
 	}
 
 	public static Vector2 PosToCoordinate(Vector2 pos)
@@ -35,7 +35,7 @@ public static class WorldMapConfig
 
 	public static Vector2 CoordinateToPos(Vector2 coordinate)
 	{
-		throw new NotImplementedException();
+		return coordinate;
 	}
 
 	public static Vector2 CalcTileCenterPoint(float x, float z)

@@ -18,6 +18,10 @@ public class WorldMapMgr
 	}
 
 	public BattleObjCreator headquater;
+	private Dictionary<string, ForDemoFakeBase> m_points = new Dictionary<string, ForDemoFakeBase>();
+	private HashSet<string> m_updated = new HashSet<string>();
+	private Dictionary<long, Troop> m_troops = new Dictionary<long, Troop>();
+	private bool m_troopsHidden;
 	public bool needResume;
 	public bool hideObjectForBattle;
 	public bool isFirstInMap;
@@ -46,82 +50,152 @@ public class WorldMapMgr
 
 	public void UpdateOceanPoint(string id, string[] fields)
 	{
-		throw new NotImplementedException();
+		// Fields: id, kind (pool name), x, y, player, battle, union, level, owner, name, side, then for a headquarters
+		// burn, smoke, shield and anti-scout end times and the defence-gun level.
+		ForDemoFakeBase point;
+		Vector2 coord = new Vector2(float.Parse(fields[2]), float.Parse(fields[3]));
+		bool moved = m_points.TryGetValue(id, out point) && point is ForDemoFakeHeadQuaters && point.c_pos != coord;
+		if (moved)
+		{
+			m_points.Remove(id);
+			MoveAway(point);
+			PlayAt("CityTransUp", coord);
+		}
+		else if (point != null)
+		{
+			m_updated.Add(id);
+			SetPointInfo(point, fields);
+			return;
+		}
+		GameObject go = PoolManager.Spawn(fields[1]);
+		point = go.GetComponent<ForDemoFakeBase>();
+		m_points[id] = point;
+		m_updated.Add(id);
+		go.BroadcastMessage("OnSpawn", SendMessageOptions.DontRequireReceiver);
+		SetPointInfo(point, fields);
+		if (moved)
+		{
+			GameObject dive = (GameObject)UnityEngine.Object.Instantiate(TerrainManager.getInstance().GetMapPvePrefabByName("CityDive"));
+			dive.GetComponent<CityDive>().StartUp(go.transform.position, (GameObject)UnityEngine.Object.Instantiate(point.mesh), point);
+		}
 	}
 
 	public void UpdateOceanPointsEnd(int count)
 	{
-		throw new NotImplementedException();
+		foreach (string id in new List<string>(m_points.Keys))
+		{
+			if (!m_updated.Contains(id))
+				DestroyPoint(m_points[id].gameObject);
+		}
+		UseCachedOceanPoints(count);
 	}
 
 	public void UseCachedOceanPoints(int count)
 	{
-		throw new NotImplementedException();
+		m_updated.Clear();
+		if (isLoadOceanTile > ONLOADOCEANTILE.INIT)
+			isLoadOceanTile--;
 	}
 
 	public void ResetMapInfo(int unused, string[] fields)
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase point in new List<ForDemoFakeBase>(m_points.Values))
+			DestroyPoint(point.gameObject);
+		foreach (long id in new List<long>(m_troops.Keys))
+			RemoveTroopByID(id);
+		RemoveAllIconWar();
 	}
 
 	public void OnOceanPointAdded(int unused, string[] fields)
 	{
-		throw new NotImplementedException();
+		UpdateOceanPoint(fields[0], fields);
 	}
 
 	public void OnOceanPointDeleted(int unused, string[] fields)
 	{
-		throw new NotImplementedException();
+		ForDemoFakeBase point;
+		if (m_points.TryGetValue(fields[0], out point))
+			DestroyPoint(point.gameObject);
 	}
 
 	public void OnOceanPointChanged(int unused, string[] fields)
 	{
-		throw new NotImplementedException();
+		UpdateOceanPoint(fields[0], fields);
 	}
 
 	public void OnCityNameChanged(int unused, string[] fields)
 	{
-		throw new NotImplementedException();
+		ForDemoFakeBase point;
+		if (m_points.TryGetValue(fields[0], out point))
+			point.GetComponentInChildren<TextMesh>().text = fields[1];
 	}
 
 	public void OnCityLevelChanged(int unused, string[] fields)
 	{
-		throw new NotImplementedException();
+		ForDemoFakeBase point;
+		if (m_points.TryGetValue(fields[0], out point))
+			SetLevel(point, int.Parse(fields[1]));
 	}
 
 	public void OnTroopBegin(int unused, string[] fields)
 	{
-		throw new NotImplementedException();
+		// The same fields as UpdateTroops.
+		AddNewTroop(long.Parse(fields[0]), new Vector2(int.Parse(fields[1]), int.Parse(fields[2])), new Vector2(int.Parse(fields[3]), int.Parse(fields[4])), float.Parse(fields[5]), float.Parse(fields[6]), int.Parse(fields[7]), int.Parse(fields[8]), float.Parse(fields[9]), int.Parse(fields[10]));
 	}
 
 	public void OnBattleNotify(int unused, string[] fields)
 	{
-		throw new NotImplementedException();
+		// Fields: id, battle, side.
+		ForDemoFakeBase point;
+		if (!m_points.TryGetValue(fields[0], out point))
+			return;
+		point.battleID = long.Parse(fields[1]);
+		SetSide(point, int.Parse(fields[2]));
 	}
 
 	public void OnGridViewContentChanged(float time)
 	{
-		throw new NotImplementedException();
+		// A new view's points follow, closed by UpdateOceanPointsEnd.
+		m_updated.Clear();
 	}
 
 	public void UpdateTroopPop(long troopId)
 	{
-		throw new NotImplementedException();
+		Troop troop;
+		CameraControlWorld cam = UnityEngine.Object.FindObjectOfType<CameraControlWorld>();
+		if (!m_troops.TryGetValue(troopId, out troop) || cam == null)
+			return;
+		cam.m_popTroopInfo = true;
+		cam.m_popTroopPos = troop.GetCoordinate();
+		cam.MoveToPosition(cam.m_popTroopPos);
 	}
 
 	public void AddNewTroop(long troopId, Vector2 from, Vector2 to, float startTime, float endTime, int a, int b, float c, int d)
 	{
-		throw new NotImplementedException();
+		RemoveTroopByID(troopId);
+		Troop troop = PoolManager.Spawn("Troop").GetComponent<Troop>();
+		troop.StartMarch(troopId, from, to, startTime, endTime);
+		troop.gameObject.SetActive(!m_troopsHidden);
+		m_troops[troopId] = troop;
 	}
 
 	public void RemoveTroopByID(long troopId)
 	{
-		throw new NotImplementedException();
+		Troop troop;
+		if (!m_troops.TryGetValue(troopId, out troop))
+			return;
+		m_troops.Remove(troopId);
+		PoolManager.Despawn(troop.gameObject);
 	}
 
 	public void RemoveAllIconWar()
 	{
-		throw new NotImplementedException();
+		foreach (List<ForDemoFakeBase> list in new[] { m_allIconWarPointFriendly, m_allIconWarPointEnemy, m_allIconWarThird })
+		{
+			foreach (ForDemoFakeBase point in list)
+				LuaMessageMgr.SendMessage("RemoveIconWar", ((int)point.c_pos.x * 10000 + (int)point.c_pos.y).ToString());
+			list.Clear();
+		}
 	}
 
 	public void UpdateIconWarPos()
@@ -156,7 +230,15 @@ public class WorldMapMgr
 
 	public void SetBattlePos(Vector2 pos)
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase point in m_points.Values)
+		{
+			Transform trans = point.transform.Find("Base");
+			if (point.c_pos == pos && trans != null && trans.GetComponent<Base>() != null)
+			{
+				trans.GetComponent<Base>().SetWorldmapBattlePos();
+				trans.GetComponent<Base>().m_worldmapBattle.SetActive(true);
+			}
+		}
 	}
 
 	public void SetCameraTrans()
@@ -166,22 +248,24 @@ public class WorldMapMgr
 
 	public void HideAllTroops()
 	{
-		throw new NotImplementedException();
+		ShowTroops(false);
 	}
 
 	public void ShowAllTroops()
 	{
-		throw new NotImplementedException();
+		ShowTroops(true);
 	}
 
 	public void HideAllText()
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase point in fordemo)
+			point.HideText();
 	}
 
 	public void ShowAllText()
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase point in fordemo)
+			point.ShowText();
 	}
 
 	public void HideObjForBattle(bool hide, GameObject pointRoot = null)
@@ -191,7 +275,89 @@ public class WorldMapMgr
 
 	public void DestroyPoint(GameObject pointRoot)
 	{
-		throw new NotImplementedException();
+		ForDemoFakeBase point = pointRoot.GetComponent<ForDemoFakeBase>();
+		foreach (KeyValuePair<string, ForDemoFakeBase> pair in m_points)
+		{
+			if (pair.Value == point)
+			{
+				m_points.Remove(pair.Key);
+				break;
+			}
+		}
+		if (point != null && point.IsSpawned)
+			pointRoot.BroadcastMessage("OnDespawn", SendMessageOptions.DontRequireReceiver);
+		PoolManager.Despawn(pointRoot);
+	}
+
+	private void SetPointInfo(ForDemoFakeBase point, string[] fields)
+	{
+		point.c_pos = new Vector2(float.Parse(fields[2]), float.Parse(fields[3]));
+		Vector2 pos = WorldMapConfig.CoordinateToPos(point.c_pos);
+		point.transform.position = new Vector3(pos.x, 0, pos.y);
+		point.playerID = long.Parse(fields[4]);
+		point.battleID = long.Parse(fields[5]);
+		point.unionID = long.Parse(fields[6]);
+		point.owner = int.Parse(fields[8]);
+		point.GetComponentInChildren<TextMesh>().text = fields[9];
+		SetLevel(point, int.Parse(fields[7]));
+		SetSide(point, int.Parse(fields[10]));
+		ForDemoFakeHeadQuaters hq = point as ForDemoFakeHeadQuaters;
+		if (hq == null)
+			return;
+		hq.burnEndTime = double.Parse(fields[11]);
+		hq.smokeEndTime = double.Parse(fields[12]);
+		hq.shieldEndTime = double.Parse(fields[13]);
+		hq.antiScoutEndTime = double.Parse(fields[14]);
+		hq.SetDefenceGun(int.Parse(fields[15]));
+		hq.ShowMapFlag(hq.owner == ConstLoader.SA_WorldPointOwner["Enemy"] ? hq.enemyFlag : hq.friendlyFlag, null);
+	}
+
+	private void SetLevel(ForDemoFakeBase point, int level)
+	{
+		if (point is ForDemoFakeHeadQuaters)
+			((ForDemoFakeHeadQuaters)point).cityLevel = level;
+		else if (point is ForDemoFakeResources)
+			((ForDemoFakeResources)point).resourceLevel = level;
+		else if (point is MonsterPoint)
+			((MonsterPoint)point).level = level;
+		point.SetLevelNumber(level, "Level_Point");
+	}
+
+	private void SetSide(ForDemoFakeBase point, int side)
+	{
+		if (point is ForDemoFakeHeadQuaters)
+			((ForDemoFakeHeadQuaters)point).strategySide = side;
+		else if (point is FortPoint)
+			((FortPoint)point).strategySide = side;
+		else if (point is MonsterPoint)
+			((MonsterPoint)point).strategySide = side;
+		else if (point is ForDemoFakeResources)
+		{
+			((ForDemoFakeResources)point).strategySide = side;
+			((ForDemoFakeResources)point).ShowMapFlagByOnwer();
+		}
+	}
+
+	// A moved city sinks where it was and plays its move animation, whose end destroys the old point.
+	private void MoveAway(ForDemoFakeBase point)
+	{
+		PlayAt("CityTransDown", point.c_pos);
+		CityMoveAnimController move = point.GetComponentInChildren<CityMoveAnimController>();
+		move.animation.Play("city_move");
+	}
+
+	private void PlayAt(string prefab, Vector2 coord)
+	{
+		Vector2 pos = WorldMapConfig.CoordinateToPos(coord);
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(TerrainManager.getInstance().GetMapParticlePrefabByName(prefab));
+		go.transform.position = new Vector3(pos.x, 0, pos.y);
+	}
+
+	private void ShowTroops(bool show)
+	{
+		m_troopsHidden = !show;
+		foreach (Troop troop in m_troops.Values)
+			troop.gameObject.SetActive(show);
 	}
 
 	public void OnMapUnload()

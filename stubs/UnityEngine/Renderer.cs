@@ -172,6 +172,12 @@ namespace UnityEngine
     {
     }
 
+    // A 3D text label: only its text.
+    public class TextMesh : Component
+    {
+        public string text = "";
+    }
+
     public class SkinnedMeshRenderer : Renderer
     {
         Mesh m_sharedMesh;

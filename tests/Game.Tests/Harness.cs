@@ -45,6 +45,8 @@ public class Harness
     /// Sets every static field of the project's classes back to its start value, so that each test boots a fresh
     /// process state.
     /// </summary>
+    static readonly Dictionary<FieldInfo, object> s_startValues = new Dictionary<FieldInfo, object>();
+
     static void ResetStatics(Assembly assembly)
     {
         foreach (Type type in assembly.GetTypes())
@@ -62,7 +64,11 @@ public class Harness
                         dict.Clear();
                     continue;
                 }
-                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                // A value or string keeps the value it first had (its initializer); the type initializer cannot be re-run.
+                object start;
+                if (!s_startValues.TryGetValue(field, out start))
+                    s_startValues[field] = start = field.FieldType.IsValueType || field.FieldType == typeof(string) ? field.GetValue(null) : null;
+                field.SetValue(null, start);
             }
             if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
                 type.TypeInitializer.Invoke(null, null);
