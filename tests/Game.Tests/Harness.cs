@@ -42,10 +42,10 @@ public class Harness
     }
 
     /// <summary>
-    /// Sets every static field of the project's classes back to its start value, so that each test boots a fresh
-    /// process state.
+    /// Sets every static field of the project's classes back to its start value (static initializers run again),
+    /// so that each test boots a fresh process state.
     /// </summary>
-    static void ResetStatics(Assembly assembly)
+    static unsafe void ResetStatics(Assembly assembly)
     {
         foreach (Type type in assembly.GetTypes())
         {
@@ -53,19 +53,11 @@ public class Harness
                 continue;
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsLiteral)
-                    continue;
-                if (field.IsInitOnly)
-                {
-                    System.Collections.IDictionary dict = field.GetValue(null) as System.Collections.IDictionary;
-                    if (dict != null)
-                        dict.Clear();
-                    continue;
-                }
-                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                if (!field.IsLiteral && !field.IsInitOnly)
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
-            if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
-                type.TypeInitializer.Invoke(null, null);
+            if (type.TypeInitializer != null)
+                ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
         }
     }
 }
