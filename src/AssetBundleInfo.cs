@@ -6,13 +6,13 @@ using System.Xml.Serialization;
 [XmlRootAttribute("AssetBundleInfo")]
 public sealed class AssetBundleInfo : DatabaseEntry {
     [XmlArray("Require"), XmlArrayItem("AssetBundleInfo")]
-    public DatabaseEntryRef<AssetBundleInfo>[] Require { get; private set; }
+    public DatabaseEntryRef<AssetBundleInfo>[] Require { get; set; }
 
     [XmlArray("Support"), XmlArrayItem("AssetBundleInfo")]
-    public DatabaseEntryRef<AssetBundleInfo>[] Support { get; private set; }
+    public DatabaseEntryRef<AssetBundleInfo>[] Support { get; set; }
 
     [XmlArray("Assets"), XmlArrayItem("AssetInfo")]
-    public AssetInfo[] Assets { get; private set; }
+    public AssetInfo[] Assets { get; set; }
     
 	/// <summary>
 	/// Matches on the string form of DatabaseID, not a separate name; linear scan, first match

@@ -7,5 +7,5 @@ public sealed class AssetInfo : DatabaseEntry {
     /// An unnamed XmlElement maps to a child element called Path.
     /// </summary>
     [XmlElement]
-    public string Path { get; private set; }
+    public string Path { get; set; }
 }

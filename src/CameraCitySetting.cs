@@ -177,8 +177,7 @@ public class CameraCitySetting : MonoBehaviour
 				info.SetValue(this, float.Parse(value));
 			}else if(type == "int")
 			{
-				// An "int" entry only fits an int field; every shown field is float, where
-				// SetValue with an int throws. Other type strings are ignored.
+				// An "int" entry is widened to the float fields shown. Other type strings are ignored.
 				info.SetValue(this, int.Parse(value));
 			}
 			

@@ -1,4 +1,7 @@
-using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using UnityEngine;
 
 /// <summary>
 /// The asset database: the entries read from XML by DatabaseEntryFactory, and the prefabs loaded by category.
@@ -6,6 +9,10 @@ using System;
 public class Database
 {
 	private static Database m_instance;
+
+	private List<DatabaseEntry> m_entries = new List<DatabaseEntry>();
+	// Prefabs held per category (the id of the asset bundle entry that lists them).
+	public Dictionary<string, Object[]> m_prefabs = new Dictionary<string, Object[]>();
 
 	public static Database Instance
 	{
@@ -19,16 +26,65 @@ public class Database
 
 	public T[] GetEntries<T>() where T : DatabaseEntry
 	{
-		throw new NotImplementedException();
+		List<T> list = new List<T>();
+		foreach (DatabaseEntry entry in m_entries)
+		{
+			if (entry is T)
+				list.Add((T)entry);
+		}
+		return list.ToArray();
+	}
+
+	/// <summary>
+	/// Loads (once) the prefabs at the asset paths of the asset bundle entry named category.
+	/// </summary>
+	public Object[] LoadPrefabs(string category)
+	{
+		Object[] prefabs;
+		if (!m_prefabs.TryGetValue(category, out prefabs))
+		{
+			AssetInfo[] assets = AssetBundleInfo.FindAssetBundleByName(category).Assets;
+			prefabs = new Object[assets.Length];
+			for (int i = 0; i < assets.Length; i++)
+				prefabs[i] = Resources.Load(assets[i].Path);
+			m_prefabs[category] = prefabs;
+		}
+		return prefabs;
 	}
 
 	public void UnLoadPrefabs(string category)
 	{
-		throw new NotImplementedException();
+		m_prefabs.Remove(category);
+		Resources.UnloadUnusedAssets();
 	}
 
+	/// <summary>
+	/// list: the downloaded files (separated by char 1) under the documents folder; each holds a root element whose
+	/// children are entries named by their type. An entry replaces the one of the same id.
+	/// </summary>
 	public void SetDlcFileList(string list)
 	{
-		throw new NotImplementedException();
+		foreach (string file in list.Split('\x01'))
+		{
+			using (XmlReader reader = XmlReader.Create(Path.Combine(CustomResManager.docResPath, file)))
+			{
+				reader.MoveToContent();
+				while (reader.Read())
+				{
+					if (reader.NodeType != XmlNodeType.Element)
+						continue;
+					string type = reader.LocalName;
+					using (XmlReader entryReader = reader.ReadSubtree())
+					{
+						DatabaseEntry entry = DatabaseEntryFactory.Create(type, entryReader);
+						if (entry != null)
+						{
+							m_entries.RemoveAll(e => e.DatabaseID == entry.DatabaseID);
+							m_entries.Add(entry);
+						}
+					}
+				}
+			}
+		}
 	}
 }

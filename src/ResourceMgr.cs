@@ -131,6 +131,8 @@ public class ResourceMgr
 			}
 		}
 
+		mObjList.Clear();
+
 		//clear reference of obj in memory
 		mResDictionary.Clear();
 		

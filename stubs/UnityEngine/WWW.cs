@@ -155,9 +155,12 @@ namespace UnityEngine
             m_error = "Couldn't open file " + path;
         }
 
-        // file:// URLs and plain paths give a local path; other schemes give null (there is no network).
+        // file:// URLs and plain paths give a local path; other schemes give null (there is no network). An
+        // Android jar:file://<apk>!/<entry> URL reads <apk>/<entry>: the package is a folder here.
         internal static string LocalPath(string url)
         {
+            if (url.StartsWith("jar:file://", StringComparison.OrdinalIgnoreCase))
+                url = url.Substring("jar:".Length).Replace("!/", "/");
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
                 string rest = url.Substring("file://".Length);
