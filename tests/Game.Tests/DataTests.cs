@@ -10,13 +10,9 @@ using Xunit;
 /// </summary>
 public class DataTests
 {
-    // Harness nulls the factory's type map and cannot rerun its static initializer; this puts it back.
     static Harness Run(params string[] lines)
     {
-        var run = new Harness();
-        typeof(DatabaseEntryFactory).GetField("typeMap", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(null, DatabaseEntryFactory.CreateTypeMap());
-        return run.Do(lines);
+        return new Harness().Do(lines);
     }
 
     static string TempDir(params string[] files)
