@@ -92,10 +92,12 @@ public static class GameHost
 
     /// <summary>
     /// A typed argument of :call: a whole number is an int, a number with a point a float, true/false a bool,
-    /// anything else a string.
+    /// @name the GameObject of that name, anything else a string.
     /// </summary>
     public static object ParseArg(string s)
     {
+        if (s.StartsWith("@"))
+            return GameObject.Find(s.Substring(1));
         int i;
         float f;
         bool b;

@@ -10,8 +10,24 @@ public static class CSBuildingMgr
 {
 	public static Dictionary<int, List<GameObject>> buildingList = new Dictionary<int, List<GameObject>>();
 
+	/// <summary>
+	/// Starts or stops the animations of every building model of that type.
+	/// </summary>
 	public static void StartAnimation(bool start, int type)
 	{
-		throw new NotImplementedException();
+		if (!buildingList.ContainsKey(type))
+			return;
+		foreach (GameObject building in buildingList[type])
+		{
+			if (building == null)
+				continue;
+			foreach (Animation anim in building.GetComponentsInChildren<Animation>())
+			{
+				if (start)
+					anim.Play();
+				else
+					anim.Stop();
+			}
+		}
 	}
 }

@@ -17,10 +17,10 @@ public class CityBuildingBase : CSharpClass {
 	private Dictionary<int, GameObject> m_pointInfoList;
 	private Dictionary<int ,GameObject> m_infoList;
 	/// <summary>
-	/// Matches children named "Building" plus four digits, e.g. "Building1203"; group 1 captures
-	/// "1203". Only these children count as the building model of a slot.
+	/// Matches children named "Building" plus digits, e.g. "Building12(Clone)"; group 1 captures
+	/// "12". Only these children count as the building model of a slot.
 	/// </summary>
-	private Regex m_buildingModelRegex = new Regex("^Building(\\d\\d\\d\\d)");
+	private Regex m_buildingModelRegex = new Regex("^Building(\\d+)");
 
 	private GameObject m_selectBuildingModel;
 
@@ -285,16 +285,16 @@ public class CityBuildingBase : CSharpClass {
 	void PlayBuildingAnim(params object[] args)
 	{
 		int slotId = (int)args[0];
-		string clipName = (string)args[1];
+		int state = (int)args[1];
 
 		// Only the first child that has the animator player receives the clip; the rest are
 		// skipped.
 		foreach ( Transform child in m_pointList[slotId].transform)
 		{
-			LuaMono tmp = Common.GetLuaMonoComp(child.gameObject, "CityBuildingAnimatorPlayer");
+			LuaMono tmp = Common.GetLuaMonoComp(child.gameObject, "CityBuildingUpgradeAnimtorPlayer");
 			if(tmp != null)
 			{
-				tmp.CallVoidFunction("Play" , clipName);
+				tmp.CallVoidFunction("PlayAnim" , state);
 				break;
 			}
 		}

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -10,11 +9,11 @@ public class CityCamera : MonoBehaviour
 
 	public void OnFTEAniStart()
 	{
-		throw new NotImplementedException();
+		m_isInFteAni = true;
 	}
 
 	public void OnFTEAniEnd()
 	{
-		throw new NotImplementedException();
+		m_isInFteAni = false;
 	}
 }

@@ -31,14 +31,17 @@ public static class GameUtils
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Flash stage coordinates (1920 x 1080, y down) to screen pixels (y up).
+	/// </summary>
 	public static float TransFlashXToScreen(float x)
 	{
-		throw new NotImplementedException();
+		return x * Screen.width / 1920.0f;
 	}
 
 	public static float TransFlashYToScreen(float y)
 	{
-		throw new NotImplementedException();
+		return (1080.0f - y) * Screen.height / 1080.0f;
 	}
 
 	public static void SetVisible(GameObject go, bool visible)
@@ -46,9 +49,18 @@ public static class GameUtils
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// The first transform of that name below root, depth first, or null.
+	/// </summary>
 	public static Transform TraverseFindChildObj(Transform root, string name)
 	{
-		throw new NotImplementedException();
+		foreach (Transform child in root)
+		{
+			Transform found = child.name == name ? child : TraverseFindChildObj(child, name);
+			if (found != null)
+				return found;
+		}
+		return null;
 	}
 
 	public static Transform TraverseFindChildObjByName(Transform root, string name)

@@ -77,7 +77,7 @@ public class HeroHead : MonoBehaviour {
             return;
         }
         SetCameraBackGround(headindex);
-        // Earlier heads stay active, so calling DisableAllHeroHeads first shows just one.
+        DisableAllHeroHeads();
         heroHeads[headindex].SetActive(true);       
         m_headIndex = headindex;
         headControl = heroHeads[headindex].GetComponentInChildren<HeroHeadControl>();       
@@ -97,6 +97,7 @@ public class HeroHead : MonoBehaviour {
     }
     public void SetHeroAnim(int anim)
     {
+        SetHeroHeadState(anim);
     }
 
     /// <summary>

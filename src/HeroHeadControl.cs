@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +7,6 @@ public class HeroHeadControl : MonoBehaviour
 {
 	public void SetHeroHeadState(int mood)
 	{
-		throw new NotImplementedException();
+		GetComponent<Animator>().SetInteger("state", mood);
 	}
 }

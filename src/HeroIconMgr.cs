@@ -3,8 +3,8 @@ using UnityEngine;
 public class HeroIconMgr
 {
     /// <summary>
-    /// Stays null until assigned; every method except PlayAnim checks it before use, so calls made
-    /// before a head exists do nothing.
+    /// Stays null until Init spawns it; every method checks it before use, so calls made before a
+    /// head exists do nothing.
     /// </summary>
     GameObject heroHead;
     HeroHead headScript;
@@ -26,6 +26,8 @@ public class HeroIconMgr
     {
         if (!Loading.IsCity)
         {
+            heroHead = PoolManager.Spawn("HeroHead");
+            headScript = heroHead.GetComponent<HeroHead>();
         }
     }
     public void DestroyHeroIcon()
@@ -42,6 +44,8 @@ public class HeroIconMgr
     }
     public void ShowHeroIcon(int headindex)
     {
+        if (!heroHead)
+            Init();
         if (heroHead)
         {
             heroHead.SetActive(true);
@@ -57,7 +61,7 @@ public class HeroIconMgr
     }
     public void PlayAnim(int anim)
     {
-            // Unlike the other methods, this has no null check on headScript.
+        if (headScript != null)
             headScript.SetHeroAnim(anim);
     }
     public void SetInBattle(bool b)
@@ -67,6 +71,7 @@ public class HeroIconMgr
     }
     public void SetHeroHeadState(int headstate)
     {
-
+        if (headScript != null)
+            headScript.SetHeroHeadState(headstate);
     }
 }

@@ -13,13 +13,11 @@ public class NewCameraControlTest : CSharpClass
     {
         get
         {
-            // The argument must hold a GameObject. The setter stores a Transform, so reading back
-            // after setting would fail the cast.
             return ((GameObject)m_args["rotateAxis"]).transform;
         }
         set
         {
-            m_args["rotateAxis"] = value;
+            m_args["rotateAxis"] = value.gameObject;
         }
     }
 

@@ -312,11 +312,11 @@ public class NewCameraTypeTrans : CSharpClass
 			
 			if (m_TypeNow != 0)
 			{
-				gameObject.GetComponent<LuaMono>().CallVoidFunction("SetSandDec", new object[]{4.5f, 0.4f});
+				Common.GetLuaMonoComp(gameObject, "NewCameraControlTest").CallVoidFunction("SetSandDec", new object[]{4.5f, 0.4f});
 			}
 			else
 			{
-				gameObject.GetComponent<LuaMono>().CallVoidFunction("SetSandDec", new object[]{1.5f, 0.3f});
+				Common.GetLuaMonoComp(gameObject, "NewCameraControlTest").CallVoidFunction("SetSandDec", new object[]{1.5f, 0.3f});
 			}
 		}
 		

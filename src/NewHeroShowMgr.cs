@@ -1,4 +1,4 @@
-using System;
+using UnityEngine;
 
 namespace Prj303.MapEx
 {
@@ -8,6 +8,8 @@ namespace Prj303.MapEx
 	public class NewHeroShowMgr
 	{
 		private static NewHeroShowMgr m_instance;
+		private GameObject m_stage;
+		private GameObject m_hero;
 
 		public static NewHeroShowMgr getInstance()
 		{
@@ -16,24 +18,43 @@ namespace Prj303.MapEx
 			return m_instance;
 		}
 
+		GameObject GetStage()
+		{
+			if (m_stage == null)
+				m_stage = GameObject.Find("HeroStage");
+			return m_stage;
+		}
+
 		public void ShowHeroStage()
 		{
-			throw new NotImplementedException();
+			GetStage().SetActive(true);
 		}
 
 		public void HideHeroStage()
 		{
-			throw new NotImplementedException();
+			GetStage().SetActive(false);
 		}
 
+		/// <summary>
+		/// info[0] names the hero prefab under _GameObject/Hero/; it replaces the hero on the stage.
+		/// </summary>
 		public void SwitchHero(string[] info)
 		{
-			throw new NotImplementedException();
+			if (m_hero != null)
+				Object.Destroy(m_hero);
+			m_hero = Object.Instantiate(Resources.Load("_GameObject/Hero/" + info[0])) as GameObject;
+			m_hero.transform.parent = GetStage().transform;
+			m_hero.transform.localPosition = Vector3.zero;
+			m_hero.transform.localRotation = Quaternion.identity;
 		}
 
+		/// <summary>
+		/// info[0] is the state the hero's Animator plays.
+		/// </summary>
 		public void PlayAnim(string[] info)
 		{
-			throw new NotImplementedException();
+			if (m_hero != null)
+				m_hero.GetComponentInChildren<Animator>().Play(info[0]);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using System;
+using UnityEngine;
 
 namespace Prj303.MapEx
 {
@@ -8,6 +8,7 @@ namespace Prj303.MapEx
 	public class UIBackgroundMgr
 	{
 		private static UIBackgroundMgr m_instance;
+		private GameObject m_curCameraGroup;
 
 		public static UIBackgroundMgr getInstance()
 		{
@@ -16,9 +17,15 @@ namespace Prj303.MapEx
 			return m_instance;
 		}
 
+		/// <summary>
+		/// The group is kept once found, since an inactive group can no longer be found by name.
+		/// </summary>
 		public void SetCurCameraGroupActive(bool active)
 		{
-			throw new NotImplementedException();
+			if (m_curCameraGroup == null)
+				m_curCameraGroup = GameObject.Find("CameraGroup");
+			if (m_curCameraGroup != null)
+				m_curCameraGroup.SetActive(active);
 		}
 	}
 }

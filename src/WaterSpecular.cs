@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,8 +5,15 @@ using UnityEngine;
 /// </summary>
 public class WaterSpecular : MonoBehaviour
 {
+	public Transform specularLight;
+
+	/// <summary>
+	/// The highlight follows the view: the water's material gets the half vector between the light and the
+	/// main camera's view direction.
+	/// </summary>
 	public void forceUpdate()
 	{
-		throw new NotImplementedException();
+		Vector3 half = (-specularLight.forward - Camera.main.transform.forward).normalized;
+		renderer.sharedMaterial.SetVector("_SpecularDir", half);
 	}
 }
