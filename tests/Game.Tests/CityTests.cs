@@ -142,4 +142,14 @@ public class CityTests
         run.Do("HideHeroIcon");
         Assert.False(head.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TypeBlendSnapsToTheLowViewAndSetsTheControlsInertia()
+    {
+        var run = City(":call CameraGroup NewCameraTypeTrans TypeControl 5.0", ":call CameraGroup NewCameraTypeTrans AttachToRightCamera");
+        for (int i = 0; i < 30; i++)
+            run.Do(":call CameraGroup NewCameraTypeTrans UpdateAttachToCamera");
+        Assert.Equal(Find("CameraGroup/CameraLow").position, Camera.main.transform.position);
+        Assert.Equal(0.3f, (float)Common.GetLuaMonoComp(GameObject.Find("CameraGroup"), "NewCameraControlTest").m_script.m_args["decT"]);
+    }
 }
