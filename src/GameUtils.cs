@@ -71,13 +71,18 @@ public static class GameUtils
 		throw new NotImplementedException();
 	}
 
+	// The server's clock (seconds) when it was last set, and the game's real time then.
+	static double m_serverTime;
+	static float m_serverTimeSetAt;
+
 	public static void SetServerTime(double time)
 	{
-		throw new NotImplementedException();
+		m_serverTime = time;
+		m_serverTimeSetAt = Time.realtimeSinceStartup;
 	}
 
 	public static double GetServerTime()
 	{
-		throw new NotImplementedException();
+		return m_serverTime + (Time.realtimeSinceStartup - m_serverTimeSetAt);
 	}
 }

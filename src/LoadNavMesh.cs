@@ -1,4 +1,5 @@
-using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,8 +13,39 @@ public class LoadNavMesh : MonoBehaviour
 	public bool isFTE;
 	public bool isRoleDone;
 
+	// Resources paths of the hero prefabs that the hero stage shows (inspector).
+	public string[] heroPrefabPaths = new string[0];
+	public List<Object> m_heroPrefabs = new List<Object>();
+
+	void Update()
+	{
+		// The tutorial map needs no role; the world map needs the role's map type.
+		if (isBegin && (isFTE || isRoleDone))
+		{
+			isRoleDone = false;
+			if (!Loading.isLoadingDataDone)
+				Debug.Log("LoadNavMesh: data loaded" + (isFTE ? " (tutorial)" : " for map type " + RoleMgr.CurrentRole.mapType));
+			Loading.isLoadingDataDone = true;
+		}
+	}
+
+	/// <summary>
+	/// Loads the hero prefabs from index type on, one a frame.
+	/// </summary>
 	public void LoadHeroPrefabs(int type)
 	{
-		throw new NotImplementedException();
+		StartCoroutine(LoadHeroes(type));
+	}
+
+	IEnumerator LoadHeroes(int first)
+	{
+		for (int i = first; i < heroPrefabPaths.Length; i++)
+		{
+			Object prefab = Resources.Load(heroPrefabPaths[i]);
+			if (prefab != null && !m_heroPrefabs.Contains(prefab))
+				m_heroPrefabs.Add(prefab);
+			yield return null;
+		}
+		Debug.Log("LoadNavMesh: " + m_heroPrefabs.Count + " hero prefabs loaded");
 	}
 }

@@ -57,9 +57,10 @@ public class LuaMessageMgr
                 // must run before it is loaded.
                 ResourceMgr.GetInstance().ReleaseAll();
                 Loading.SetLoadLevel(arg);
-                // The loading scene is added additively only when it is not already the loaded
-                // level, so a repeated LoadLevel does not stack a second copy of it.
-                if (Application.loadedLevelName != "Game_02_Load")
+                // The loading scene is added additively only when its Loading is not already there,
+                // so a repeated LoadLevel does not stack a second copy of it (an additive load does
+                // not change loadedLevelName).
+                if (GameObject.FindObjectOfType(typeof(Loading)) == null)
                 {
                     Application.LoadLevelAdditive("Game_02_Load");
                 }

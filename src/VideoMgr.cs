@@ -1,4 +1,4 @@
-using System;
+using UnityEngine;
 
 namespace Prj303.MapEx
 {
@@ -16,9 +16,12 @@ namespace Prj303.MapEx
 			return m_instance;
 		}
 
+		/// <summary>
+		/// Plays the movie at uri (a StreamingAssets file or a URL) full screen; a touch skips it.
+		/// </summary>
 		public void Play(string uri)
 		{
-			throw new NotImplementedException();
+			Handheld.PlayFullScreenMovie(uri, Color.black, FullScreenMovieControlMode.CancelOnInput);
 		}
 	}
 }

@@ -34,9 +34,12 @@ public class WorldMapMgr
 	public List<ForDemoFakeBase> m_allIconWarPointEnemy = new List<ForDemoFakeBase>();
 	public List<ForDemoFakeBase> m_allIconWarThird = new List<ForDemoFakeBase>();
 
+	/// <summary>
+	/// The scene of a map type; only type 0 has its own (Game_04_Map), others give string.Empty.
+	/// </summary>
 	public static string GetMapName(int mapType)
 	{
-		throw new NotImplementedException();
+		return mapType == 0 ? "Game_04_Map" : string.Empty;
 	}
 
 	public void Update()
@@ -184,9 +187,12 @@ public class WorldMapMgr
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// The map's points read the flag each frame and hide their parts during a battle (pointRoot holds it).
+	/// </summary>
 	public void HideObjForBattle(bool hide, GameObject pointRoot = null)
 	{
-		throw new NotImplementedException();
+		hideObjectForBattle = hide;
 	}
 
 	public void DestroyPoint(GameObject pointRoot)
@@ -194,8 +200,20 @@ public class WorldMapMgr
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Forgets what belonged to the map scene that is going away.
+	/// </summary>
 	public void OnMapUnload()
 	{
-		throw new NotImplementedException();
+		headquater = null;
+		needResume = false;
+		hideObjectForBattle = false;
+		isLoadOceanTile = ONLOADOCEANTILE.INIT;
+		m_allBase.Clear();
+		fordemo.Clear();
+		m_allFlagPoint.Clear();
+		m_allIconWarPointFriendly.Clear();
+		m_allIconWarPointEnemy.Clear();
+		m_allIconWarThird.Clear();
 	}
 }

@@ -65,7 +65,19 @@ public class Harness
                 field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
             if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
-                type.TypeInitializer.Invoke(null, null);
+                RunTypeInitializer(type);
         }
+    }
+
+    /// <summary>
+    /// Runs the static constructor again (under .NET 10, TypeInitializer.Invoke does not run it a second time).
+    /// </summary>
+    static void RunTypeInitializer(Type type)
+    {
+        System.Reflection.Emit.DynamicMethod run = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+        System.Reflection.Emit.ILGenerator il = run.GetILGenerator();
+        il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+        il.Emit(System.Reflection.Emit.OpCodes.Ret);
+        run.Invoke(null, null);
     }
 }
