@@ -38,20 +38,6 @@ public class Database
 	/// <summary>
 	/// Loads (once) the prefabs at the asset paths of the asset bundle entry named category.
 	/// </summary>
-	public Object[] LoadPrefabs(string category)
-	{
-		Object[] prefabs;
-		if (!m_prefabs.TryGetValue(category, out prefabs))
-		{
-			AssetInfo[] assets = AssetBundleInfo.FindAssetBundleByName(category).Assets;
-			prefabs = new Object[assets.Length];
-			for (int i = 0; i < assets.Length; i++)
-				prefabs[i] = Resources.Load(assets[i].Path);
-			m_prefabs[category] = prefabs;
-		}
-		return prefabs;
-	}
-
 	public void UnLoadPrefabs(string category)
 	{
 		m_prefabs.Remove(category);

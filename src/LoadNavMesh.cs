@@ -15,12 +15,11 @@ public class LoadNavMesh : MonoBehaviour
 
 	// Resources paths of the hero prefabs that the hero stage shows (inspector).
 	public string[] heroPrefabPaths = new string[0];
-	public List<Object> m_heroPrefabs = new List<Object>();
 
 	void Update()
 	{
 		// The tutorial map needs no role; the world map needs the role's map type.
-		if (isBegin && (isFTE || isRoleDone))
+		if (isBegin && (isFTE || isRoleDone || RoleMgr.CurrentRole.playerID != 0))
 		{
 			isRoleDone = false;
 			if (!Loading.isLoadingDataDone)
@@ -30,7 +29,7 @@ public class LoadNavMesh : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Loads the hero prefabs from index type on, one a frame.
+	/// Loads the hero prefabs from index type on, one a frame, into the database's "hero" prefabs.
 	/// </summary>
 	public void LoadHeroPrefabs(int type)
 	{
@@ -39,13 +38,15 @@ public class LoadNavMesh : MonoBehaviour
 
 	IEnumerator LoadHeroes(int first)
 	{
+		List<Object> heroes = new List<Object>();
 		for (int i = first; i < heroPrefabPaths.Length; i++)
 		{
 			Object prefab = Resources.Load(heroPrefabPaths[i]);
-			if (prefab != null && !m_heroPrefabs.Contains(prefab))
-				m_heroPrefabs.Add(prefab);
+			if (prefab != null)
+				heroes.Add(prefab);
 			yield return null;
 		}
-		Debug.Log("LoadNavMesh: " + m_heroPrefabs.Count + " hero prefabs loaded");
+		Database.Instance.m_prefabs["hero"] = heroes.ToArray();
+		Debug.Log("LoadNavMesh: " + heroes.Count + " hero prefabs loaded");
 	}
 }

@@ -25,15 +25,14 @@ public class RoleMgr {
 	/// </summary>
 	public void UpdateRoleInfo(string[] args)
 	{
-		long oldPlayerID = playerID;
 		playerID = long.Parse(args[0]);
 		name = args[1];	
 		pos = int.Parse(args[2]);
 		int newMapType = int.Parse(args[3]);		
 		unionID = long.Parse(args[4]);
 				
-		// A map change or a new player flags the loader.
-		if(mapType != newMapType || oldPlayerID != playerID)
+		// Only a map change flags the loader, so a first update to map 0 flags nothing.
+		if(mapType != newMapType)
 		{
 			mapType = newMapType;
 			GameObject obj = GameObject.Find("LoadNavMesh(Clone)");

@@ -44,8 +44,10 @@ public class DataTests
         Assert.Null(AssetBundleInfo.FindAssetBundleByName("none"));
         Assert.True(run.Logged("Unknown Database Entry type: Nope"));
 
-        Assert.Equal("LoadNavMesh", Database.Instance.LoadPrefabs("hero")[0].name);
-        Database.Instance.UnLoadPrefabs("hero");
+        Application.LoadLevel("Game_03_City");
+        run.Do("StartLoadHeroStage", ":frames 4");
+        Assert.True(Database.Instance.m_prefabs.ContainsKey("hero"));
+        run.Do("SetConst SA_HeroRotaDirection\\1ShowHeroRota\\11", "SetConst SA_HeroRotaDirection\\1HideHeroRota\\12", "HeroRota 2");
         Assert.False(Database.Instance.m_prefabs.ContainsKey("hero"));
     }
 

@@ -112,10 +112,11 @@ public class MessagesTests
     }
 
     [Fact]
-    public void AFirstRoleOnMapZeroAlsoTellsTheLoader()
+    public void AFirstRoleOnMapZeroStillLetsTheLoaderFinish()
     {
-        new Harness().Do("UpdateRoleInfo 5\\1A\\10\\10\\10");
-        Assert.True(GameObject.Find("LoadNavMesh(Clone)").GetComponent<LoadNavMesh>().isRoleDone);
+        new Harness().Do("SVNVersion 1", "UpdateRoleInfo 5\\1A\\10\\10\\10", ":frames 2");
+        Assert.False(GameObject.Find("LoadNavMesh(Clone)").GetComponent<LoadNavMesh>().isRoleDone);
+        Assert.True(Loading.isLoadingDataDone);
     }
 
     [Fact]
@@ -152,7 +153,7 @@ public class MessagesTests
         Assert.False(run.Logged("FTE01"));
         run.Do("TutorialLoad", "StartLoadHeroStage", ":frames 4");
         Assert.True(run.Logged("Level 'FTE01' couldn't be loaded"));
-        Assert.Equal(2, GameObject.Find("LoadNavMesh(Clone)").GetComponent<LoadNavMesh>().m_heroPrefabs.Count);
+        Assert.Equal(2, Database.Instance.m_prefabs["hero"].Length);
     }
 
     [Fact]
