@@ -39,6 +39,12 @@ public class CityShootMissile : ShootBase
 		GameObject bullet = PoolManager.Spawn("skillmissile");
 		// All pooled missiles sit under one shared parent object made by the first instance.
 		bullet.transform.parent = allBullets.transform;
+		SkillMissile missile = bullet.GetComponent<SkillMissile>();
+		if (target != null) {
+			missile.enemyCombat.Add(target.GetComponent<CombatComponent>());
+			missile.m_damage.Add(damage);
+		}
+		missile.Init(m_shootPoint.position, target, m_speed, false, Vector3.zero, 0f, damage > 0);
 		SoundManager.PlayRandom2DSound("sfx_bat_destroyer_fire",false,4);
 	}
 	

@@ -61,9 +61,8 @@ public class CityShootShell : ShootBase
 	public override void ShootTargetByAnim(int shootindex)
 	{
 		if (m_target == null) {
-			// Without a target the idle animation is played, but this method goes on to spawn a
-			// shell.
 			this.GetComponent<CombatComponent>().playIdle();
+			return;
 		}
 
 		Transform shootpoint = m_shootPoint;

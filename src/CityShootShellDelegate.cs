@@ -14,7 +14,6 @@ public class CityShootShellDelegate : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-	    Reset();
 	}
 
 	void Awake()

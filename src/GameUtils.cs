@@ -18,17 +18,17 @@ public static class GameUtils
 
 	public static float CalcRotateAngleBetween(Vector3 from, Vector3 to)
 	{
-		throw new NotImplementedException();
+		return Mathf.DeltaAngle(Mathf.Atan2(from.x, from.z) * Mathf.Rad2Deg, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
 	}
 
 	public static int TransTo2DFlashX(int x)
 	{
-		throw new NotImplementedException();
+		return x;
 	}
 
 	public static int TransTo2DFlashY(int y)
 	{
-		throw new NotImplementedException();
+		return Screen.height - y;
 	}
 
 	public static float TransFlashXToScreen(float x)
@@ -43,7 +43,8 @@ public static class GameUtils
 
 	public static void SetVisible(GameObject go, bool visible)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true))
+			r.enabled = visible;
 	}
 
 	public static Transform TraverseFindChildObj(Transform root, string name)

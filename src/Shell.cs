@@ -130,7 +130,10 @@ public class Shell : MonoBehaviour
 		float despawnTime = 0.5f;
 		GameUtils.SetVisible (m_shellMesh, false);
 		follow_particle.particleSystem.Stop();
-		if (enemyCombat == null) return;
+		if (enemyCombat == null) {
+			PoolManager.Despawn (gameObject, despawnTime);
+			return;
+		}
 		if (isForceMiss || m_damage <= 0) {
 			if(enemyCombat.m_isShield){
 				enemyCombat.shieldAttacked();

@@ -31,7 +31,7 @@ public class ShootBullets_out : ShootBase {
 		}
 		
 		shootparticle.Play ();
-		GameObject tmpBullet = PoolManager.Spawn ("shell");
+		GameObject tmpBullet = PoolManager.Spawn ("bullet");
 		tmpBullet.transform.parent = allBullets.transform;
 		tmpBullet.GetComponent<Bullet>().Init(shootPoint.position, target, 2, damage, null);
 		base.GetComponent<CombatComponent_out>().playShoot();

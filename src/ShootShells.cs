@@ -145,11 +145,10 @@ public class ShootShells : ShootBase {
 
 	public override void ShootTargetByAnim (int shootindex)
 	{
-		// No return follows, so with a null target the shell is still spawned and pooled but not
-		// initialised.
 		if(m_target == null)
 		{
 			GetComponent<CombatComponent>().playIdle();
+			return;
 		}
 		
 		Transform point = shootPoints[shootindex];

@@ -131,6 +131,7 @@ public class SkillComponent : MonoBehaviour
     void Update()
     {
         UpdateNewShield();
+        UpdateSkill();
     }
 
     public void InitShield(GameObject shield, GameObject shieldattacker, GameObject shielddamage)
@@ -295,23 +296,16 @@ public class SkillComponent : MonoBehaviour
     {
         Vector3 pos = Vector3.zero;
         bool isinit = false;
+        int count = 0;
         if (isattacker)
         {
             for (int i = 0; i < shipCreator.AttackList.Count; i++)
             {
                 if (BattleConfig.isPosPrimary(shipCreator.AttackList[i].GetComponent<CombatComponent>().m_posIndex))
                 {
-                    // Each new ship is averaged with the result so far, so later ships weigh more.
-                    // With x positions 0, 4 and 8 the result is ((0 + 4) / 2 + 8) / 2 = 5.
-                    if (isinit)
-                    {
-                        pos = (pos + GameUtils.GetVector3NoHeight(shipCreator.AttackList[i].transform.position)) / 2;
-                    }
-                    else
-                    {
-                        pos = GameUtils.GetVector3NoHeight(shipCreator.AttackList[i].transform.position);
-                        isinit = true;
-                    }
+                    pos += GameUtils.GetVector3NoHeight(shipCreator.AttackList[i].transform.position);
+                    count++;
+                    isinit = true;
                 }
             }
         }
@@ -321,15 +315,9 @@ public class SkillComponent : MonoBehaviour
             {
                 if (BattleConfig.isPosPrimary(shipCreator.DefendList[i].GetComponent<CombatComponent>().m_posIndex))
                 {
-                    if (isinit)
-                    {
-                        pos = (pos + GameUtils.GetVector3NoHeight(shipCreator.DefendList[i].transform.position)) / 2;
-                    }
-                    else
-                    {
-                        pos = GameUtils.GetVector3NoHeight(shipCreator.DefendList[i].transform.position);
-                        isinit = true;
-                    }
+                    pos += GameUtils.GetVector3NoHeight(shipCreator.DefendList[i].transform.position);
+                    count++;
+                    isinit = true;
                 }
             }
         }
@@ -338,6 +326,10 @@ public class SkillComponent : MonoBehaviour
         if (!isinit)
         {
             Debug.LogError("mistake in set skill pos");
+        }
+        else
+        {
+            pos /= count;
         }
         transform.position = pos;
     }

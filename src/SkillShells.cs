@@ -205,20 +205,18 @@ public class SkillShells : MonoBehaviour
         m_speed = speed;
         m_xoff = xoff;
         transform.position = startPos;
-        // The sideways offset uses the rotation the shell had before LookAt below turns it toward
-        // the impact point.
+        m_impactPoint = GameUtils.GetVector3NoHeight(target.position);
+        transform.LookAt(GameUtils.GetVector3AssinHeight(m_impactPoint, transform.position.y));
         transform.position = transform.position + transform.right * xoff;
         m_scaleMax = scaleMax;
 
         Vector2 random = UnityEngine.Random.insideUnitCircle;
-        m_impactPoint = GameUtils.GetVector3NoHeight(target.position);
         transform.LookAt(GameUtils.GetVector3AssinHeight(m_impactPoint, transform.position.y));
 
         m_target = target;
         mytransform = transform;
 
-        // Flight time is measured from startPos, not from the offset position.
-        m_lifetime = (GameUtils.GetVector3AssinHeight(m_impactPoint, transform.position.y) - startPos).magnitude / m_speed;
+        m_lifetime = (GameUtils.GetVector3AssinHeight(m_impactPoint, transform.position.y) - transform.position).magnitude / m_speed;
         // Chosen so height reaches 0 exactly at m_lifetime despite the upward start. Height 10,
         // vSpeed 5, T = 2 give m_vAcc = -2*(10 + 10)/4 = -10; then 10 + 10 - 0.5*10*4 = 0, with
         // the peak at t = 0.5.

@@ -19,7 +19,7 @@ public class TutorialMgr
 
 	public bool isInTutorialMapBattle()
 	{
-		throw new NotImplementedException();
+		return m_tutorialMap != null;
 	}
 
 	public void removeTroopInfo(int side)
