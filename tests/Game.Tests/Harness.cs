@@ -65,7 +65,14 @@ public class Harness
                 field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
             if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
-                type.TypeInitializer.Invoke(null, null);
+            {
+                // ConstructorInfo.Invoke does not run a type initializer again; a direct call does.
+                System.Reflection.Emit.DynamicMethod rerun = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+                System.Reflection.Emit.ILGenerator il = rerun.GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                rerun.Invoke(null, null);
+            }
         }
     }
 }
