@@ -6,12 +6,6 @@ using UnityEngine;
 /// </summary>
 public static class GameUtils
 {
-	// The Flash stage that the 2D layer draws on.
-	private const int k_flashWidth = 960;
-	private const int k_flashHeight = 640;
-	private static double s_serverTime;
-	private static float s_serverTimeAt;
-
 	public static Vector3 GetVector3NoHeight(Vector3 v)
 	{
 		return new Vector3(v.x, 0, v.z);
@@ -24,34 +18,41 @@ public static class GameUtils
 
 	public static float CalcRotateAngleBetween(Vector3 from, Vector3 to)
 	{
-		throw new NotImplementedException();
+		return Mathf.DeltaAngle(Mathf.Atan2(from.x, from.z) * Mathf.Rad2Deg, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
 	}
 
 	public static int TransTo2DFlashX(int x)
 	{
-		return x * k_flashWidth / Screen.width;
+		return x;
 	}
 
 	public static int TransTo2DFlashY(int y)
 	{
-		return (Screen.height - y) * k_flashHeight / Screen.height;
+		return Screen.height - y;
 	}
 
+	/// <summary>
+	/// Flash stage coordinates (1920 x 1080, y down) to screen pixels (y up).
+	/// </summary>
 	public static float TransFlashXToScreen(float x)
 	{
-		throw new NotImplementedException();
+		return x * Screen.width / 1920.0f;
 	}
 
 	public static float TransFlashYToScreen(float y)
 	{
-		throw new NotImplementedException();
+		return (1080.0f - y) * Screen.height / 1080.0f;
 	}
 
 	public static void SetVisible(GameObject go, bool visible)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true))
+			r.enabled = visible;
 	}
 
+	/// <summary>
+	/// The first transform of that name below root, depth first, or null.
+	/// </summary>
 	public static Transform TraverseFindChildObj(Transform root, string name)
 	{
 		foreach (Transform child in root)
@@ -65,16 +66,12 @@ public static class GameUtils
 
 	public static Transform TraverseFindChildObjByName(Transform root, string name)
 	{
-		return root.name == name ? root : TraverseFindChildObj(root, name);
+		throw new NotImplementedException();
 	}
 
 	public static void ReplaceMaterial(Transform root, Material oldMat, Material newMat)
 	{
-		foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
-		{
-			if (r.sharedMaterial == oldMat)
-				r.sharedMaterial = newMat;
-		}
+		throw new NotImplementedException();
 	}
 
 	public static void ChangeLayersRecursively(Transform root, string layerName)
@@ -87,14 +84,18 @@ public static class GameUtils
 		throw new NotImplementedException();
 	}
 
+	// The server's clock (seconds) when it was last set, and the game's real time then.
+	static double m_serverTime;
+	static float m_serverTimeSetAt;
+
 	public static void SetServerTime(double time)
 	{
-		s_serverTime = time;
-		s_serverTimeAt = Time.time;
+		m_serverTime = time;
+		m_serverTimeSetAt = Time.realtimeSinceStartup;
 	}
 
 	public static double GetServerTime()
 	{
-		return s_serverTime + (Time.time - s_serverTimeAt);
+		return m_serverTime + (Time.realtimeSinceStartup - m_serverTimeSetAt);
 	}
 }

@@ -18,7 +18,6 @@ public class TutorialMapBattle : MonoBehaviour
 	public GameObject m_spy;
 	public GameObject m_skill;
 	public Animator m_battleCamera;
-	public bool m_inBattle;
 	public bool m_cameraFollow;
 	private int m_battleIndex = -1;
 
@@ -51,13 +50,11 @@ public class TutorialMapBattle : MonoBehaviour
 	public void SetMonsterDead()
 	{
 		m_monster.SetActive(false);
-		m_inBattle = false;
 	}
 
 	public void SetEliteDead()
 	{
 		m_elite.SetActive(false);
-		m_inBattle = false;
 	}
 
 	public void CreateEliteMonster()
@@ -94,7 +91,6 @@ public class TutorialMapBattle : MonoBehaviour
 	public void TutorialEnterBattleLua(int battle)
 	{
 		m_battleIndex = battle;
-		m_inBattle = true;
 		m_cameraFollow = true;
 		m_battleCamera.enabled = true;
 	}
@@ -123,7 +119,6 @@ public class TutorialMapBattle : MonoBehaviour
 
 	public void SetTutorialMapEnd()
 	{
-		m_inBattle = false;
 		m_battleIndex = -1;
 		Destroy(gameObject);
 	}

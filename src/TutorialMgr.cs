@@ -19,7 +19,7 @@ public class TutorialMgr
 
 	public bool isInTutorialMapBattle()
 	{
-		return m_tutorialMap != null && m_tutorialMap.m_inBattle;
+		return m_tutorialMap != null;
 	}
 
 	public void removeTroopInfo(int side)

@@ -42,12 +42,10 @@ public class Harness
     }
 
     /// <summary>
-    /// Sets every static field of the project's classes back to its start value, so that each test boots a fresh
-    /// process state.
+    /// Sets every static field of the project's classes back to its start value (static initializers run again),
+    /// so that each test boots a fresh process state.
     /// </summary>
-    static readonly Dictionary<FieldInfo, object> s_startValues = new Dictionary<FieldInfo, object>();
-
-    static void ResetStatics(Assembly assembly)
+    static unsafe void ResetStatics(Assembly assembly)
     {
         foreach (Type type in assembly.GetTypes())
         {
@@ -55,23 +53,11 @@ public class Harness
                 continue;
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsLiteral)
-                    continue;
-                if (field.IsInitOnly)
-                {
-                    System.Collections.IDictionary dict = field.GetValue(null) as System.Collections.IDictionary;
-                    if (dict != null)
-                        dict.Clear();
-                    continue;
-                }
-                // A value or string keeps the value it first had (its initializer); the type initializer cannot be re-run.
-                object start;
-                if (!s_startValues.TryGetValue(field, out start))
-                    s_startValues[field] = start = field.FieldType.IsValueType || field.FieldType == typeof(string) ? field.GetValue(null) : null;
-                field.SetValue(null, start);
+                if (!field.IsLiteral && !field.IsInitOnly)
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
-            if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
-                type.TypeInitializer.Invoke(null, null);
+            if (type.TypeInitializer != null)
+                ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
         }
     }
 }
