@@ -850,9 +850,8 @@ public class BattleObjCreator : MonoBehaviour
 						realDamage = 0;
 						if (AttackDamages[loopAIndex] == 0)
 						{   
-							// The pointer only advances while it is below AttackList.Count - 1, so
-							// it is bounded by the boat list rather than by AttackIndexs.
-							if (loopAIndex < AttackList.Count - 1)
+							// The pointer stays on the last entry once it is spent.
+							if (loopAIndex < AttackIndexs.Count - 1)
 							{
 								loopAIndex++;
 							}
@@ -1002,7 +1001,7 @@ public class BattleObjCreator : MonoBehaviour
 							realDamage = 0;
 							if (DefendDamages[loopBIndex] == 0)
 							{  
-								if (loopBIndex < AttackList.Count - 1)
+								if (loopBIndex < DefendIndexs.Count - 1)
 								{
 									loopBIndex++;
 								}
@@ -1253,6 +1252,10 @@ public class BattleObjCreator : MonoBehaviour
 
 	private void Awake()
 	{
+		if (ShipTypePrefabs == null)
+		{
+			InitShipTypePrefabs();
+		}
 		AttackPosObj = new Transform[AttackPos.Count];
 		DefendPosObj = new Transform[DefendPos.Count];
 		// Both counts start at 13, the same as the ShipTypePrefabs array length.
@@ -1709,9 +1712,12 @@ public class BattleObjCreator : MonoBehaviour
 			curDefendHp += DefendList[i].GetComponent<CombatComponent>().m_hp;
 		}
 		// The bar sends the defender share as a whole percent of all HP on the field. Example: 300
-		// defend and 700 attack gives 30. If both sides are at 0 HP, the float division gives NaN
-		// before the int cast.
-		int per = (int)((float)curDefendHp / (float)(curAttackHp + curDefendHp) * 100);
+		// defend and 700 attack gives 30. With no HP on the field it is 0.
+		int per = 0;
+		if (curAttackHp + curDefendHp != 0)
+		{
+			per = (int)((float)curDefendHp / (float)(curAttackHp + curDefendHp) * 100);
+		}
 		LuaMessageMgr.SendMessage("UpdateNewHpBar", per.ToString() + HpSplit + curAttackHp + HpSplit + curDefendHp);
 	}
 	#endregion

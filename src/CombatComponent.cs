@@ -38,9 +38,7 @@ public class CombatComponent : MonoBehaviour {
 
     public bool CheckCanPlayMissP()
     {
-        // Uses <= against the cap, so one more effect than m_missPCount can be running (up to 5
-        // with a cap of 4).
-        if (m_missPNow <= m_missPCount)
+        if (m_missPNow < m_missPCount)
         {
             return true;
         }

@@ -75,8 +75,7 @@ public class CombatComponent_out : MonoBehaviour {
 
 	public void playHurt ()
 	{
-		// Reads MoveComponent rather than MoveComponent_out, so that component has to be present.
-		if (GetComponent<MoveComponent>().m_state != AnimationState.ATTACK)
+		if (GetComponent<MoveComponent_out>().m_state != AnimationState.ATTACK)
 			return;
 		if (m_anim != null) {
 			m_anim.Play ("Hurt");

@@ -26,7 +26,8 @@ public static class Common
 
 	public static void SetObjectVisible(Transform root, bool visible)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
+			r.enabled = visible;
 	}
 
 	public static void TraverseSetLayer(GameObject go, int layer)

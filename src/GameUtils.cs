@@ -16,19 +16,25 @@ public static class GameUtils
 		return new Vector3(v.x, y, v.z);
 	}
 
+	/// <summary>
+	/// Signed degrees about Y from one direction to the other, seen from above; above 0 is clockwise.
+	/// </summary>
 	public static float CalcRotateAngleBetween(Vector3 from, Vector3 to)
 	{
-		throw new NotImplementedException();
+		return Mathf.Atan2(from.z * to.x - from.x * to.z, from.x * to.x + from.z * to.z) * Mathf.Rad2Deg;
 	}
 
+	/// <summary>
+	/// Screen pixels to the Flash stage, which spans the screen with y going down.
+	/// </summary>
 	public static int TransTo2DFlashX(int x)
 	{
-		throw new NotImplementedException();
+		return x;
 	}
 
 	public static int TransTo2DFlashY(int y)
 	{
-		throw new NotImplementedException();
+		return Screen.height - y;
 	}
 
 	public static float TransFlashXToScreen(float x)

@@ -22,8 +22,10 @@ public class SkillShootMissiles : MonoBehaviour
 		throw new NotImplementedException();
 	}
 
+	public bool m_needUpdate;
+
 	public void SetNeedUpdate(bool need)
 	{
-		throw new NotImplementedException();
+		m_needUpdate = need;
 	}
 }

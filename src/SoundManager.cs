@@ -45,18 +45,34 @@ public class SoundManager
 		throw new NotImplementedException();
 	}
 
+	private static AudioSource s_battleBGM;
+
 	public static void PlayBattleBGM()
 	{
-		throw new NotImplementedException();
+		PlayBattleMusic("m_battle");
 	}
 
 	public static void StopBattleBGM()
 	{
-		throw new NotImplementedException();
+		if (s_battleBGM != null)
+			s_battleBGM.Stop();
 	}
 
 	public void MPlayBattleRetreatBGM()
 	{
-		throw new NotImplementedException();
+		PlayBattleMusic("m_battle_retreat");
+	}
+
+	static void PlayBattleMusic(string name)
+	{
+		if (s_battleBGM == null)
+		{
+			GameObject go = new GameObject("BattleBGM");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			s_battleBGM = go.AddComponent<AudioSource>();
+		}
+		s_battleBGM.clip = Resources.Load("Sounds/SoundData/" + name) as AudioClip;
+		s_battleBGM.loop = true;
+		s_battleBGM.Play();
 	}
 }

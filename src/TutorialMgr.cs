@@ -17,13 +17,18 @@ public class TutorialMgr
 
 	public TutorialMapBattle m_tutorialMap;
 
+	/// <summary>
+	/// The tutorial map battle runs while its map (FTE01) is there.
+	/// </summary>
 	public bool isInTutorialMapBattle()
 	{
-		throw new NotImplementedException();
+		return m_tutorialMap != null;
 	}
 
+	/// <summary>
+	/// A sunk ship of a side (1 attacker, 0 defender); the tutorial keeps no troop info outside its map battle.
+	/// </summary>
 	public void removeTroopInfo(int side)
 	{
-		throw new NotImplementedException();
 	}
 }

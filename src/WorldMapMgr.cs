@@ -166,32 +166,41 @@ public class WorldMapMgr
 
 	public void HideAllTroops()
 	{
-		throw new NotImplementedException();
+		foreach (Troop t in UnityEngine.Object.FindObjectsOfType(typeof(Troop)))
+			Common.SetObjectVisible(t.transform, false);
 	}
 
 	public void ShowAllTroops()
 	{
-		throw new NotImplementedException();
+		foreach (Troop t in UnityEngine.Object.FindObjectsOfType(typeof(Troop)))
+			Common.SetObjectVisible(t.transform, true);
 	}
 
 	public void HideAllText()
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase b in fordemo)
+			b.HideText();
 	}
 
 	public void ShowAllText()
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase b in fordemo)
+			b.ShowText();
 	}
 
 	public void HideObjForBattle(bool hide, GameObject pointRoot = null)
 	{
-		throw new NotImplementedException();
+		hideObjectForBattle = hide;
+		foreach (ForDemoFakeBase b in fordemo)
+		{
+			if (b.gameObject != pointRoot)
+				Common.SetObjectVisible(b.transform, !hide);
+		}
 	}
 
 	public void DestroyPoint(GameObject pointRoot)
 	{
-		throw new NotImplementedException();
+		PoolManager.Despawn(pointRoot);
 	}
 
 	public void OnMapUnload()

@@ -45,6 +45,8 @@ public class Harness
     /// Sets every static field of the project's classes back to its start value, so that each test boots a fresh
     /// process state.
     /// </summary>
+    static readonly Dictionary<FieldInfo, object> s_start = new Dictionary<FieldInfo, object>();
+
     static void ResetStatics(Assembly assembly)
     {
         foreach (Type type in assembly.GetTypes())
@@ -62,7 +64,10 @@ public class Harness
                         dict.Clear();
                     continue;
                 }
-                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                // The runtime runs a type initializer once only, so the values it gave are kept and put back.
+                if (!s_start.ContainsKey(field))
+                    s_start[field] = field.GetValue(null);
+                field.SetValue(null, s_start[field]);
             }
             if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
                 type.TypeInitializer.Invoke(null, null);

@@ -1,0 +1,186 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+    const string Tom = "CreateBoats 101\\1Tom\\14001002\\14\\1500\\1800\\11\\11\\10";
+    const string Ann = "CreateBoats 201\\1Ann\\14001002\\10\\1300\\1300\\13\\10\\10";
+
+    static void Add(string method, params object[] args)
+    {
+        typeof(Scenes).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+    }
+
+    /// <summary>
+    /// The map's camera rig and a headquarters point with a battle, as the map scene and the point pool give them,
+    /// with the camera pinched onto the point (CameraTypeTransWorld's ReadyToTransIn).
+    /// </summary>
+    static BattleObjCreator Map(Harness h)
+    {
+        Scenes.Make("MainCamera", null, go => { go.tag = "MainCamera"; go.AddComponent<Camera>().fieldOfView = 30; });
+        GameObject sea = Scenes.Make("sea_map", null, go => go.AddComponent<CreateOceanTile>().enabled = false);
+        GameObject group = Scenes.Make("CameraGroup", null, go =>
+        {
+            CameraTypeTransWorld t = go.AddComponent<CameraTypeTransWorld>();
+            t.CameraLow = Scenes.Make("Low", go.transform, c => c.AddComponent<Camera>().enabled = false).transform;
+            t.CameraNormal = t.CameraHigh = Scenes.Make("High", go.transform, c => c.AddComponent<Camera>().enabled = false).transform;
+            t.CameraHigh.position = new Vector3(0, 40, -30);
+            go.AddComponent<CameraControlWorld>().enabled = false;
+        });
+        typeof(CameraControlWorld).GetField("oceanTileControl", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(group.GetComponent<CameraControlWorld>(), sea.GetComponent<CreateOceanTile>());
+        Add("AddMapBattle");
+        GameObject hq = Scenes.Make("Headquarter", null, go => { go.AddComponent<ForDemoFakeBase>().battleID = 7; Add("AddHeadquarterBattle", go); });
+        CameraTypeTransWorld trans = group.GetComponent<CameraTypeTransWorld>();
+        trans.SetHeadquater(hq);
+        BattleObjCreator bc = WorldMapMgr.getInstance().headquater;
+        h.Do(":frames 1");
+        bc.ReadyToTransIn();
+        bc.camTrans = trans;
+        return bc;
+    }
+
+    static CombatComponent Ship(BattleObjCreator bc, int slot, bool attacker = true)
+    {
+        return (attacker ? bc.AttackPosObj : bc.DefendPosObj)[slot].GetComponent<CombatComponent>();
+    }
+
+    [Fact]
+    public void FleetsStandOnTheirSlotsWithTheirHp()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess");
+        CombatComponent tom = Ship(bc, 6);
+        Assert.Equal(bc.AttackPos[6].position, tom.transform.position);
+        Assert.True(tom.m_isMine && tom.m_hp == 500 && tom.m_maxHp == 800 && tom.m_boatType == 1);
+        Assert.Equal(300, Ship(bc, 2, false).m_hp);
+        Assert.Equal(0.01f, tom.transform.localScale.x, 3);
+    }
+
+    [Fact]
+    public void CameraFliesInToTheBattleAndBack()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess");
+        Assert.Equal(BattleObjCreator.CameraState.NormalToNear, bc.m_cameraState);
+        Assert.True(WorldMapMgr.getInstance().hideObjectForBattle && !swf2D.is3DTo2DEnable);
+        h.Do(":frames 31");
+        Assert.Equal(BattleObjCreator.CameraState.Near, bc.m_cameraState);
+        Assert.Equal(bc.nearCamera.position, Camera.main.transform.position);
+        Assert.True(GameObject.Find("sea_battle(Clone)") != null && !GameObject.Find("sea_map"));
+        Assert.Equal(1f, Ship(bc, 6).transform.localScale.x);
+        Assert.True(Ship(bc, 6).GetComponentInChildren<Renderer>().enabled && swf2D.is3DTo2DEnable);
+        h.Do("BackToMap", ":frames 31");
+        Assert.Equal(BattleObjCreator.CameraState.Normal, bc.m_cameraState);
+        Assert.False(WorldMapMgr.getInstance().hideObjectForBattle);
+        Assert.Empty(bc.AttackList);
+        Assert.Null(GameObject.Find("sea_battle(Clone)"));
+    }
+
+    [Fact]
+    public void DamageIsSharedAmongTheLivingEnemies()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31",
+            "StartRefreshDamage", "UpdateAttackerTroops 101\\14001002\\1450\\1350", "EndRefreshDamage");
+        Assert.True(h.Logged("adddamage index :6 damage:100"));
+        Assert.True(h.Logged("1 attacker:101 type:4001002 hp not equal") && h.Logged("Expected hp is450"));
+    }
+
+    [Fact]
+    public void HitsLowerHpButNeverSinkAShipAndDeathsRemoveIt()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31");
+        CombatComponent tom = Ship(bc, 6);
+        tom.addHp(-100);
+        Assert.Equal(400, tom.m_hp);
+        Assert.True(h.Sent("ShowHPAnim -100\u0001"));
+        tom.addHp(-9999);
+        Assert.Equal(1, tom.m_hp);
+        h.Do("SetConst SA_HeroHeadAnimState\\1Enemy_Boat_Destroyed\\13", "UpdateDeadBoat 201\\1-1", ":frames 2");
+        Assert.Empty(bc.DefendList);
+        Assert.Equal(12, bc.MainDefendCount);
+    }
+
+    [Fact]
+    public void MovesTakeTheTroopAlongItsPathOverItsTime()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31", "MoveToP2 101\\16\\114\\10\\12000");
+        MoveComponent move = Ship(bc, 6).GetComponent<MoveComponent>();
+        Assert.Equal(MoveComponent.MOVE_STATUS.MOVETOP2, move.m_state);
+        h.Do(":frames 30");
+        Vector3 half = Vector3.Lerp(bc.AttackPos[6].position, bc.AttackPos[14].position, 0.5f);
+        Assert.True(Vector3.Distance(half, move.transform.position) < 0.2f);
+        h.Do(":frames 31", "RetreatInBattle 101\\10\\10");
+        Assert.Equal(bc.AtkRetreatPos[0].position, move.transform.position);
+        Assert.True(h.Logged("retreat id:101"));
+    }
+
+    [Fact]
+    public void TurretsTurnOnlyWhileIdle()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31");
+        AimComponent aim = Ship(bc, 6).GetComponent<AimComponent>();
+        aim.GetComponent<MoveComponent>().m_state = MoveComponent.MOVE_STATUS.REINFORCE;
+        aim.StartAimTarget(bc.DefendPos[0]);
+        h.Do(":frames 10");
+        Assert.Equal(0f, aim.m_aimPart.localEulerAngles.y);
+        aim.GetComponent<MoveComponent>().m_state = MoveComponent.MOVE_STATUS.IDLE;
+        h.Do(":frames 10");
+        Assert.NotEqual(0f, aim.m_aimPart.localEulerAngles.y);
+    }
+
+    [Fact]
+    public void HpBarsAreSentEveryFrameInBattle()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31");
+        h.ToLua.Clear();
+        h.Do(":frames 1");
+        Assert.Contains("UpdateNewHpBar 37\u0001500\u0001300", h.ToLua);
+        Assert.True(h.Sent("UpdateMyHPBar 62\u0001") && h.Sent("UpdateAllBar 0\u0001"));
+        bc.destroyAllAtkObj();
+        bc.destroyAllDefObj();
+        h.Do(":frames 1");
+        Assert.Contains("UpdateNewHpBar 0\u00010\u00010", h.ToLua);
+    }
+
+    [Fact]
+    public void DialogFollowsTheShipAndSurrenderFlagGoesOnTheFlyOut()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31", "CreateDialog 101\\12001\\15", ":frames 2");
+        Assert.True(h.Sent("ShowBoatDialog 101\u00012\u00015\u0001") && h.Sent("UpdateBoatDialog 101\u0001"));
+        h.Do(":frames 105");
+        Assert.True(h.Sent("HideBoatDialog 101"));
+        h.Do("DefendSurrender");
+        Assert.NotNull(GameObject.Find("surrender(Clone)"));
+        h.Do("BackToMap", ":frames 1");
+        Assert.Null(GameObject.Find("surrender(Clone)"));
+    }
+
+    [Fact]
+    public void DamageShareStaysOnTheDamageEntries()
+    {
+        Harness h = new Harness();
+        Map(h);
+        h.Do("EnterBattleBegin", Tom, "CreateBoats 102\\1Bob\\14002001\\14\\1500\\1500\\11\\10\\10", Ann,
+            "CreateBoats 202\\1Cid\\14002001\\10\\1300\\1300\\13\\10\\10", "EnterBattleSuccess", ":frames 31",
+            "UpdateDeadBoat 102\\1-1", "StartRefreshDamage", "UpdateTroopsDamage 101\\14001000\\12",
+            "UpdateTroopsDamage 102\\14002000\\12", ":frames 1", "EndRefreshDamage");
+        Assert.False(h.Logged("adddamage index :6 damage:0"));
+        Assert.True(h.Logged("adddamage index :7 damage:2"));
+    }
+}
