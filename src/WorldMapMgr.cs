@@ -34,9 +34,12 @@ public class WorldMapMgr
 	public List<ForDemoFakeBase> m_allIconWarPointEnemy = new List<ForDemoFakeBase>();
 	public List<ForDemoFakeBase> m_allIconWarThird = new List<ForDemoFakeBase>();
 
+	/// <summary>
+	/// The scene of a map type; only type 0 has its own (Game_04_Map), others give string.Empty.
+	/// </summary>
 	public static string GetMapName(int mapType)
 	{
-		throw new NotImplementedException();
+		return mapType == 0 ? "Game_04_Map" : string.Empty;
 	}
 
 	public void Update()
@@ -188,14 +191,12 @@ public class WorldMapMgr
 			b.ShowText();
 	}
 
+	/// <summary>
+	/// The map's points read the flag each frame and hide their parts during a battle (pointRoot holds it).
+	/// </summary>
 	public void HideObjForBattle(bool hide, GameObject pointRoot = null)
 	{
 		hideObjectForBattle = hide;
-		foreach (ForDemoFakeBase b in fordemo)
-		{
-			if (b.gameObject != pointRoot)
-				Common.SetObjectVisible(b.transform, !hide);
-		}
 	}
 
 	public void DestroyPoint(GameObject pointRoot)
@@ -203,8 +204,20 @@ public class WorldMapMgr
 		PoolManager.Despawn(pointRoot);
 	}
 
+	/// <summary>
+	/// Forgets what belonged to the map scene that is going away.
+	/// </summary>
 	public void OnMapUnload()
 	{
-		throw new NotImplementedException();
+		headquater = null;
+		needResume = false;
+		hideObjectForBattle = false;
+		isLoadOceanTile = ONLOADOCEANTILE.INIT;
+		m_allBase.Clear();
+		fordemo.Clear();
+		m_allFlagPoint.Clear();
+		m_allIconWarPointFriendly.Clear();
+		m_allIconWarPointEnemy.Clear();
+		m_allIconWarThird.Clear();
 	}
 }

@@ -42,12 +42,10 @@ public class Harness
     }
 
     /// <summary>
-    /// Sets every static field of the project's classes back to its start value, so that each test boots a fresh
-    /// process state.
+    /// Sets every static field of the project's classes back to its start value (static initializers run again),
+    /// so that each test boots a fresh process state.
     /// </summary>
-    static readonly Dictionary<FieldInfo, object> s_start = new Dictionary<FieldInfo, object>();
-
-    static void ResetStatics(Assembly assembly)
+    static unsafe void ResetStatics(Assembly assembly)
     {
         foreach (Type type in assembly.GetTypes())
         {
@@ -55,22 +53,11 @@ public class Harness
                 continue;
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsLiteral)
-                    continue;
-                if (field.IsInitOnly)
-                {
-                    System.Collections.IDictionary dict = field.GetValue(null) as System.Collections.IDictionary;
-                    if (dict != null)
-                        dict.Clear();
-                    continue;
-                }
-                // The runtime runs a type initializer once only, so the values it gave are kept and put back.
-                if (!s_start.ContainsKey(field))
-                    s_start[field] = field.GetValue(null);
-                field.SetValue(null, s_start[field]);
+                if (!field.IsLiteral && !field.IsInitOnly)
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
-            if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
-                type.TypeInitializer.Invoke(null, null);
+            if (type.TypeInitializer != null)
+                ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
         }
     }
 }
