@@ -169,22 +169,26 @@ public class WorldMapMgr
 
 	public void HideAllTroops()
 	{
-		throw new NotImplementedException();
+		foreach (Troop t in UnityEngine.Object.FindObjectsOfType(typeof(Troop)))
+			Common.SetObjectVisible(t.transform, false);
 	}
 
 	public void ShowAllTroops()
 	{
-		throw new NotImplementedException();
+		foreach (Troop t in UnityEngine.Object.FindObjectsOfType(typeof(Troop)))
+			Common.SetObjectVisible(t.transform, true);
 	}
 
 	public void HideAllText()
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase b in fordemo)
+			b.HideText();
 	}
 
 	public void ShowAllText()
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase b in fordemo)
+			b.ShowText();
 	}
 
 	/// <summary>
@@ -197,7 +201,7 @@ public class WorldMapMgr
 
 	public void DestroyPoint(GameObject pointRoot)
 	{
-		throw new NotImplementedException();
+		PoolManager.Despawn(pointRoot);
 	}
 
 	/// <summary>
