@@ -16,11 +16,17 @@ public static class GameUtils
 		return new Vector3(v.x, y, v.z);
 	}
 
+	/// <summary>
+	/// Signed degrees about Y from one direction to the other, seen from above; above 0 is clockwise.
+	/// </summary>
 	public static float CalcRotateAngleBetween(Vector3 from, Vector3 to)
 	{
 		return Mathf.DeltaAngle(Mathf.Atan2(from.x, from.z) * Mathf.Rad2Deg, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
 	}
 
+	/// <summary>
+	/// Screen pixels to the Flash stage, which spans the screen with y going down.
+	/// </summary>
 	public static int TransTo2DFlashX(int x)
 	{
 		return x;
@@ -32,16 +38,16 @@ public static class GameUtils
 	}
 
 	/// <summary>
-	/// Flash stage coordinates (1920 x 1080, y down) to screen pixels (y up).
+	/// The Flash stage back to screen pixels.
 	/// </summary>
 	public static float TransFlashXToScreen(float x)
 	{
-		return x * Screen.width / 1920.0f;
+		return x;
 	}
 
 	public static float TransFlashYToScreen(float y)
 	{
-		return (1080.0f - y) * Screen.height / 1080.0f;
+		return Screen.height - y;
 	}
 
 	public static void SetVisible(GameObject go, bool visible)

@@ -381,5 +381,8 @@ public class WorldMapMgr
 		m_allIconWarPointFriendly.Clear();
 		m_allIconWarPointEnemy.Clear();
 		m_allIconWarThird.Clear();
+		m_points.Clear();
+		m_updated.Clear();
+		m_troops.Clear();
 	}
 }
