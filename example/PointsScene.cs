@@ -4,9 +4,6 @@ public static partial class Scenes
 {
     static partial void AddMapPoints(); // declared by MapScene.cs once merged
 
-    // The battle parts of the headquarters point (a "Base" child with BattleObjCreator ...), added by the battle area.
-    static partial void AddHeadquarterBattle(GameObject headquarter);
-
     const string k_map = "_GameObject/Battle&Worldmap/";
 
     static partial void RegisterPoints()

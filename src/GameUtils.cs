@@ -72,12 +72,16 @@ public static class GameUtils
 
 	public static Transform TraverseFindChildObjByName(Transform root, string name)
 	{
-		throw new NotImplementedException();
+		return root.name == name ? root : TraverseFindChildObj(root, name);
 	}
 
 	public static void ReplaceMaterial(Transform root, Material oldMat, Material newMat)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
+		{
+			if (r.sharedMaterial == oldMat)
+				r.sharedMaterial = newMat;
+		}
 	}
 
 	public static void ChangeLayersRecursively(Transform root, string layerName)

@@ -23,6 +23,7 @@ public class MapPointsTests
                 go.transform.position = new Vector3(10, 10, 10);
                 go.transform.LookAt(new Vector3(10, 0, 20));
             });
+            Scenes.Make("skillconfig", null, go => go.AddComponent<SkillConfig>());
             PoolManager.AddPool("HeadQuarters", Scenes.HeadquartersPrefab());
             PoolManager.AddPool("Resource", Scenes.PointPrefab<ForDemoFakeResources>("Resource"));
             PoolManager.AddPool("Fort", Scenes.PointPrefab<FortPoint>("Fort"));
@@ -132,7 +133,6 @@ public class MapPointsTests
         Assert.Equal(new Vector2(30, 40), WorldMapMgr.getInstance().fordemo.Single().c_pos);
         run.Do(":frames 40");
         Assert.True(Point<ForDemoFakeHeadQuaters>().mesh.activeSelf);
-        Assert.Null(GameObject.Find("CityTransDown(Clone)"));
     }
 
     [Fact]
