@@ -19,31 +19,26 @@ public static partial class Scenes
             foreach (string type in new[] { "hovercraft", "destroyer", "gunboat", "submarine" })
             {
                 string name = type + tier;
-                EngineHost.RegisterResource(k_battlePrefabs + name, () => Ship(name, false));
+                EngineHost.RegisterResource(k_battlePrefabs + name, () => Ship(name));
             }
         }
-        EngineHost.RegisterResource(k_battlePrefabs + "cityboat", () => Ship("cityboat", true));
+        EngineHost.RegisterResource(k_battlePrefabs + "cityboat", () => Ship("cityboat"));
         EngineHost.RegisterResource("_GameObject/Water/sea_battle", () => Prefab("sea_battle", go => go.AddComponent<MeshRenderer>()));
     }
 
     /// <summary>
-    /// A ship: blank hull and turret, its hurt point, and the parts the battle code finds on it; the shooter is
-    /// the plain ShootBase (the city's is CityShootShell).
+    /// A ship: blank hull and turret, its hurt point, and the parts the battle code finds on it, armed by its
+    /// prefab name (ArmShip: the shooter, its Idle/Fire/Hurt states and the skill parts).
     /// </summary>
-    static GameObject Ship(string name, bool city)
+    static GameObject Ship(string name)
     {
         return Prefab(name, go =>
         {
             Child(go, "Hull").AddComponent<MeshRenderer>();
-            Animator anim = go.AddComponent<Animator>();
-            foreach (string state in new[] { "Idle", "Fire", "Hurt" })
-                anim.AddState(state, 1f);
             CombatComponent combat = go.AddComponent<CombatComponent>();
             combat.m_soldierTypes = new List<int>();
             combat.m_hurtPoint = Child(go, "HurtPoint");
-            combat.m_anim = anim;
             combat.m_animWithEvent = go.AddComponent<boat_anims>();
-            combat.m_animWithEvent.m_anim = anim;
             go.AddComponent<MoveComponent>();
             go.AddComponent<AimComponent>().m_aimPart = Child(go, "Turret").transform;
             go.AddComponent<AnimationComponent>().m_anim = go.AddComponent<Animation>();
@@ -54,10 +49,8 @@ public static partial class Scenes
             zoom.visiblescale = 0.5f;
             zoom.bigscale = 1f;
             zoom.isVisible = true;
-            if (city)
-                go.AddComponent<CityShootShell>();
-            else
-                go.AddComponent<ShootBase>();
+            ArmShip(go, name);
+            combat.m_animWithEvent.m_anim = combat.m_anim;
         });
     }
 
@@ -118,6 +111,7 @@ public static partial class Scenes
         bc.m_atkSkill = Child(b, "AtkSkill").AddComponent<SkillShootMissiles>();
         bc.m_defSkill = Child(b, "DefSkill").AddComponent<SkillShootMissiles>();
         bc.m_surrenderPrefab = Prefab("surrender", go => go.AddComponent<Animator>().AddState("neiku2_in", 1f));
+        MakeCityCannon(b.transform);
     }
 
     /// <summary>
