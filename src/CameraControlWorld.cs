@@ -829,8 +829,8 @@ public class CameraControlWorld : MonoBehaviour
 		}
 		Ray ray = Camera.main.ScreenPointToRay(touchpos);
 		RaycastHit hit;
-        // Any hit becomes the selected ship and a miss clears it; the ray has no layer filter.
-        if (Physics.Raycast(ray, out hit, 1000f))
+        // A hit on a ship selects it; any other hit or a miss clears the selection.
+        if (Physics.Raycast(ray, out hit, 1000f) && hit.transform.GetComponent<CombatComponent>() != null)
 		{
 			if(typeTrans.headquater != null)
 				typeTrans.headquater.FindChild("Base").GetComponent<BattleObjCreator>().selectedShip = hit.transform;

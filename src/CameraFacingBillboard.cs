@@ -43,7 +43,7 @@ public class CameraFacingBillboard : MonoBehaviour
 			
 			float newX = mytransform.rotation.eulerAngles.x;
 
-			float v = newX - lastX;
+			float v = Mathf.DeltaAngle(lastX, newX);
 			mytransform.Translate(new Vector3(v * 0.006f, 0, -v * 0.006f), Space.World);
 			
 			// Face-up and face-down markers lie flat, using the camera forward only as their up

@@ -26,7 +26,7 @@ public static class Common
 
 	public static void SetObjectVisible(Transform root, bool visible)
 	{
-		throw new NotImplementedException();
+		GameUtils.SetVisible(root.gameObject, visible);
 	}
 
 	public static void TraverseSetLayer(GameObject go, int layer)

@@ -41,9 +41,13 @@ public static class GameUtils
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Shows or hides every renderer of the object and its children; the object stays active.
+	/// </summary>
 	public static void SetVisible(GameObject go, bool visible)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true))
+			r.enabled = visible;
 	}
 
 	public static Transform TraverseFindChildObj(Transform root, string name)

@@ -17,9 +17,12 @@ public class TutorialMgr
 
 	public TutorialMapBattle m_tutorialMap;
 
+	/// <summary>
+	/// True while the tutorial map is there (it sets m_tutorialMap).
+	/// </summary>
 	public bool isInTutorialMapBattle()
 	{
-		throw new NotImplementedException();
+		return m_tutorialMap != null;
 	}
 
 	public void removeTroopInfo(int side)

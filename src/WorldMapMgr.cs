@@ -33,15 +33,36 @@ public class WorldMapMgr
 	public List<ForDemoFakeBase> m_allIconWarPointFriendly = new List<ForDemoFakeBase>();
 	public List<ForDemoFakeBase> m_allIconWarPointEnemy = new List<ForDemoFakeBase>();
 	public List<ForDemoFakeBase> m_allIconWarThird = new List<ForDemoFakeBase>();
+	// Tile key of each tile a KVE boss covers, to the key of the boss's own (anchor) tile.
+	public Dictionary<int, int> m_kveBossArea = new Dictionary<int, int>();
 
 	public static string GetMapName(int mapType)
 	{
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Each frame: once the camera has moved (or a flag was added), the map flags are laid out again for the view.
+	/// </summary>
 	public void Update()
 	{
-		throw new NotImplementedException();
+		Camera cam = Camera.main;
+		if (cam == null || m_allFlagPoint.Count == 0 || cam.transform.position == updateFlagPointCamPos)
+			return;
+		updateFlagPointCamPos = cam.transform.position;
+		Matrix4x4 matVP = cam.projectionMatrix * cam.worldToCameraMatrix;
+		Matrix4x4 matInv = matVP.inverse;
+		foreach (ForDemoFakeBase point in m_allFlagPoint)
+			point.UpdateMapFlag(matVP, matInv, cam);
+	}
+
+	/// <summary>
+	/// A requested tile view has arrived, so one fewer load is outstanding.
+	/// </summary>
+	private void OnOceanTileArrived()
+	{
+		if (isLoadOceanTile > ONLOADOCEANTILE.INIT)
+			isLoadOceanTile--;
 	}
 
 	public void UpdateOceanPoint(string id, string[] fields)
@@ -51,12 +72,12 @@ public class WorldMapMgr
 
 	public void UpdateOceanPointsEnd(int count)
 	{
-		throw new NotImplementedException();
+		OnOceanTileArrived();
 	}
 
 	public void UseCachedOceanPoints(int count)
 	{
-		throw new NotImplementedException();
+		OnOceanTileArrived();
 	}
 
 	public void ResetMapInfo(int unused, string[] fields)
@@ -124,34 +145,77 @@ public class WorldMapMgr
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Tells the Lua layer where each shown war icon now is in the view: key, viewport x, viewport y.
+	/// </summary>
 	public void UpdateIconWarPos()
 	{
-		throw new NotImplementedException();
+		if (Camera.main == null)
+			return;
+		foreach (List<ForDemoFakeBase> list in new[] { m_allIconWarPointFriendly, m_allIconWarPointEnemy, m_allIconWarThird })
+		{
+			foreach (ForDemoFakeBase point in list)
+			{
+				point.UpdateMapFlagPos();
+				Vector3 view = Camera.main.WorldToViewportPoint(point.mapFlagPoint.position);
+				int key = (int)point.c_pos.x * 10000 + (int)point.c_pos.y;
+				LuaMessageMgr.SendMessage("UpdateIconWarPos", key.ToString() + "\x01" + view.x.ToString() + "\x01" + view.y.ToString());
+			}
+		}
 	}
 
+	/// <summary>
+	/// Flies the camera to a troop marching from one coordinate to another; on arrival the troop there is selected.
+	/// </summary>
 	public void ProcessMoveToTroop(Vector2 from, Vector2 to)
 	{
-		throw new NotImplementedException();
+		CameraControlWorld cam = GameObject.Find("CameraGroup").GetComponent<CameraControlWorld>();
+		cam.m_popTroopInfo = true;
+		cam.m_popTroopPos = from;
+		cam.MoveToMyCity(from);
 	}
 
 	public void ProcessFocusOnTroop(Vector2 pos)
 	{
-		throw new NotImplementedException();
+		ProcessSelectTroop(pos);
 	}
 
+	/// <summary>
+	/// A tap on a shown map flag (inside its screen rectangle) clicks that flag.
+	/// </summary>
 	public bool ProcessSelectPointFlag(Vector2 screenPos)
 	{
-		throw new NotImplementedException();
+		foreach (ForDemoFakeBase point in m_allFlagPoint)
+		{
+			if (point.CanFlagBeClicked && point.flagBounds.Contains(new Vector3(screenPos.x, screenPos.y, 0)))
+			{
+				point.OnMapFlagClicked();
+				return true;
+			}
+		}
+		return false;
 	}
 
+	/// <summary>
+	/// A tap on the tile of a troop selects it: the Lua layer hears "SelectTroop" with the troop's name.
+	/// </summary>
 	public bool ProcessSelectTroop(Vector2 coordinate)
 	{
-		throw new NotImplementedException();
+		foreach (Troop troop in UnityEngine.Object.FindObjectsOfType<Troop>())
+		{
+			Vector3 p = troop.transform.position;
+			if (WorldMapConfig.PosToCoordinate(p.x, p.z) == coordinate)
+			{
+				LuaMessageMgr.SendMessage("SelectTroop", troop.name);
+				return true;
+			}
+		}
+		return false;
 	}
 
 	public bool IsKVEBossArea(int key, out int anchorKey)
 	{
-		throw new NotImplementedException();
+		return m_kveBossArea.TryGetValue(key, out anchorKey);
 	}
 
 	public void SetBattlePos(Vector2 pos)
@@ -159,9 +223,17 @@ public class WorldMapMgr
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Puts the map camera back in the map view, at its low point, with no transition running.
+	/// </summary>
 	public void SetCameraTrans()
 	{
-		throw new NotImplementedException();
+		CameraTypeTransWorld trans = GameObject.Find("CameraGroup").GetComponent<CameraTypeTransWorld>();
+		trans.m_TypeNow = 1;
+		trans.m_t = 0f;
+		trans.isTrans_ing = false;
+		Camera.main.transform.position = trans.CameraLow.position;
+		Camera.main.transform.rotation = trans.CameraLow.rotation;
 	}
 
 	public void HideAllTroops()

@@ -42,6 +42,18 @@ public class Harness
     }
 
     /// <summary>
+    /// Runs the type's static initializer again; reflection's Invoke does not re-run one that has already run.
+    /// </summary>
+    static void RerunTypeInitializer(Type type)
+    {
+        System.Reflection.Emit.DynamicMethod method = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+        System.Reflection.Emit.ILGenerator il = method.GetILGenerator();
+        il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+        il.Emit(System.Reflection.Emit.OpCodes.Ret);
+        ((Action)method.CreateDelegate(typeof(Action)))();
+    }
+
+    /// <summary>
     /// Sets every static field of the project's classes back to its start value, so that each test boots a fresh
     /// process state.
     /// </summary>
@@ -65,7 +77,7 @@ public class Harness
                 field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
             if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
-                type.TypeInitializer.Invoke(null, null);
+                RerunTypeInitializer(type);
         }
     }
 }
