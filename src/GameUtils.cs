@@ -31,14 +31,17 @@ public static class GameUtils
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Flash stage coordinates (1920 x 1080, y down) to screen pixels (y up).
+	/// </summary>
 	public static float TransFlashXToScreen(float x)
 	{
-		throw new NotImplementedException();
+		return x * Screen.width / 1920.0f;
 	}
 
 	public static float TransFlashYToScreen(float y)
 	{
-		throw new NotImplementedException();
+		return (1080.0f - y) * Screen.height / 1080.0f;
 	}
 
 	/// <summary>
@@ -50,9 +53,18 @@ public static class GameUtils
 			r.enabled = visible;
 	}
 
+	/// <summary>
+	/// The first transform of that name below root, depth first, or null.
+	/// </summary>
 	public static Transform TraverseFindChildObj(Transform root, string name)
 	{
-		throw new NotImplementedException();
+		foreach (Transform child in root)
+		{
+			Transform found = child.name == name ? child : TraverseFindChildObj(child, name);
+			if (found != null)
+				return found;
+		}
+		return null;
 	}
 
 	public static Transform TraverseFindChildObjByName(Transform root, string name)
@@ -75,13 +87,18 @@ public static class GameUtils
 		throw new NotImplementedException();
 	}
 
+	// The server's clock (seconds) when it was last set, and the game's real time then.
+	static double m_serverTime;
+	static float m_serverTimeSetAt;
+
 	public static void SetServerTime(double time)
 	{
-		throw new NotImplementedException();
+		m_serverTime = time;
+		m_serverTimeSetAt = Time.realtimeSinceStartup;
 	}
 
 	public static double GetServerTime()
 	{
-		throw new NotImplementedException();
+		return m_serverTime + (Time.realtimeSinceStartup - m_serverTimeSetAt);
 	}
 }

@@ -36,9 +36,12 @@ public class WorldMapMgr
 	// Tile key of each tile a KVE boss covers, to the key of the boss's own (anchor) tile.
 	public Dictionary<int, int> m_kveBossArea = new Dictionary<int, int>();
 
+	/// <summary>
+	/// The scene of a map type; only type 0 has its own (Game_04_Map), others give string.Empty.
+	/// </summary>
 	public static string GetMapName(int mapType)
 	{
-		throw new NotImplementedException();
+		return mapType == 0 ? "Game_04_Map" : string.Empty;
 	}
 
 	/// <summary>
@@ -256,9 +259,12 @@ public class WorldMapMgr
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// The map's points read the flag each frame and hide their parts during a battle (pointRoot holds it).
+	/// </summary>
 	public void HideObjForBattle(bool hide, GameObject pointRoot = null)
 	{
-		throw new NotImplementedException();
+		hideObjectForBattle = hide;
 	}
 
 	public void DestroyPoint(GameObject pointRoot)
@@ -266,8 +272,20 @@ public class WorldMapMgr
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Forgets what belonged to the map scene that is going away.
+	/// </summary>
 	public void OnMapUnload()
 	{
-		throw new NotImplementedException();
+		headquater = null;
+		needResume = false;
+		hideObjectForBattle = false;
+		isLoadOceanTile = ONLOADOCEANTILE.INIT;
+		m_allBase.Clear();
+		fordemo.Clear();
+		m_allFlagPoint.Clear();
+		m_allIconWarPointFriendly.Clear();
+		m_allIconWarPointEnemy.Clear();
+		m_allIconWarThird.Clear();
 	}
 }
