@@ -3,8 +3,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    // declared by MapScene.cs / PointsScene.cs once merged
-    static partial void AddMapBattle();
+    // declared by PointsScene.cs once merged
     static partial void AddHeadquarterBattle(GameObject headquarter);
 
     const string k_battlePrefabs = "_GameObject/Battle&Worldmap/Battle/";

@@ -50,6 +50,9 @@ public static class GameUtils
 		return Screen.height - y;
 	}
 
+	/// <summary>
+	/// Shows or hides every renderer of the object and its children; the object stays active.
+	/// </summary>
 	public static void SetVisible(GameObject go, bool visible)
 	{
 		foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true))
