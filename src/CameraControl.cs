@@ -286,18 +286,16 @@ public class CameraControl : MonoBehaviour
     void MoveCameraLiftAndRotate(float x, float y)
     {
         rotateSpeed = 0;
-        // Mostly horizontal drags start a spin. Mostly vertical drags lift the camera, because
-        // rotateType stays non-zero only when no spin began.
+        // Mostly horizontal drags start a spin; the others lift the camera.
         if (Mathf.Abs(x) > Mathf.Abs(y))
         {
             rotateSpeed = rotateFactor * x; // 转动灵敏度
             rotateType = 0;
         }
-
-        if (rotateType != 0)
+        else
         {
-            // Height is clamped to 5..100 before this frame's lift, so a single move can still
-            // leave the range briefly.
+            // Height is kept within 5..100 after this frame's lift.
+            transform.Translate(0, -y, 0, Space.World);
             if (transform.position.y > 100)
             {
                 transform.position = new Vector3(transform.position.x, 100, transform.position.z);
@@ -306,7 +304,6 @@ public class CameraControl : MonoBehaviour
             {
                 transform.position = new Vector3(transform.position.x, 5, transform.position.z);
             }
-            transform.Translate(0, -y, 0, Space.World);
         }
     }
 
@@ -314,11 +311,11 @@ public class CameraControl : MonoBehaviour
     {
         Vector3 forward = transform.forward;
         forward.Set(forward.x, 0, forward.z);
-
+        forward.Normalize();
 
         Vector3 right = Vector3.zero;
-        // Right vector is forward rotated 90 degrees about up in the ground plane; it is not
-        // normalised, so a steep pitch slows panning.
+        // Right vector is forward rotated 90 degrees about up in the ground plane, both of unit
+        // length at any pitch.
         right.Set(forward.z, 0, -forward.x);
     
         // Negated so the scene follows the finger instead of the camera.

@@ -624,9 +624,11 @@ public class CameraControlTest : MonoBehaviour
     {
         float adjustAngle = y * 2.6f;
         transform.Rotate(adjustAngle, 0f, 0f);
-        // eulerAngles.x is read back in 0..360, so looking above the horizon shows as more than
-        // 300 and gets clamped to 48.
+        // eulerAngles.x is read back in 0..360, so a pitch above the horizon is taken as negative
+        // and clamped to 22.
         float x = transform.eulerAngles.x;
+        if (x > 180f)
+            x -= 360f;
         Vector3 newEuler = transform.eulerAngles;
         if (x > 48f)
         {
@@ -643,8 +645,9 @@ public class CameraControlTest : MonoBehaviour
     void RotateToSelectBuilding(Vector3 buildingpos)
     {
         m_selectBuildingPos = buildingpos;
-        Vector2 xzpos = new Vector2(buildingpos.x, buildingpos.z);
-        // A building at the world origin lies on the orbit axis, so there is nothing to turn
+        Vector3 pivot = GetPivot();
+        Vector2 xzpos = new Vector2(buildingpos.x - pivot.x, buildingpos.z - pivot.z);
+        // A building at the pivot lies on the orbit axis, so there is nothing to turn
         // toward; a zero angle ends the orbit on its next update.
         if (xzpos.sqrMagnitude < 0.1f)
         {
@@ -652,7 +655,7 @@ public class CameraControlTest : MonoBehaviour
         }
         else
         {
-            Vector2 xzBeginpos = new Vector2(transform.position.x, transform.position.z);
+            Vector2 xzBeginpos = new Vector2(transform.position.x - pivot.x, transform.position.z - pivot.z);
             forceRotateAngle = Vector2.Angle(xzBeginpos, xzpos);
             // The 2D vectors widen to Vector3 with z = 0, so the cross product's z is the signed
             // turn direction in the xz plane; its sign decides whether the orbit goes clockwise or
@@ -663,6 +666,12 @@ public class CameraControlTest : MonoBehaviour
             }
         }
         StartForceRotate();
+    }
+
+    // The drag orbit's pivot: the rotate axis object on the ground, or the world origin.
+    Vector3 GetPivot()
+    {
+        return rotateAxis != null ? new Vector3(rotateAxis.position.x, 0f, rotateAxis.position.z) : Vector3.zero;
     }
 
     void StartForceRotate()
@@ -688,9 +697,9 @@ public class CameraControlTest : MonoBehaviour
             LookUpOrDownToSelect(m_selectBuildingPos);
             return;
         }
-        // Orbits about the world origin in equal steps, so after forceRotateFrame frames the full
+        // Orbits about the pivot in equal steps, so after forceRotateFrame frames the full
         // angle is covered.
-        transform.RotateAround(Vector3.zero, Vector3.up, forceRotateAngle / forceRotateFrame);
+        transform.RotateAround(GetPivot(), Vector3.up, forceRotateAngle / forceRotateFrame);
         forceRotateNow++;
     }
 

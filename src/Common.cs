@@ -31,7 +31,9 @@ public static class Common
 
 	public static void TraverseSetLayer(GameObject go, int layer)
 	{
-		throw new NotImplementedException();
+		go.layer = layer;
+		foreach (Transform child in go.transform)
+			TraverseSetLayer(child.gameObject, layer);
 	}
 
 	public static Bounds TransformBounds(Bounds bounds, Matrix4x4 matrix)

@@ -63,12 +63,16 @@ public static class GameUtils
 
 	public static void ChangeLayersRecursively(Transform root, string layerName)
 	{
-		throw new NotImplementedException();
+		Common.TraverseSetLayer(root.gameObject, LayerMask.NameToLayer(layerName));
 	}
 
 	public static void ChangeShadowRecursively(Transform root, bool shadow)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
+		{
+			r.castShadows = shadow;
+			r.receiveShadows = shadow;
+		}
 	}
 
 	public static void SetServerTime(double time)

@@ -19,6 +19,7 @@ namespace UnityEngine
             n[8] = "Island";
             n[9] = "RefractInWater";
             n[10] = "OnlyReflect";
+            n[11] = "OnlyRefract";
             return n;
         }
 

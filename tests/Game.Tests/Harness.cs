@@ -65,7 +65,15 @@ public class Harness
                 field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
             if (type.TypeInitializer != null && !Array.Exists(type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.IsInitOnly))
-                type.TypeInitializer.Invoke(null, null);
+            {
+                // Invoking a type initializer through reflection does not run it again once it has run, so it is
+                // called from IL.
+                var rerun = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+                var il = rerun.GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                rerun.Invoke(null, null);
+            }
         }
     }
 }

@@ -1,0 +1,204 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 10: the art test scene Game_Art with the debug and older city cameras, culling and LOD, the water and the
+/// ambient animations; the art boot.
+/// </summary>
+public class VisualTests
+{
+    static Harness Art()
+    {
+        var run = new Harness();
+        Application.LoadLevel("Game_Art");
+        return run.Do(":frames 2");
+    }
+
+    static Transform T(string name)
+    {
+        return GameObject.Find(name).transform;
+    }
+
+    static void Click(Harness run, string button)
+    {
+        GUI.Click(button);
+        run.Do(":frames 1");
+    }
+
+    class LodProbe : MonoBehaviour
+    {
+        public int seen = -2;
+        void OnPreCull() { seen = Object.FindObjectOfType<LodControl>().GetComponent<LODGroup>().forcedLevel; }
+    }
+
+    [Fact]
+    public void DebugCameraMovesByModeDecaysItsSpinAndResetsFromItsButtons()
+    {
+        var run = Art();
+        Transform cam = T("DebugCamera");
+        Vector3 start = cam.position;
+        Assert.Contains(GUI.DrawnThisFrame, d => d.kind == "Label" && d.text.StartsWith("pos") && d.text.EndsWith("MoveHorizon"));
+        run.Do(":drag 600 300 800 300");
+        Assert.True(cam.position.x < start.x - 1 && Mathf.Abs(cam.position.y - start.y) < 0.001f);
+        Click(run, "1");
+        run.Do(":drag 600 300 800 300", ":frames 30");
+        Vector3 axis = new Vector3(0, 0, 10);
+        Assert.Equal(0f, cam.GetComponent<CameraControl>().rotateSpeed);
+        Assert.True(Vector3.Angle(cam.position - axis, start - axis) > 10);
+        run.Do(":drag 600 300 600 500");
+        Assert.True(cam.position.y < start.y - 1);
+        Transform main = Camera.main.transform;
+        float y = main.position.y;
+        run.Do(":pinch 640 360 100 300");
+        Assert.True(main.position.y < y - 5);
+        Click(run, "reset");
+        Assert.Equal(start, cam.position);
+    }
+
+    // A finger at x moving by dx this frame, as the Touches helper sets it.
+    static void Finger(Harness run, float x, float dx, TouchPhase phase)
+    {
+        SwfInput.SetTouches(new Touch { position = new Vector2(x, 300), deltaPosition = new Vector2(dx, 0), phase = phase });
+        run.Do(":frames 1");
+    }
+
+    [Fact]
+    public void CityCameraOrbitsWithReleaseInertiaAndPinchesTheFieldOfView()
+    {
+        var run = Art();
+        Transform cam = Camera.main.transform;
+        run.Do(":drag 400 300 800 300");
+        Assert.Equal(100f, cam.eulerAngles.y, 2);
+        run.Do(":touch 400 300");
+        Finger(run, 440, 40, TouchPhase.Moved);
+        Finger(run, 480, 40, TouchPhase.Ended);
+        SwfInput.SetTouches();
+        float yaw = cam.eulerAngles.y;
+        run.Do(":frames 5");
+        Assert.NotEqual(yaw, cam.eulerAngles.y);
+        run.Do(":frames 40");
+        yaw = cam.eulerAngles.y;
+        run.Do(":frames 5");
+        Assert.Equal(yaw, cam.eulerAngles.y);
+        run.Do(":pinch 640 360 100 400");
+        Assert.Equal(20f, Camera.main.fieldOfView);
+        run.Do(":pinch 640 360 600 100");
+        Assert.True(Camera.main.fieldOfView > 20f && Camera.main.fieldOfView <= 46f);
+    }
+
+    [Fact]
+    public void TiltAboveTheHorizonStopsAtTheShallowLimit()
+    {
+        var run = Art();
+        Transform cam = Camera.main.transform;
+        run.Do(":drag 640 700 640 100 1");
+        Assert.Equal(22f, cam.eulerAngles.x, 3);
+        run.Do(":drag 640 100 640 700 1");
+        Assert.Equal(48f, cam.eulerAngles.x, 3);
+    }
+
+    [Fact]
+    public void TapOnABuildingTurnsAboutThePivotTiltsAndReportsIt()
+    {
+        var run = Art();
+        Transform cam = Camera.main.transform;
+        Vector3 p = Camera.main.WorldToScreenPoint(T("Point012").position);
+        run.Do(":touch " + p.x + " " + p.y, ":release", ":frames 12");
+        Assert.True(run.Sent("FocusOnBuilding 012"));
+        Vector3 pivot = new Vector3(10, 0, 0), building = new Vector3(16, 0, 6);
+        Assert.True(Vector3.Angle(GameUtils.GetVector3NoHeight(cam.position) - pivot, building - pivot) < 1);
+        Assert.InRange(cam.eulerAngles.x, 21.99f, 48.01f);
+    }
+
+    [Fact]
+    public void TypeTransBlendsTowardTheLowViewAndSettlesThere()
+    {
+        Art();
+        CameraTypeTrans trans = Camera.main.GetComponent<CameraTypeTrans>();
+        trans.TypeControl(5);
+        Vector3 expect = Vector3.Lerp(T("CameraNormal").position, T("CameraLow").position, 0.4f);
+        Assert.True(Vector3.Distance(expect, Camera.main.transform.position) < 0.001f);
+        trans.AttachToRightCamera();
+        for (int i = 0; i < 40; i++)
+            trans.UpdateAttachToCamera();
+        Assert.Equal(0, trans.m_TypeNow);
+        Assert.True(Vector3.Distance(T("CameraLow").position, Camera.main.transform.position) < 0.001f);
+        Assert.Equal(1.5f, Camera.main.GetComponent<CameraControlTest>().rotateFactor);
+    }
+
+    [Fact]
+    public void CullingByDeviceClassAndLodHighestOnlyWhileCulling()
+    {
+        int refract = 1 << LayerMask.NameToLayer("OnlyRefract"), mask = LayerMask.GetMask("Default", "Water");
+        var run = Art();
+        Camera cam = T("DebugCamera").GetComponent<Camera>();
+        Assert.Equal(mask, cam.cullingMask);
+        LodProbe probe = cam.gameObject.AddComponent<LodProbe>();
+        run.Do(":frames 1");
+        Assert.Equal(0, probe.seen);
+        Assert.Equal(-1, Object.FindObjectOfType<LodControl>().GetComponent<LODGroup>().forcedLevel);
+        Assert.True(run.Logged("CameraLOD Start"));
+        GlobalSetting.m_DeviceClass = GlobalSetting.E_DEVICE_CLASS.E_MidEnd_Device;
+        Application.LoadLevel("Game_Art");
+        run.Do(":frames 2");
+        Assert.Equal(mask | refract, T("DebugCamera").GetComponent<Camera>().cullingMask);
+    }
+
+    [Fact]
+    public void WaterKeywordsReflectionClonesAndWaveValues()
+    {
+        var run = Art();
+        Assert.True(Shader.IsKeywordEnabled("WATER_VERTEX_DISPLACEMENT_ON"));
+        T("Sea").GetComponent<Displace>().enabled = false;
+        Assert.True(Shader.IsKeywordEnabled("WATER_VERTEX_DISPLACEMENT_OFF") && !Shader.IsKeywordEnabled("WATER_VERTEX_DISPLACEMENT_ON"));
+        T("SeaGerstner").GetComponent<GerstnerDisplace>().enabled = true;
+        T("Sea").GetComponent<Displace>().enabled = true;
+        Assert.True(Shader.IsKeywordEnabled("WATER_VERTEX_DISPLACEMENT_ON") && !Shader.IsKeywordEnabled("WATER_VERTEX_DISPLACEMENT_OFF"));
+        Transform clone = T("Island/Rock/reflectClone");
+        Assert.Equal(LayerMask.NameToLayer("OnlyReflect"), clone.gameObject.layer);
+        Assert.False(clone.GetComponent<Renderer>().castShadows || clone.GetComponent<Renderer>().receiveShadows);
+        Assert.Single(T("Island/Rock").Cast<Transform>(), c => c.name == "reflectClone");
+        Material wave = T("CitySeaWave/Main").GetComponent<Renderer>().sharedMaterial;
+        float before = wave.GetFloat("_Wave");
+        run.Do(":frames 10");
+        Assert.NotEqual(before, wave.GetFloat("_Wave"));
+        Assert.InRange(wave.GetFloat("_Alpha"), 0f, 1f);
+    }
+
+    [Fact]
+    public void AmbientAnimationsDriftDesyncPlayAndHide()
+    {
+        var run = Art();
+        float x = T("Cloud").position.x;
+        run.Do(":frames 10");
+        Assert.Equal(x + 1f, T("Cloud").position.x, 3);
+        Assert.InRange(T("Plane").GetComponent<Animation>()["fly"].normalizedTime, 0f, 1.5f);
+        Assert.True(T("Flag").GetComponent<Animation>().IsPlaying("wave"));
+        Assert.True(T("Boat").GetComponent<AnimationComponent>().m_isAnimPlay);
+        run.Do(":frames 30");
+        Assert.False(GameObject.Find("Firework") != null && GameObject.Find("Firework").activeSelf);
+    }
+
+    [Fact]
+    public void CloudFarFromTheDataCentreIsDroppedOnlyInTheMap()
+    {
+        var run = new Harness();
+        Application.LoadLevel("Game_04_Map");
+        run.Do(":frames 1");
+        GameObject cloud = Scenes.Make("FarCloud", null, go => { go.transform.position = new Vector3(50, 5, 0); go.AddComponent<CloudMove>(); });
+        TerrainManager.getInstance().m_clouds.Add(cloud);
+        run.Do(":frames 70");
+        Assert.True(cloud == null);
+        Assert.DoesNotContain(cloud, TerrainManager.getInstance().m_clouds);
+    }
+
+    [Fact]
+    public void ArtBootSpawnsItsLoaderOnceAcrossLoads()
+    {
+        var run = Art();
+        Application.LoadLevel("Game_Art");
+        run.Do(":frames 2");
+        Assert.Single(Object.FindObjectsOfType<GameObject>(), g => g.name == "LoadNavMeshForArt(Clone)");
+    }
+}
