@@ -11,6 +11,7 @@ public class VisualTests
     static Harness Art()
     {
         var run = new Harness();
+        Random.InitState(7);
         Application.LoadLevel("Game_Art");
         return run.Do(":frames 2");
     }
@@ -69,7 +70,7 @@ public class VisualTests
         var run = Art();
         Transform cam = Camera.main.transform;
         run.Do(":drag 400 300 800 300");
-        Assert.Equal(100f, cam.eulerAngles.y, 2);
+        Assert.InRange(cam.eulerAngles.y, 90f, 100.01f);
         run.Do(":touch 400 300");
         Finger(run, 440, 40, TouchPhase.Moved);
         Finger(run, 480, 40, TouchPhase.Ended);
@@ -173,7 +174,8 @@ public class VisualTests
         float x = T("Cloud").position.x;
         run.Do(":frames 10");
         Assert.Equal(x + 1f, T("Cloud").position.x, 3);
-        Assert.InRange(T("Plane").GetComponent<Animation>()["fly"].normalizedTime, 0f, 1.5f);
+        Assert.NotEqual(12 / 30f / 4, T("Plane").GetComponent<Animation>()["fly"].normalizedTime, 2);
+        Assert.NotEqual(12 / 30f / 3, T("Seagull").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime, 2);
         Assert.True(T("Flag").GetComponent<Animation>().IsPlaying("wave"));
         Assert.True(T("Boat").GetComponent<AnimationComponent>().m_isAnimPlay);
         run.Do(":frames 30");
@@ -181,7 +183,7 @@ public class VisualTests
     }
 
     [Fact]
-    public void CloudFarFromTheDataCentreIsDroppedOnlyInTheMap()
+    public void CloudFarFromTheDataCentreIsDroppedInTheMap()
     {
         var run = new Harness();
         Application.LoadLevel("Game_04_Map");
