@@ -18,37 +18,50 @@ public static class GameUtils
 
 	public static float CalcRotateAngleBetween(Vector3 from, Vector3 to)
 	{
-		throw new NotImplementedException();
+		return Mathf.DeltaAngle(Mathf.Atan2(from.x, from.z) * Mathf.Rad2Deg, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
 	}
 
 	public static int TransTo2DFlashX(int x)
 	{
-		throw new NotImplementedException();
+		return x;
 	}
 
 	public static int TransTo2DFlashY(int y)
 	{
-		throw new NotImplementedException();
+		return Screen.height - y;
 	}
 
+	/// <summary>
+	/// Flash stage coordinates (1920 x 1080, y down) to screen pixels (y up).
+	/// </summary>
 	public static float TransFlashXToScreen(float x)
 	{
-		throw new NotImplementedException();
+		return x * Screen.width / 1920.0f;
 	}
 
 	public static float TransFlashYToScreen(float y)
 	{
-		throw new NotImplementedException();
+		return (1080.0f - y) * Screen.height / 1080.0f;
 	}
 
 	public static void SetVisible(GameObject go, bool visible)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true))
+			r.enabled = visible;
 	}
 
+	/// <summary>
+	/// The first transform of that name below root, depth first, or null.
+	/// </summary>
 	public static Transform TraverseFindChildObj(Transform root, string name)
 	{
-		throw new NotImplementedException();
+		foreach (Transform child in root)
+		{
+			Transform found = child.name == name ? child : TraverseFindChildObj(child, name);
+			if (found != null)
+				return found;
+		}
+		return null;
 	}
 
 	public static Transform TraverseFindChildObjByName(Transform root, string name)
@@ -75,13 +88,18 @@ public static class GameUtils
 		}
 	}
 
+	// The server's clock (seconds) when it was last set, and the game's real time then.
+	static double m_serverTime;
+	static float m_serverTimeSetAt;
+
 	public static void SetServerTime(double time)
 	{
-		throw new NotImplementedException();
+		m_serverTime = time;
+		m_serverTimeSetAt = Time.realtimeSinceStartup;
 	}
 
 	public static double GetServerTime()
 	{
-		throw new NotImplementedException();
+		return m_serverTime + (Time.realtimeSinceStartup - m_serverTimeSetAt);
 	}
 }

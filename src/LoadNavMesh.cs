@@ -1,4 +1,5 @@
-using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,8 +13,40 @@ public class LoadNavMesh : MonoBehaviour
 	public bool isFTE;
 	public bool isRoleDone;
 
+	// Resources paths of the hero prefabs that the hero stage shows (inspector).
+	public string[] heroPrefabPaths = new string[0];
+
+	void Update()
+	{
+		// The tutorial map needs no role; the world map needs the role's map type.
+		if (isBegin && (isFTE || isRoleDone || RoleMgr.CurrentRole.playerID != 0))
+		{
+			isRoleDone = false;
+			if (!Loading.isLoadingDataDone)
+				Debug.Log("LoadNavMesh: data loaded" + (isFTE ? " (tutorial)" : " for map type " + RoleMgr.CurrentRole.mapType));
+			Loading.isLoadingDataDone = true;
+		}
+	}
+
+	/// <summary>
+	/// Loads the hero prefabs from index type on, one a frame, into the database's "hero" prefabs.
+	/// </summary>
 	public void LoadHeroPrefabs(int type)
 	{
-		throw new NotImplementedException();
+		StartCoroutine(LoadHeroes(type));
+	}
+
+	IEnumerator LoadHeroes(int first)
+	{
+		List<Object> heroes = new List<Object>();
+		for (int i = first; i < heroPrefabPaths.Length; i++)
+		{
+			Object prefab = Resources.Load(heroPrefabPaths[i]);
+			if (prefab != null)
+				heroes.Add(prefab);
+			yield return null;
+		}
+		Database.Instance.m_prefabs["hero"] = heroes.ToArray();
+		Debug.Log("LoadNavMesh: " + heroes.Count + " hero prefabs loaded");
 	}
 }
