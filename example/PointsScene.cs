@@ -2,7 +2,6 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    static partial void AddMapPoints(); // declared by MapScene.cs once merged
 
     const string k_map = "_GameObject/Battle&Worldmap/";
 

@@ -26,8 +26,7 @@ public static class Common
 
 	public static void SetObjectVisible(Transform root, bool visible)
 	{
-		foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
-			r.enabled = visible;
+		GameUtils.SetVisible(root.gameObject, visible);
 	}
 
 	public static void TraverseSetLayer(GameObject go, int layer)

@@ -50,6 +50,9 @@ public static class GameUtils
 		return Screen.height - y;
 	}
 
+	/// <summary>
+	/// Shows or hides every renderer of the object and its children; the object stays active.
+	/// </summary>
 	public static void SetVisible(GameObject go, bool visible)
 	{
 		foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true))
@@ -86,12 +89,16 @@ public static class GameUtils
 
 	public static void ChangeLayersRecursively(Transform root, string layerName)
 	{
-		throw new NotImplementedException();
+		Common.TraverseSetLayer(root.gameObject, LayerMask.NameToLayer(layerName));
 	}
 
 	public static void ChangeShadowRecursively(Transform root, bool shadow)
 	{
-		throw new NotImplementedException();
+		foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
+		{
+			r.castShadows = shadow;
+			r.receiveShadows = shadow;
+		}
 	}
 
 	// The server's clock (seconds) when it was last set, and the game's real time then.

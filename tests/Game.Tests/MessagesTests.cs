@@ -142,7 +142,7 @@ public class MessagesTests
         var run = new Harness().Do("LoadLevel Game_Map", ":frames 5");
         Assert.False(run.Logged("Game_04_Map"));
         run.Do("SVNVersion 1", "UpdateRoleInfo 42\\1Captain\\12560256\\13\\17", ":frames 3");
-        Assert.True(run.Logged("Level 'Game_04_Map' couldn't be loaded"));
+        Assert.Equal("Game_04_Map", Application.loadedLevelName);
     }
 
     [Fact]
