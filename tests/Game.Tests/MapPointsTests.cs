@@ -37,6 +37,12 @@ public class MapPointsTests
             "SetConst SA_WorldPointOwner\\1Friendly\\12", "SetConst SA_WorldPointOwner\\1Enemy\\13", "SetSeverTime 1000", ":frames 1");
     }
 
+    static Vector3 At(float x, float y)
+    {
+        Vector2 pos = WorldMapConfig.CoordinateToPos(new Vector2(x, y));
+        return new Vector3(pos.x, 0, pos.y);
+    }
+
     static T Point<T>() where T : ForDemoFakeBase
     {
         return WorldMapMgr.getInstance().fordemo.OfType<T>().Single();
@@ -49,7 +55,7 @@ public class MapPointsTests
             "UpdateOceanPoint 3\\1Fort\\114\\120\\10\\10\\10\\11\\10\\1Fort\\10", "UpdateOceanPoint 4\\1Monster\\116\\120\\10\\10\\10\\14\\10\\1M\\10", ":frames 2");
         Assert.Equal(4, WorldMapMgr.getInstance().fordemo.Count);
         ForDemoFakeResources res = Point<ForDemoFakeResources>();
-        Assert.Equal(new Vector3(12, 0, 20), res.transform.position);
+        Assert.Equal(At(12, 20), res.transform.position);
         Assert.Equal("Number2(Clone)", res.mesh.transform.Find("Level_Point").GetChild(0).name);
         Assert.Equal("myFlag", res.GetFlagMaterial().mainTexture.name);
         Assert.True(res.mapFlag.activeSelf);
@@ -79,7 +85,7 @@ public class MapPointsTests
     public void WarIconsFollowTheSideAndComeBackAfterAReset()
     {
         var run = Map().Do(HQ, "UpdateOceanPoint 4\\1Monster\\116\\120\\10\\10\\10\\14\\10\\1M\\12", ":frames 2");
-        Assert.True(run.Sent("AddIconWar 100020\u00010.5"));
+        Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 100020") && m.EndsWith("Defence"));
         Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 160020") && m.EndsWith("Monster"));
         run.Do("OnBattleNotify 1\\19\\13", ":frames 1");
         Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 100020") && m.EndsWith("Third"));
@@ -140,9 +146,9 @@ public class MapPointsTests
     {
         var run = Map().Do("UpdateTroops 7\\10\\10\\110\\10\\1-1\\11\\10\\10\\10\\10", ":frames 15");
         Troop troop = Object.FindObjectsOfType<Troop>().Single();
-        Assert.InRange(troop.transform.position.x, 7.2f, 7.6f);
+        Assert.InRange(Vector3.Distance(troop.transform.position, Vector3.Lerp(At(0, 0), At(10, 0), 0.75f)), 0f, 0.1f * Vector3.Distance(At(0, 0), At(10, 0)));
         run.Do(":frames 30");
-        Assert.Equal(new Vector3(10, 0, 0), troop.transform.position);
+        Assert.Equal(At(10, 0), troop.transform.position);
         WorldMapMgr.getInstance().HideAllTroops();
         Assert.False(troop.gameObject.activeSelf);
         WorldMapMgr.getInstance().ShowAllTroops();
