@@ -3,8 +3,6 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    // declared by PointsScene.cs once merged
-    static partial void AddHeadquarterBattle(GameObject headquarter);
 
     const string k_battlePrefabs = "_GameObject/Battle&Worldmap/Battle/";
 

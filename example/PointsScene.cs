@@ -2,6 +2,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+    // The battle parts of the headquarters prefab (BattleScene.cs).
+    static partial void AddHeadquarterBattle(GameObject headquarter);
 
     const string k_map = "_GameObject/Battle&Worldmap/";
 

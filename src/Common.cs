@@ -36,8 +36,17 @@ public static class Common
 			TraverseSetLayer(child.gameObject, layer);
 	}
 
+	/// <summary>
+	/// The box, in matrix's space, that holds the eight corners of bounds taken through matrix.
+	/// </summary>
 	public static Bounds TransformBounds(Bounds bounds, Matrix4x4 matrix)
 	{
-		throw new NotImplementedException();
+		Bounds result = new Bounds(matrix.MultiplyPoint(bounds.min), Vector3.zero);
+		for (int i = 0; i < 8; i++)
+		{
+			Vector3 corner = new Vector3((i & 1) == 0 ? bounds.min.x : bounds.max.x, (i & 2) == 0 ? bounds.min.y : bounds.max.y, (i & 4) == 0 ? bounds.min.z : bounds.max.z);
+			result.Encapsulate(matrix.MultiplyPoint(corner));
+		}
+		return result;
 	}
 }
