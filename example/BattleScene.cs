@@ -24,14 +24,23 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A ship: blank hull and turret, its hurt point, and the parts the battle code finds on it, armed by its
-    /// prefab name (ArmShip: the shooter, its Idle/Fire/Hurt states and the skill parts).
+    /// A ship: blank hull (with its monster look and side shadows) and turret, its hurt point, and the parts the
+    /// battle code finds on it, armed by its prefab name (ArmShip: the shooter, its Idle/Fire/Hurt states and the skill parts).
     /// </summary>
     static GameObject Ship(string name)
     {
         return Prefab(name, go =>
         {
-            Child(go, "Hull").AddComponent<MeshRenderer>();
+            GameObject hull = Child(go, "Hull");
+            hull.AddComponent<MeshRenderer>().sharedMaterial = new Material("ship", "Diffuse");
+            MonsterChangeMat look = go.AddComponent<MonsterChangeMat>();
+            look.m_needChangeObj = new[] { hull };
+            look.m_monsterMaterial = new Material("monster", "Diffuse");
+            MonsterChangeShadow shadow = go.AddComponent<MonsterChangeShadow>();
+            shadow.m_atkShadow = Child(go, "AtkShadow").transform;
+            shadow.m_defShadow = Child(go, "DefShadow").transform;
+            shadow.m_atkShadow.gameObject.SetActive(false);
+            shadow.m_defShadow.gameObject.SetActive(false);
             CombatComponent combat = go.AddComponent<CombatComponent>();
             combat.m_soldierTypes = new List<int>();
             combat.m_hurtPoint = Child(go, "HurtPoint");

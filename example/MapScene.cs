@@ -64,6 +64,7 @@ public static partial class Scenes
             Transform normal = CameraPoint(go, "CameraNormal", new Vector3(0, -0.5f, -2.8f), 55);
             Transform high = CameraPoint(go, "CameraHigh", new Vector3(0, 1, -4), 60);
             high.gameObject.AddComponent<Camera>().enabled = false;
+            low.gameObject.AddComponent<Camera>().enabled = false;
             Make("MainCamera", go.transform, c =>
             {
                 c.tag = "MainCamera";

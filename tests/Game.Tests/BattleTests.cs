@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,38 +6,18 @@ public class BattleTests
     const string Tom = "CreateBoats 101\\1Tom\\14001002\\14\\1500\\1800\\11\\11\\10";
     const string Ann = "CreateBoats 201\\1Ann\\14001002\\10\\1300\\1300\\13\\10\\10";
 
-    static void Add(string method, params object[] args)
-    {
-        typeof(Scenes).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
-    }
-
     /// <summary>
-    /// The map's camera rig and a headquarters point with a battle, as the map scene and the point pool give them,
-    /// with the camera pinched onto the point (CameraTypeTransWorld's ReadyToTransIn).
+    /// From the start: the consts the points read, the role, the map scene, a headquarters in battle 7 at the
+    /// role's city (and the given points), and a pinch in on it, which enters its battle.
     /// </summary>
-    static BattleObjCreator Map(Harness h)
+    static BattleObjCreator Map(Harness h, params string[] points)
     {
-        Scenes.Make("MainCamera", null, go => { go.tag = "MainCamera"; go.AddComponent<Camera>().fieldOfView = 30; });
-        GameObject sea = Scenes.Make("sea_map", null, go => go.AddComponent<CreateOceanTile>().enabled = false);
-        GameObject group = Scenes.Make("CameraGroup", null, go =>
-        {
-            CameraTypeTransWorld t = go.AddComponent<CameraTypeTransWorld>();
-            t.CameraLow = Scenes.Make("Low", go.transform, c => c.AddComponent<Camera>().enabled = false).transform;
-            t.CameraNormal = t.CameraHigh = Scenes.Make("High", go.transform, c => c.AddComponent<Camera>().enabled = false).transform;
-            t.CameraHigh.position = new Vector3(0, 40, -30);
-            go.AddComponent<CameraControlWorld>().enabled = false;
-        });
-        typeof(CameraControlWorld).GetField("oceanTileControl", BindingFlags.NonPublic | BindingFlags.Instance)
-            .SetValue(group.GetComponent<CameraControlWorld>(), sea.GetComponent<CreateOceanTile>());
-        Add("AddMapBattle");
-        GameObject hq = Scenes.Make("Headquarter", null, go => { go.AddComponent<ForDemoFakeBase>().battleID = 7; Add("AddHeadquarterBattle", go); });
-        CameraTypeTransWorld trans = group.GetComponent<CameraTypeTransWorld>();
-        trans.SetHeadquater(hq);
-        BattleObjCreator bc = WorldMapMgr.getInstance().headquater;
-        h.Do(":frames 1");
-        bc.ReadyToTransIn();
-        bc.camTrans = trans;
-        return bc;
+        h.Do("SetConst SA_Proto\\1STRATEGY_SIDE_DEFENDER\\11", "SetConst SA_Proto\\1STRATEGY_SIDE_ATTACKER\\12",
+            "SetConst SA_Proto\\1STRATEGY_SIDE_THRID\\13", "SetConst SA_WorldPointOwner\\1Enemy\\13", "SVNVersion 1",
+            "UpdateRoleInfo 42\\1Captain\\12560256\\10\\17", "LoadLevel Game_Map", ":frames 10",
+            "UpdateOceanPoint 1\\1HeadQuarters\\1256\\1256\\142\\17\\10\\13\\11\\1Tom\\11\\10\\10\\10\\10\\11");
+        h.Do(points).Do(":frames 2", ":pinch 640 360 100 700");
+        return WorldMapMgr.getInstance().headquater;
     }
 
     static CombatComponent Ship(BattleObjCreator bc, int slot, bool attacker = true)
@@ -60,10 +39,11 @@ public class BattleTests
     }
 
     [Fact]
-    public void CameraFliesInToTheBattleAndBack()
+    public void PinchInEntersTheBattleAndPinchOutLeavesIt()
     {
         Harness h = new Harness();
         BattleObjCreator bc = Map(h);
+        Assert.True(h.Sent("EnterBattle 7"));
         h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess");
         Assert.Equal(BattleObjCreator.CameraState.NormalToNear, bc.m_cameraState);
         Assert.True(WorldMapMgr.getInstance().hideObjectForBattle && !swf2D.is3DTo2DEnable);
@@ -73,7 +53,8 @@ public class BattleTests
         Assert.True(GameObject.Find("sea_battle(Clone)") != null && !GameObject.Find("sea_map"));
         Assert.Equal(1f, Ship(bc, 6).transform.localScale.x);
         Assert.True(Ship(bc, 6).GetComponentInChildren<Renderer>().enabled && swf2D.is3DTo2DEnable);
-        h.Do("BackToMap", ":frames 31");
+        h.Do(":pinch 640 360 400 100", ":frames 31");
+        Assert.True(h.Sent("QuitBattle"));
         Assert.Equal(BattleObjCreator.CameraState.Normal, bc.m_cameraState);
         Assert.False(WorldMapMgr.getInstance().hideObjectForBattle);
         Assert.Empty(bc.AttackList);
@@ -182,5 +163,25 @@ public class BattleTests
             "UpdateTroopsDamage 102\\14002000\\12", ":frames 1", "EndRefreshDamage");
         Assert.False(h.Logged("adddamage index :6 damage:0"));
         Assert.True(h.Logged("adddamage index :7 damage:2"));
+    }
+
+    [Fact]
+    public void WarIconsGoForTheBattleAndMonstersLookTheirPart()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h, "UpdateOceanPoint 2\\1Fort\\1258\\1256\\10\\10\\10\\11\\10\\1F\\12",
+            "UpdateOceanPoint 3\\1Monster\\1256\\1258\\10\\10\\10\\14\\10\\1M\\12");
+        Assert.True(h.Sent("AddIconWar 2580256\u0001") && h.Sent("AddIconWar 2560258\u0001"));
+        h.Do("EnterBattleBegin", Tom, "CreateBoats 201\\1Ann\\14001002\\10\\1300\\1300\\13\\10\\11", "EnterBattleSuccess", ":frames 31");
+        Assert.True(h.Sent("RemoveIconWar 2580256") && h.Sent("RemoveIconWar 2560258"));
+        Transform ann = Ship(bc, 2, false).transform;
+        Assert.Equal("monster", ann.Find("Hull").renderer.material.name);
+        Assert.True(ann.Find("DefShadow").gameObject.activeSelf && !ann.Find("AtkShadow").gameObject.activeSelf);
+        Assert.Equal("ship", Ship(bc, 6).transform.Find("Hull").renderer.sharedMaterial.name);
+        h.Do("DebugShowGrid");
+        Assert.True(GameObject.Find("Grid").activeSelf && bc.allPoints.GetComponentInChildren<Renderer>().enabled);
+        h.ToLua.Clear();
+        h.Do("BackToMap", ":frames 31");
+        Assert.True(h.Sent("AddIconWar 2580256\u0001") && h.Sent("AddIconWar 2560258\u0001"));
     }
 }
