@@ -114,8 +114,8 @@ public static partial class Scenes
         bc.DefendDamages = new List<int>();
         bc.SkillTargetIndexs = new List<int>();
         bc.SkillTargetDamages = new List<int>();
-        bc.m_atkSkill = Child(b, "AtkSkill").AddComponent<SkillShootMissiles>();
-        bc.m_defSkill = Child(b, "DefSkill").AddComponent<SkillShootMissiles>();
+        bc.m_atkSkill = SkillLauncher(b, bc, true);
+        bc.m_defSkill = SkillLauncher(b, bc, false);
         bc.m_surrenderPrefab = Prefab("surrender", go => go.AddComponent<Animator>().AddState("neiku2_in", 1f));
         MakeCityCannon(b.transform);
     }

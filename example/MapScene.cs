@@ -69,6 +69,7 @@ public static partial class Scenes
             {
                 c.tag = "MainCamera";
                 c.AddComponent<Camera>();
+                CameraEffects(c);
             });
             CameraTypeTransWorld trans = go.AddComponent<CameraTypeTransWorld>();
             trans.CameraLow = low;

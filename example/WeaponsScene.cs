@@ -98,7 +98,7 @@ public static partial class Scenes
     /// gunboat, destroyer, submarine, cityboat) with its shoot points and particles, the "Idle", "Fire" and
     /// "Hurt" states whose Fire events launch the shots, the hero shield and the ball lightning.
     /// </summary>
-    public static void ArmShip(GameObject ship, string prefabName)
+    static void ArmShip(GameObject ship, string prefabName)
     {
         System.Func<string, Transform> point = n => Make(n, ship.transform, p => p.transform.localPosition = new Vector3(0f, 0.1f, 0.2f)).transform;
         ShootBase shooter = ship.GetComponent<ShootBase>();
@@ -166,10 +166,33 @@ public static partial class Scenes
     }
 
     /// <summary>
+    /// A side's skill launcher on the battle base, above the enemy fleet (its thunder point).
+    /// </summary>
+    static SkillShootMissiles SkillLauncher(GameObject battleBase, BattleObjCreator bc, bool attacker)
+    {
+        SkillShootMissiles s = Child(battleBase, attacker ? "AtkSkill" : "DefSkill", attacker ? 8 : -8, 3, 0).AddComponent<SkillShootMissiles>();
+        s.m_shipCreator = bc;
+        s.isAttacker = attacker;
+        s.m_thunderPoint = s.transform;
+        return s;
+    }
+
+    /// <summary>
+    /// The battle camera's effects: its shake and the camera particle in front of it.
+    /// </summary>
+    static void CameraEffects(GameObject cam)
+    {
+        cam.AddComponent<ShakeCamera>();
+        CameraParticle p = cam.AddComponent<CameraParticle>();
+        p.m_cameraPoint = Child(cam, "CameraParticlePoint", 0, 0, 0.5f);
+        p.m_cameraParticlePrefab = Particle("CameraRain");
+    }
+
+    /// <summary>
     /// The city's cannon model under the battle base: a CityShootShellDelegate whose "headquarter_fire" state
     /// fires both barrels through CityShootEvent.
     /// </summary>
-    public static GameObject MakeCityCannon(Transform battleBase)
+    static GameObject MakeCityCannon(Transform battleBase)
     {
         return Make("CityCannon", battleBase, go =>
         {

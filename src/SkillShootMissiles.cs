@@ -17,11 +17,12 @@ public class SkillShootMissiles : MonoBehaviour
 	public float m_shellScaleMax = 50f;
 	public float m_shellXoff = 0.2f;
 
-	SkillShootAllTargetSon m_son = new SkillShootAllTargetSon();
+	SkillShootAllTargetSon m_son;
 	bool m_needUpdate;
 
 	void Awake()
 	{
+		m_son = new SkillShootAllTargetSon();
 		m_son.Init(m_shipCreator, isAttacker, transform);
 	}
 

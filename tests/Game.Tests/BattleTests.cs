@@ -10,7 +10,7 @@ public class BattleTests
     /// From the start: the consts the points read, the role, the map scene, a headquarters in battle 7 at the
     /// role's city (and the given points), and a pinch in on it, which enters its battle.
     /// </summary>
-    static BattleObjCreator Map(Harness h, params string[] points)
+    internal static BattleObjCreator Map(Harness h, params string[] points)
     {
         h.Do("SetConst SA_Proto\\1STRATEGY_SIDE_DEFENDER\\11", "SetConst SA_Proto\\1STRATEGY_SIDE_ATTACKER\\12",
             "SetConst SA_Proto\\1STRATEGY_SIDE_THRID\\13", "SetConst SA_WorldPointOwner\\1Enemy\\13", "SVNVersion 1",

@@ -1,162 +1,136 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the shooters, their projectiles, the skills and the camera effects of a sea battle. Until the battle
-/// scene is joined, each test builds a small battle: a creator with its slots and skill launchers, ships armed as
-/// the example arms them.
+/// Issue 8: the shooters, their projectiles, the skills and the camera effects, in a map battle entered from the start.
 /// </summary>
 public class WeaponsTests
 {
-    BattleObjCreator boc;
-    Harness run;
+    const string Ann = "CreateBoats 201\\1Ann\\14001002\\10\\1300\\1300\\13\\10\\10";
 
-    WeaponsTests Battle()
+    /// <summary>
+    /// From the start: the hit ratios (100) and skill consts, the map battle of BattleTests with Tom (attacker, of the
+    /// given soldier type, slot type % 4 + 4) and the given defenders, in near view.
+    /// </summary>
+    static BattleObjCreator Battle(Harness h, int tom, params string[] defenders)
     {
-        run = new Harness().Do("SetConst SA_HitRatio\\1ShootBullet_Ratio\\1100", "SetConst SA_HitRatio\\1ShootShell_Ratio\\1100",
-            "SetConst SA_HitRatio\\1ShootMissile_Ratio\\1100", "SetConst SA_HitRatio\\1ShootTorpedo_Ratio\\1100", "SetConst SA_HitRatio\\1CityShootShell_Ratio\\1100");
-        foreach (string c in new[] { "EFFECT_SHIELD_ON\\11", "EFFECT_DEFENCE_UP\\1101", "EFFECT_DEFENCE_UP_HERO\\1102", "EFFECT_DAMAGE_GASBOMB\\1301", "EFFECT_DAMAGE_3MISSILE\\1302", "EFFECT_DAMAGE_3BOMB\\1303", "EFFECT_DAMAGE_THUNDER\\1304" })
-            run.Do("SetConst SA_SkillEffect\\1" + c);
-        run.Do("SetConst SA_BattleRange\\1RANGE_ENEMY_ALL\\19", "SetConst SA_HeroHeadAnimState\\1Self_Cast_Skill\\13");
-        Scenes.Make("Main Camera", null, go => { go.tag = "MainCamera"; go.AddComponent<Camera>(); go.AddComponent<ShakeCamera>(); });
-        Scenes.Make("skillconfig", null, go => go.AddComponent<SkillConfig>());
-        boc = Scenes.Make("Base", null, go =>
-        {
-            boc = go.AddComponent<BattleObjCreator>();
-            boc.enabled = false;
-            boc.AttackPos = new List<Transform>(); boc.DefendPos = new List<Transform>();
-            for (int i = 0; i < 13; i++)
-            {
-                boc.AttackPos.Add(Scenes.Make("A" + i, go.transform, p => p.transform.position = new Vector3(-2, 0, i * 0.5f)).transform);
-                boc.DefendPos.Add(Scenes.Make("D" + i, go.transform, p => p.transform.position = new Vector3(2, 0, i * 0.5f)).transform);
-            }
-            boc.AttackList = new List<GameObject>(); boc.DefendList = new List<GameObject>();
-            foreach (var l in new[] { "AttackIndexs", "AttackDamages", "DefendIndexs", "DefendDamages", "SkillTargetIndexs", "SkillTargetDamages" })
-                typeof(BattleObjCreator).GetField(l).SetValue(boc, new List<int>());
-            boc.m_atkSkill = Launcher(go, true); boc.m_defSkill = Launcher(go, false);
-        }).GetComponent<BattleObjCreator>();
-        typeof(BattleObjCreator).GetField("skillconfig", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(boc, GameObject.Find("skillconfig").GetComponent<SkillConfig>());
-        WorldMapMgr.getInstance().headquater = boc;
-        return this;
+        foreach (string k in new[] { "ShootBullet", "ShootShell", "ShootMissile", "ShootTorpedo", "CityShootShell" })
+            h.Do("SetConst SA_HitRatio\\1" + k + "_Ratio\\1100");
+        foreach (string c in new[] { "SHIELD_ON\\11", "DEFENCE_UP\\1101", "DEFENCE_UP_HERO\\1102", "DAMAGE_GASBOMB\\1301", "DAMAGE_3MISSILE\\1302", "DAMAGE_3BOMB\\1303", "DAMAGE_THUNDER\\1304" })
+            h.Do("SetConst SA_SkillEffect\\1EFFECT_" + c);
+        h.Do("SetConst SA_BattleRange\\1RANGE_ENEMY_ALL\\19", "SetConst SA_HeroHeadAnimState\\1Self_Cast_Skill\\13");
+        BattleObjCreator bc = BattleTests.Map(h);
+        h.Do("EnterBattleBegin", "CreateBoats 101\\1Tom\\1" + tom + "\\14\\1500\\1800\\11\\11\\10").Do(defenders).Do("EnterBattleSuccess", ":frames 31");
+        return bc;
     }
 
-    SkillShootMissiles Launcher(GameObject bocGo, bool attacker)
+    static CombatComponent Ship(BattleObjCreator bc, int slot, bool attacker = false)
     {
-        return Scenes.Make(attacker ? "AtkSkill" : "DefSkill", bocGo.transform, go =>
-        {
-            SkillShootMissiles s = go.AddComponent<SkillShootMissiles>();
-            s.m_shipCreator = boc; s.isAttacker = attacker; s.m_thunderPoint = go.transform;
-        }).GetComponent<SkillShootMissiles>();
+        return (attacker ? bc.AttackPosObj : bc.DefendPosObj)[slot].GetComponent<CombatComponent>();
     }
 
-    CombatComponent Ship(string prefab, bool attacker, int pos, long troop = 101)
+    static int Spawned(params string[] pools)
     {
-        GameObject ship = Scenes.Make(prefab, null, go =>
-        {
-            go.transform.position = (attacker ? boc.AttackPos : boc.DefendPos)[pos].position;
-            CombatComponent c = go.AddComponent<CombatComponent>();
-            c.m_hp = c.m_maxHp = 1000; c.m_posIndex = pos; c.m_troopID = troop; c.shipCreator = boc; c.m_soldierTypes = new List<int> { prefab.StartsWith("gunboat") ? 4001001 : prefab.StartsWith("submarine") ? 4002001 : prefab.StartsWith("destroyer") ? 4003001 : 4004001 };
-            c.m_boatType = attacker ? Constants.SIDE_ATTACK_MAIN : Constants.SIDE_DEFEND_MAIN;
-            c.m_hurtPoint = Scenes.Make("HurtPoint", go.transform);
-            go.AddComponent<MoveComponent>(); go.AddComponent<AimComponent>(); go.AddComponent<SkillComponent>();
-            go.AddComponent<ObjectZoom>().isVisible = true;
-            Scenes.ArmShip(go, prefab);
-            go.GetComponent<ShootBase>().isAttacker = attacker; go.GetComponent<ShootBase>().shipCreator = boc;
-        });
-        (attacker ? boc.AttackList : boc.DefendList).Add(ship);
-        (attacker ? boc.AttackPosObj : boc.DefendPosObj)[pos] = ship.transform;
-        return ship.GetComponent<CombatComponent>();
-    }
-
-    static int Spawned(string pool)
-    {
-        return PoolManager.GetObjects().Count(o => o.name == pool && o.GetComponent<PoolObject>().m_spawned);
+        return PoolManager.GetObjects().Count(o => pools.Contains(o.name) && o.GetComponent<PoolObject>().m_spawned);
     }
 
     [Theory]
-    [InlineData("hovercraft_T1", "bullet")]
-    [InlineData("gunboat_T2", "shell")]
-    [InlineData("destroyer_T3", "missile")]
-    [InlineData("submarine_T1", "torpedo")]
-    public void EachShipFiresItsProjectilesThatHitAndReturnToThePool(string prefab, string pool)
+    [InlineData(4004001, "bullet")]
+    [InlineData(4001002, "shell")]
+    [InlineData(4003001, "missile")]
+    [InlineData(4002001, "torpedo")]
+    public void EachShipTypeFiresItsProjectilesThatHitAndReturnToThePool(int tom, string pool)
     {
-        Battle();
-        Ship(prefab, true, 0);
-        CombatComponent target = Ship("hovercraft_T1", false, 1, 202);
-        boc.AttackList[0].GetComponent<ShootBase>().addDamage(1, 90);
-        boc.StartBoatFightRound();
-        run.Do(":frames 30");
-        Assert.True(PoolManager.GetObjects().Any(o => o.name == pool));
-        run.Do(":frames 300");
-        Assert.Equal(910, target.m_hp);
-        Assert.True(run.Sent("ShowHPAnim -"));
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, tom, Ann);
+        h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage", ":frames 30");
+        Assert.True(Spawned(pool) > 0);
+        h.Do(":frames 400");
+        Assert.Equal(210, Ship(bc, 2).m_hp);
         Assert.Equal(0, Spawned(pool));
     }
 
     [Fact]
-    public void EndRefreshDamageSharesTheRoundAndAMissedShotShowsItsMissEffect()
+    public void TheHitRatioSetsTheDamagingShotsAndTheOthersShowMissEffects()
     {
-        Battle();
-        Ship("gunboat_T2", true, 0);
-        CombatComponent target = Ship("hovercraft_T1", false, 1, 202);
-        run.Do("StartRefreshDamage", "UpdateTroopsDamage 202\\14004000\\160", "EndRefreshDamage", ":frames 300");
-        Assert.Equal(940, target.m_hp);
-        Assert.Contains(PoolManager.GetObjects(), o => o.name == "shell");
+        Harness h = new Harness().Do("SetConst SA_HitRatio\\1ShootBullet_Ratio\\140");
+        Battle(h, 4004001, Ann);
+        h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage");
+        int misses = 0;
+        for (int i = 0; i < 400; i++)
+        {
+            h.Do(":frames 1");
+            misses = System.Math.Max(misses, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "miss(Clone)" && p.isPlaying));
+        }
+        Assert.Equal(6, h.ToLua.Count(m => m.StartsWith("ShowHPAnim -15\u0001")));
+        Assert.True(misses > 0);
     }
 
     [Fact]
+    public void AProjectileWhoseTargetSinksReturnsToThePool()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, 4001002, Ann);
+        h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage", ":frames 60");
+        h.Do("SetConst SA_HeroHeadAnimState\\1Enemy_Boat_Destroyed\\13", "UpdateDeadBoat 201\\1-1", ":frames 400");
+        Assert.Empty(bc.DefendList);
+        Assert.Equal(0, Spawned("shell"));
+    }
+
+    /// <summary>
+    /// Nothing in the program builds the _out shooters: a small fixture of each fires at Ann.
+    /// </summary>
+    [Fact]
     public void OutShootersFireTheirOwnProjectiles()
     {
-        Battle();
-        GameObject sub = Scenes.Make("sub_out", null, go =>
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, 4001002, Ann);
+        ShootBase sub = Scenes.Make("sub_out", null, go =>
         {
+            go.transform.position = bc.AttackPos[5].position;
             go.AddComponent<CombatComponent>().m_hp = 10; go.AddComponent<MoveComponent>();
             Scenes.Make("submarine_T1", go.transform, c => c.AddComponent<Animator>());
             ShootTorpedos_out t = go.AddComponent<ShootTorpedos_out>();
-            t.shootPoint = go.transform; t.isAttacker = true; t.shipCreator = boc;
-        });
-        GameObject hover = Scenes.Make("hover_out", null, go =>
+            t.shootPoint = go.transform; t.isAttacker = true; t.shipCreator = bc;
+        }).GetComponent<ShootBase>();
+        ShootBase hover = Scenes.Make("hover_out", null, go =>
         {
+            go.transform.position = bc.AttackPos[5].position;
             go.AddComponent<CombatComponent_out>().m_hp = 10; go.AddComponent<MoveComponent_out>();
             ShootBullets_out b = go.AddComponent<ShootBullets_out>();
-            b.shootPoint = go.transform; b.shootparticleprefab = Scenes.Particle("fire"); b.isAttacker = true; b.shipCreator = boc;
-        });
-        CombatComponent target = Ship("hovercraft_T1", false, 1, 202);
-        foreach (ShootBase s in new ShootBase[] { sub.GetComponent<ShootTorpedos_out>(), hover.GetComponent<ShootBullets_out>() })
+            b.shootPoint = go.transform; b.shootparticleprefab = Scenes.Particle("fire"); b.isAttacker = true; b.shipCreator = bc;
+        }).GetComponent<ShootBase>();
+        foreach (ShootBase s in new[] { sub, hover })
         {
-            s.addDamage(1, 50);
+            s.addDamage(2, 50);
             s.StartShootRound();
         }
-        run.Do(":frames 200");
-        Assert.Equal(900, target.m_hp);
-        Assert.Equal(0, Spawned("bullet") + Spawned("torpedo"));
+        h.Do(":frames 400");
+        Assert.Equal(200, Ship(bc, 2).m_hp);
+        Assert.Equal(0, Spawned("bullet", "torpedo"));
     }
 
     [Fact]
     public void CityCannonAndMissileLauncherHitTheAttackers()
     {
-        Battle();
-        CombatComponent attacker = Ship("hovercraft_T1", true, 0);
-        Scenes.MakeCityCannon(boc.transform);
-        CombatComponent city = Ship("cityboat", false, 12, 4901001);
-        city.GetComponent<CityShootShell>().Init(boc);
-        GameObject launcher = Scenes.Make("MissileLauncher", null, go =>
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, 4001002, "CreateBoats 301\\1City\\14901001\\199\\11000\\11000\\13\\10\\10");
+        h.Do("StartRefreshDamage", "UpdateTroopsDamage 101\\14001000\\160", "EndRefreshDamage", ":frames 400");
+        CombatComponent tom = Ship(bc, 6, true);
+        Assert.Equal(440, tom.m_hp);
+        // Nothing in the program builds or drives the missile launcher: a small one on the battle base.
+        ShootBase launcher = Scenes.Make("MissileLauncher", bc.transform, go =>
         {
             go.AddComponent<ObjectZoom>().isVisible = true;
             CityShootMissile m = go.AddComponent<CityShootMissile>();
-            m.m_shootPoint = go.transform; m.shipCreator = boc; m.m_speed = 8;
-        });
-        run.Do(":frames 1");
-        foreach (ShootBase s in new ShootBase[] { city.GetComponent<CityShootShell>(), launcher.GetComponent<CityShootMissile>() })
-        {
-            s.addDamage(0, 30);
-            s.StartShootRound();
-        }
-        run.Do(":frames 300");
-        Assert.Equal(940, attacker.m_hp);
-        Assert.Equal(0, Spawned("shell") + Spawned("skillmissile"));
+            m.m_shootPoint = go.transform; m.shipCreator = bc; m.m_speed = 8;
+        }).GetComponent<ShootBase>();
+        launcher.addDamage(6, 30);
+        launcher.StartShootRound();
+        h.Do(":frames 300");
+        Assert.Equal(410, tom.m_hp);
+        Assert.Equal(0, Spawned("shell", "skillmissile"));
     }
 
     [Theory]
@@ -166,67 +140,52 @@ public class WeaponsTests
     [InlineData(304)]
     public void DamageSkillsHitEachTargetOnceWithTheFog(int effect)
     {
-        Battle();
-        Ship("hovercraft_T1", true, 0);
-        CombatComponent a = Ship("gunboat_T2", false, 1, 202), b = Ship("destroyer_T3", false, 2, 202);
-        boc.m_atkSkill.SetNeedUpdate(true);
-        run.Do("StartCastSkill 1", "UpdateSkillDamage 202\\14001000\\160", "UpdateSkillDamage 202\\14003000\\190", "EndCastSkill 101\\1" + effect + "\\19");
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, 4001002, Ann, "CreateBoats 202\\1Bob\\14003001\\10\\1300\\1300\\13\\10\\10");
+        h.Do("StartCastSkill 1", "UpdateSkillDamage 201\\14001000\\160", "UpdateSkillDamage 202\\14003000\\190", "EndCastSkill 101\\1" + effect + "\\19");
         Assert.True(RenderSettings.fog);
-        run.Do(":frames 400");
-        Assert.Equal(new[] { 940, 910 }, new[] { a.m_hp, b.m_hp });
-        Assert.Equal(0, PoolManager.GetObjects().Count(o => o.GetComponent<PoolObject>().m_spawned));
+        h.Do(":frames 400");
+        Assert.Equal(new[] { 240, 210 }, new[] { Ship(bc, 2).m_hp, Ship(bc, 1).m_hp });
+        Assert.Equal(0, Spawned("skillmissile", "SkillShells", "SkillMissilePre", "SkillGasBombs", "SkillThunder"));
     }
 
     [Fact]
-    public void OutOfBattleTheSkillDamageLandsAtOnce()
+    public void BallLightningHitsTwice()
     {
-        Battle();
-        Ship("hovercraft_T1", true, 0);
-        CombatComponent a = Ship("gunboat_T2", false, 1, 202);
-        run.Do("StartCastSkill 1", "UpdateSkillDamage 202\\14001000\\160", "EndCastSkill 101\\1301\\19");
-        Assert.Equal(940, a.m_hp);
-        Assert.Empty(PoolManager.GetObjects());
+        Harness h = new Harness();
+        Battle(h, 4001002, Ann);
+        h.Do("StartCastSkill 1", "UpdateSkillDamage 201\\14001000\\160", "EndCastSkill 101\\1304\\19", ":frames 120");
+        Assert.Equal(2, h.ToLua.Count(m => m.StartsWith("ShowHPAnim -30\u0001")));
     }
 
     [Fact]
     public void BuffParticlesShowForTheirTimeAndShieldTurnsHitsToZero()
     {
-        Battle();
-        CombatComponent mine = Ship("hovercraft_T1", true, 0);
-        Ship("gunboat_T2", true, 1);
-        run.Do("CastSkill 101\\1101\\11000", ":frames 2");
-        Assert.Equal(2, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "buff01_loop(Clone)"));
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, 4001002, Ann);
+        h.Do("CastSkill 101\\1101\\11000", ":frames 2");
+        Assert.Single(Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "buff01_loop(Clone)");
         Assert.Single(Object.FindObjectsOfType<SkillComponent>(), s => s.name == "SkillShowObj(Clone)");
-        run.Do(":frames 40");
-        Assert.Empty(Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name.StartsWith("buff01")));
-        run.Do("CastShieldSkill 101\\11000", ":frames 1");
-        mine.addHp(-50);
-        Assert.True(run.Sent("ShowHPAnim 0") && mine.m_hp == 1000);
-        run.Do(":frames 40");
-        mine.addHp(-50);
-        Assert.Equal(950, mine.m_hp);
+        h.Do(":frames 40");
+        Assert.DoesNotContain(Object.FindObjectsOfType<ParticleSystem>(), p => p.name.StartsWith("buff01"));
+        string[] gasBomb = { "StartCastSkill 3", "UpdateSkillDamage 101\\14001000\\150", "EndCastSkill 201\\1301\\19", ":frames 110" };
+        h.Do("CastShieldSkill 101\\14000").Do(gasBomb);
+        Assert.True(h.Sent("ShowHPAnim 0\u0001") && Ship(bc, 6, true).m_hp == 500);
+        h.Do(gasBomb);
+        Assert.Equal(450, Ship(bc, 6, true).m_hp);
     }
 
     [Fact]
-    public void CameraShakesAndComesBackAndTheCameraParticleStopsAfterThreeSeconds()
+    public void TheMissileSkillShakesTheCameraAndItsParticleStopsAfterThreeSeconds()
     {
-        Battle();
-        Camera cam = Camera.main;
-        CameraParticle cp = null;
-        Scenes.Make("CamFx", cam.transform, go =>
-        {
-            cp = go.AddComponent<CameraParticle>();
-            cp.m_cameraPoint = go; cp.m_cameraParticlePrefab = Scenes.Particle("rain");
-        });
-        Vector3 start = cam.transform.position;
-        cam.GetComponent<ShakeCamera>().StartShake();
-        cp.StartCameraParticle();
-        run.Do(":frames 5");
-        Assert.NotEqual(start, cam.transform.position);
-        ParticleSystem ps = cp.GetComponentsInChildren<ParticleSystem>()[0];
-        Assert.True(ps.isPlaying);
-        run.Do(":frames 90");
-        Assert.Equal(start, cam.transform.position);
-        Assert.False(ps.isPlaying);
+        Harness h = new Harness();
+        Battle(h, 4001002, Ann);
+        Transform cam = Camera.main.transform;
+        Vector3 start = cam.position;
+        ParticleSystem particle = cam.GetComponentInChildren<ParticleSystem>();
+        h.Do("StartCastSkill 1", "UpdateSkillDamage 201\\14001000\\160", "EndCastSkill 101\\1302\\19", ":frames 47");
+        Assert.True(start != cam.position && particle.isPlaying);
+        h.Do(":frames 90");
+        Assert.True(start == cam.position && !particle.isPlaying);
     }
 }
