@@ -32,11 +32,9 @@ public static partial class Scenes
             Make("OutsideBuilding", go.transform);
             AddScript(go, "CityBuildingBase");
         });
-        GameObject axis = Make("RotateAxis", null);
+        GameObject axis = Make("RotateAxis", null, go => go.transform.position = new Vector3(0, 0, 30));
         Make("CameraGroup", null, go =>
         {
-            go.transform.position = new Vector3(0, 30, -40);
-            go.transform.eulerAngles = new Vector3(35, 0, 0);
             Make("Main Camera", go.transform, cam =>
             {
                 cam.tag = "MainCamera";
@@ -59,6 +57,8 @@ public static partial class Scenes
             AddScript(go, "NewCameraControlTest", "rotateAxis", axis, "decT", 1.0f, "cullingLayer", (LayerMask)(-1));
             AddScript(go, "NewCameraTypeTrans", "cameraLow", low, "cameraNormal", normal, "cameraHigh", high,
                 "transFrom", 1, "transTo", 0, "isTrans_ing", false, "m_t", 0f, "buffbackTime", 0.5f, "buffMax", 1f);
+            go.transform.position = new Vector3(0, 30, -40);
+            go.transform.eulerAngles = new Vector3(35, 0, 0);
         });
         Make("Water", null, go =>
         {
@@ -66,6 +66,28 @@ public static partial class Scenes
             go.AddComponent<WaterSpecular>().specularLight = Make("Sun", go.transform, s => s.transform.eulerAngles = new Vector3(50, 30, 0)).transform;
         });
         Make("HeroStage", null);
+        Make("BackgroundSound", null, go =>
+        {
+            go.AddComponent<AudioSource>();
+            go.AddComponent<FadingAudioSource>();
+            go.AddComponent<BackgroundSoundCtrl>();
+        });
+        FillNumbers();
+    }
+
+    /// <summary>
+    /// The level number marks 1..10 that the city's buildings and the map's points show (WorldMapMgr.worldNumberPrefs).
+    /// </summary>
+    public static void FillNumbers()
+    {
+        if (WorldMapMgr.getInstance().worldNumberPrefs.Count == 0)
+            for (int n = 1; n <= 10; n++)
+                WorldMapMgr.getInstance().worldNumberPrefs.Add(Prefab("Number" + n, go => { }));
+    }
+
+    static partial void RegisterCityContent()
+    {
+        // The hero portrait is shown outside the city (HeroIconMgr.Init), on the map and in its battles.
         PoolManager.AddPool("HeroHead", Prefab("HeroHead", go =>
         {
             HeroHead head = go.AddComponent<HeroHead>();
@@ -80,10 +102,6 @@ public static partial class Scenes
                     f.AddComponent<HeroHeadControl>();
                 }));
         }));
-    }
-
-    static partial void RegisterCityContent()
-    {
         EngineHost.RegisterResource("_GameObject/Building/Building12", () => Prefab("Building12", go =>
         {
             Make("Building_Lv_Point", go.transform);

@@ -40,6 +40,7 @@ public static partial class Scenes
     /// </summary>
     static void BuildMap()
     {
+        FillNumbers();
         GameObject grid = Make("Grid", null);
         grid.SetActive(false);
         Make("sea_map", null, go =>

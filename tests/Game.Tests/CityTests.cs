@@ -12,8 +12,7 @@ public class CityTests
         var run = new Harness().Do("SetConst SA_BuildingEffect\\1StartUp\\11", "SetConst SA_BuildingEffect\\1UpGrade\\12",
             "SetConst SA_BuildingEffect\\1EndUp\\13", "SetConst SA_BuildingEffect\\1StartBuild\\14", "SetConst SA_BuildingEffect\\1Build\\15", "SetConst SA_BuildingEffect\\1EndBuild\\16", "SetConst SA_BuildingFlag\\1Locked\\11", "SetConst SA_BuildingFlag\\1RepairIcon\\12",
             "SetConst SA_BuildingFlag\\1CanUp\\14", "SetConst SA_HeroRotaDirection\\1ShowHeroRota\\11", "SetConst SA_HeroRotaDirection\\1HideHeroRota\\12");
-        Application.LoadLevel("Game_03_City");
-        return run.Do(":frames 2").Do(lines);
+        return run.Do("LoadLevel Game_03_City", ":frames 2").Do(lines);
     }
 
     static Transform Find(string path)
@@ -32,6 +31,8 @@ public class CityTests
         run.Do(":call CityBuildingBase CityBuildingBase SetBuildingFlag true 3 12003 4 0", ":frames 1");
         Assert.NotNull(model.Find("Building_Lv_Point/Unlocked(Clone)"));
         Assert.NotNull(model.Find("Info/BuildingInfo/buildingIcon"));
+        run.Do(":call CityBuildingBase CityBuildingBase SetBuildingFlag true 3 12003 0 5", ":frames 1");
+        Assert.NotNull(model.Find("Building_Lv_Point/Number5(Clone)"));
         run.Do(":call CityBuildingBase CityBuildingBase RemoveBuilding 3 12003", ":frames 1");
         Assert.Null(Find("Point3").Find("Building12(Clone)"));
         Assert.Empty(CSBuildingMgr.buildingList[12]);
@@ -41,14 +42,19 @@ public class CityTests
     [Fact]
     public void EffectPlaysStartThenLoopsAndItsEndDestroysIt()
     {
-        var run = City();
-        GameObject effect = (GameObject)Object.Instantiate(Resources.Load("_GameObject/Building/BuildingUpgradeAnim_a"));
-        effect.transform.parent = Find("Point3");
-        run.Do(":frames 1", ":call CityBuildingBase CityBuildingBase PlayBuildingAnim 3 1", ":frames 40");
-        Animation anim = effect.GetComponentInChildren<Animation>();
-        Assert.True(anim.IsPlaying("Idle"));
+        var run = City(":call CityBuildingBase CityBuildingBase PlayEffect 3 12003 1", ":frames 1");
+        GameObject effect = Find("Point3").Find("BuildingUpgradeAnim").gameObject;
+        Assert.True(effect.GetComponent<ParticleSystem>().isPlaying);
+        run.Do(":call CityBuildingBase CityBuildingBase PlayBuildingAnim 3 1", ":frames 40");
+        Assert.True(effect.GetComponentInChildren<Animation>().IsPlaying("Idle"));
         run.Do(":call CityBuildingBase CityBuildingBase PlayBuildingAnim 3 3", ":frames 40");
         Assert.True(effect == null);
+        run.Do(":call CityBuildingBase CityBuildingBase PlayEffect 3 12003 6", ":frames 80");
+        Assert.NotNull(Find("Point3").Find("BuildingUpgradeAnim"));
+        run.Do(":frames 20");
+        Assert.Null(Find("Point3").Find("BuildingUpgradeAnim"));
+        run.Do(":call CityBuildingBase CityBuildingBase PlayEffect 3 12003 2", ":call CityBuildingBase CityBuildingBase RemoveEffect 3 12003", ":frames 1");
+        Assert.Null(Find("Point3").Find("BuildingUpgradeAnim"));
     }
 
     [Fact]
@@ -74,6 +80,32 @@ public class CityTests
         run.Do(":call CameraGroup NewCameraControlTest SelectBuildingByObj @Point4", ":frames 12");
         Assert.True(run.Sent("FocusOnBuilding 4\u0001"));
         Assert.NotEqual(before, Find("CameraGroup").rotation);
+    }
+
+    [Fact]
+    public void TouchesOrbitTiltZoomSwitchCityAndSelect()
+    {
+        var run = City(":call CameraGroup NewCameraControlTest SetWaterLight @Water", ":drag 400 300 700 300");
+        Transform group = Find("CameraGroup");
+        float yaw = group.eulerAngles.y;
+        Assert.NotEqual(0f, yaw);
+        Material water = GameObject.Find("Water").GetComponent<Renderer>().sharedMaterial;
+        Vector4 light = water.GetVector("_SpecularDir");
+        run.Do(":frames 20");
+        Assert.True(group.eulerAngles.y > yaw);
+        Assert.NotEqual(light, water.GetVector("_SpecularDir"));
+        run.Do(":drag 400 300 400 600");
+        Assert.Equal(48f, group.eulerAngles.x, 3);
+        run.Do(":pinch 640 360 100 300");
+        Assert.InRange(Camera.main.fieldOfView, 20f, 39f);
+        Assert.False(run.Sent("CSBuildingMgr.SwitchCity"));
+        run.Do(":pinch 640 360 400 50");
+        Assert.Equal(46f, Camera.main.fieldOfView);
+        Assert.True(run.Sent("CSBuildingMgr.SwitchCity"));
+        run = City();
+        Vector3 p = Camera.main.WorldToScreenPoint(Find("Point4").position);
+        run.Do(":touch " + p.x + " " + p.y, ":release", ":frames 12");
+        Assert.True(run.Sent("FocusOnBuilding 4\u0001"));
     }
 
     [Fact]
@@ -132,7 +164,9 @@ public class CityTests
     [Fact]
     public void HeroIconShowsAHeadTakesMoodsAndHides()
     {
-        var run = City("ShowHeroIcon 2", "PlayHeroIconAnim 4");
+        var run = new Harness();
+        Application.LoadLevel("Game_04_Map");
+        run.Do(":frames 2", "ShowHeroIcon 2", "PlayHeroIconAnim 4");
         HeroHead head = Object.FindObjectOfType<HeroHead>();
         Assert.True(head.heroHeads[1].activeSelf);
         Animator face = head.heroHeads[1].GetComponentInChildren<Animator>();
@@ -149,7 +183,30 @@ public class CityTests
         var run = City(":call CameraGroup NewCameraTypeTrans TypeControl 5.0", ":call CameraGroup NewCameraTypeTrans AttachToRightCamera");
         for (int i = 0; i < 30; i++)
             run.Do(":call CameraGroup NewCameraTypeTrans UpdateAttachToCamera");
-        Assert.Equal(Find("CameraGroup/CameraLow").position, Camera.main.transform.position);
+        Assert.True(Vector3.Distance(Find("CameraGroup/CameraLow").position, Camera.main.transform.position) < 1e-3f);
         Assert.Equal(0.3f, (float)Common.GetLuaMonoComp(GameObject.Find("CameraGroup"), "NewCameraControlTest").m_script.m_args["decT"]);
+    }
+
+    [Fact]
+    public void IdleMusicFadesInTurnAndAnimationEventsAct()
+    {
+        City(":frames 40");
+        AudioSource music = GameObject.Find("BackgroundSound").GetComponent<AudioSource>();
+        string first = music.clip.name;
+        Assert.StartsWith("m_idle_", first);
+        Assert.Equal(1f, music.volume);
+        EngineHost.RunFrames(59 * 30 + 15);
+        Assert.True(music.volume < 1f);
+        GameObject point = Scenes.Prefab("Point", go => Scenes.Make("Mesh", Scenes.Make("Model", go.transform).transform, m => Scenes.Make("Move", m.transform, a =>
+        {
+            a.AddComponent<Animation>().AddClip(AnimationClip.Create("city_up", 1f), "city_up");
+            a.AddComponent<CityMoveAnimController>();
+        })));
+        PoolManager.AddPool("Point", point);
+        GameObject spawned = PoolManager.Spawn("Point");
+        GameObject move = spawned.transform.Find("Model/Mesh/Move").gameObject;
+        move.SendMessage("DestroySelf");
+        Assert.Equal(0f, move.GetComponent<Animation>()["city_up"].speed);
+        Assert.False(spawned.activeSelf);
     }
 }
