@@ -152,7 +152,7 @@ public class MessagesTests
         Assert.Single(Object.FindObjectsOfType<Loading>());
         Assert.False(run.Logged("FTE01"));
         run.Do("TutorialLoad", "StartLoadHeroStage", ":frames 4");
-        Assert.True(run.Logged("Level 'FTE01' couldn't be loaded"));
+        Assert.Equal("FTE01", Application.loadedLevelName);
         Assert.Equal(2, Database.Instance.m_prefabs["hero"].Length);
     }
 
