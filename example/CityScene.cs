@@ -72,17 +72,7 @@ public static partial class Scenes
             go.AddComponent<FadingAudioSource>();
             go.AddComponent<BackgroundSoundCtrl>();
         });
-        FillNumbers();
-    }
-
-    /// <summary>
-    /// The level number marks 1..10 that the city's buildings and the map's points show (WorldMapMgr.worldNumberPrefs).
-    /// </summary>
-    public static void FillNumbers()
-    {
-        if (WorldMapMgr.getInstance().worldNumberPrefs.Count == 0)
-            for (int n = 1; n <= 10; n++)
-                WorldMapMgr.getInstance().worldNumberPrefs.Add(Prefab("Number" + n, go => { }));
+        AddNumberPrefabs();
     }
 
     static partial void RegisterCityContent()

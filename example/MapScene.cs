@@ -40,7 +40,6 @@ public static partial class Scenes
     /// </summary>
     static void BuildMap()
     {
-        FillNumbers();
         GameObject grid = Make("Grid", null);
         grid.SetActive(false);
         Make("sea_map", null, go =>
