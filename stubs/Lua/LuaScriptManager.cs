@@ -33,11 +33,6 @@ public class LuaTable
         m_name = name;
     }
 
-    public string name
-    {
-        get { return m_name; }
-    }
-
     public void CallVoidFunction(string functionName, params object[] args)
     {
         string[] parts = new string[args != null ? args.Length : 0];

@@ -46,20 +46,9 @@ public static class SwfInput
         s_scroll = 0f;
     }
 
-    // Host API: the mouse wheel value GetAxis("Mouse ScrollWheel") gives (0 = none).
-    public static void SetScroll(float value)
-    {
-        s_scroll = value;
-    }
-
     public static int touchCount
     {
         get { return s_touches.Length; }
-    }
-
-    public static Touch[] touches
-    {
-        get { return (Touch[])s_touches.Clone(); }
     }
 
     public static Touch GetTouch(int index)
@@ -92,12 +81,6 @@ public static class SwfInput
     public static bool GetMouseButton(int button)
     {
         return button == 0 && s_touches.Length > 0;
-    }
-
-    public static bool GetMouseButtonDown(int button)
-    {
-        ExpireEdges();
-        return button == 0 && s_downEdge;
     }
 
     public static bool GetMouseButtonUp(int button)

@@ -7,11 +7,6 @@ namespace UnityEngine
         internal static int s_loadedLevel;
 
         public static string loadedLevelName { get { return s_loadedLevelName; } }
-        public static int loadedLevel { get { return s_loadedLevel; } }
-        public static int levelCount { get { return EngineHost.SceneCount; } }
-        public static bool isLoadingLevel { get { return EngineHost.HasPendingLoads; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
 
         public static string dataPath { get { return EngineHost.DataPath; } }
         public static string streamingAssetsPath { get { return EngineHost.DataPath + "/StreamingAssets"; } }
@@ -21,39 +16,9 @@ namespace UnityEngine
             EngineHost.RequestLoad(name, false, false);
         }
 
-        public static void LoadLevel(int index)
-        {
-            EngineHost.RequestLoad(EngineHost.SceneName(index), false, false);
-        }
-
         public static void LoadLevelAdditive(string name)
         {
             EngineHost.RequestLoad(name, true, false);
-        }
-
-        public static void LoadLevelAdditive(int index)
-        {
-            EngineHost.RequestLoad(EngineHost.SceneName(index), true, false);
-        }
-
-        public static AsyncOperation LoadLevelAsync(string name)
-        {
-            return EngineHost.RequestLoad(name, false, true);
-        }
-
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            return EngineHost.RequestLoad(EngineHost.SceneName(index), false, true);
-        }
-
-        public static AsyncOperation LoadLevelAdditiveAsync(string name)
-        {
-            return EngineHost.RequestLoad(name, true, true);
-        }
-
-        public static AsyncOperation LoadLevelAdditiveAsync(int index)
-        {
-            return EngineHost.RequestLoad(EngineHost.SceneName(index), true, true);
         }
     }
 }

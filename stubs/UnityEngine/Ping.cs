@@ -63,9 +63,5 @@ namespace UnityEngine
         {
             get { return m_ip; }
         }
-
-        public void DestroyPing()
-        {
-        }
     }
 }

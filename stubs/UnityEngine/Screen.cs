@@ -20,20 +20,6 @@ namespace UnityEngine
             get { return s_height; }
         }
 
-        public static bool fullScreen
-        {
-            get { return s_fullScreen; }
-            set { s_fullScreen = value; }
-        }
-
-        // Unity's signature; the host uses it to size the screen.
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            s_width = width < 1 ? 1 : width;
-            s_height = height < 1 ? 1 : height;
-            s_fullScreen = fullscreen;
-        }
-
         internal static void Reset()
         {
             s_width = DefaultWidth;

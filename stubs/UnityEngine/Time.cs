@@ -24,9 +24,6 @@ namespace UnityEngine
         }
 
         public static float deltaTime { get { return EngineHost.FixedStep; } }
-        public static float fixedDeltaTime { get { return EngineHost.FixedStep; } }
-        public static float time { get { return (float)s_time; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_time - s_levelLoadTime); } }
         public static float realtimeSinceStartup { get { return (float)s_realtime; } }
         public static int frameCount { get { return s_frameCount; } }
     }
