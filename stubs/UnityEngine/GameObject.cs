@@ -28,12 +28,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
-        }
-
         internal GameObject(string name, bool withTransform)
         {
             this.name = name;
@@ -60,11 +54,6 @@ namespace UnityEngine
         }
 
         public int layer { get; set; }
-
-        public bool CompareTag(string tag)
-        {
-            return m_tag == tag;
-        }
 
         // ---- activity ----
 
@@ -100,29 +89,11 @@ namespace UnityEngine
             EngineHost.HierarchyActivityChanged(this, before);
         }
 
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform child in m_transform.m_children.ToArray())
-                child.gameObject.SetActiveRecursively(state);
-            SetActive(state);
-        }
-
         // ---- components ----
 
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(string className)
-        {
-            Type t = EngineHost.FindComponentType(className);
-            if (t == null)
-            {
-                Debug.LogError("AddComponent asking for invalid type '" + className + "'");
-                return null;
-            }
-            return AddComponent(t);
         }
 
         public Component AddComponent(Type componentType)
@@ -166,16 +137,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                    return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -187,30 +148,9 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && type.IsInstanceOfType(c))
-                    list.Add(c);
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return (T)(object)GetComponentInChildren(typeof(T), false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -244,18 +184,6 @@ namespace UnityEngine
             return result;
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(type, includeInactive, list);
-            return list.ToArray();
-        }
-
         void CollectInChildren(Type type, bool includeInactive, List<Component> list)
         {
             if (!includeInactive && !activeInHierarchy)
@@ -269,57 +197,13 @@ namespace UnityEngine
                 child.gameObject.CollectInChildren(type, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!t.gameObject.activeInHierarchy)
-                    continue;
-                Component c = t.gameObject.GetComponent(type);
-                if (c != null)
-                    return c;
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy)
-                    continue;
-                list.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return list.ToArray();
-        }
-
         // ---- Unity 4 component shortcuts ----
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
         // ---- messages ----
-
-        public void SendMessage(string methodName)
-        {
-            Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver);
-        }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -329,46 +213,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             Messages.Send(this, methodName, null, false, options);
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            Messages.SendUpwards(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            Messages.SendUpwards(this, methodName, value, true, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            Messages.SendUpwards(this, methodName, value, true, options);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            Messages.SendUpwards(this, methodName, null, false, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, parameter, true, options);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, null, false, options);
         }
 
         // ---- scene lookups (active objects only) ----
@@ -409,32 +253,6 @@ namespace UnityEngine
                     return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in EngineHost.LiveObjects())
-            {
-                if (go.m_tag == tag && go.activeInHierarchy)
-                    return go;
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineHost.LiveObjects())
-            {
-                if (go.m_tag == tag && go.activeInHierarchy)
-                    list.Add(go);
-            }
-            return list.ToArray();
         }
     }
 }

@@ -25,11 +25,6 @@ namespace UnityEngine
             set { m_name = value ?? ""; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_instanceId;
-        }
-
         internal void NewInstanceId()
         {
             m_instanceId = s_nextInstanceId++;
@@ -113,11 +108,6 @@ namespace UnityEngine
         public static void DestroyObject(Object obj)
         {
             Destroy(obj, 0f);
-        }
-
-        public static void DestroyObject(Object obj, float t)
-        {
-            Destroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj)

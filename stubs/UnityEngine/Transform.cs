@@ -105,30 +105,6 @@ namespace UnityEngine
             set { rotation = FromToRotation(new Vector3(0f, 1f, 0f), value); }
         }
 
-        public Matrix4x4 localToWorldMatrix
-        {
-            get { return Affine(TransformPoint); }
-        }
-
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return Affine(InverseTransformPoint); }
-        }
-
-        static Matrix4x4 Affine(Func<Vector3, Vector3> f)
-        {
-            Vector3 o = f(new Vector3(0f, 0f, 0f));
-            Vector3 ax = f(new Vector3(1f, 0f, 0f)) - o;
-            Vector3 ay = f(new Vector3(0f, 1f, 0f)) - o;
-            Vector3 az = f(new Vector3(0f, 0f, 1f)) - o;
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = ax.x; m.m01 = ay.x; m.m02 = az.x; m.m03 = o.x;
-            m.m10 = ax.y; m.m11 = ay.y; m.m12 = az.y; m.m13 = o.y;
-            m.m20 = ax.z; m.m21 = ay.z; m.m22 = az.z; m.m23 = o.z;
-            m.m30 = 0f; m.m31 = 0f; m.m32 = 0f; m.m33 = 1f;
-            return m;
-        }
-
         // ---- space conversions ----
 
         public Vector3 TransformPoint(Vector3 p)
@@ -138,11 +114,6 @@ namespace UnityEngine
             return m_parent == null ? local : m_parent.TransformPoint(local);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = m_parent == null ? p : m_parent.InverseTransformPoint(p);
@@ -150,39 +121,9 @@ namespace UnityEngine
             return new Vector3(Div(r.x, m_localScale.x), Div(r.y, m_localScale.y), Div(r.z, m_localScale.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 TransformDirection(Vector3 d)
         {
             return Rotate(rotation, d);
-        }
-
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Rotate(Inverse(rotation), d);
-        }
-
-        public Vector3 InverseTransformDirection(float x, float y, float z)
-        {
-            return InverseTransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return TransformPoint(v) - TransformPoint(new Vector3(0f, 0f, 0f));
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            return InverseTransformPoint(v) - InverseTransformPoint(new Vector3(0f, 0f, 0f));
         }
 
         static float Div(float a, float b)
@@ -205,25 +146,7 @@ namespace UnityEngine
                 position = position + TransformDirection(translation);
         }
 
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
         public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if (relativeTo != null)
-                position = position + relativeTo.TransformDirection(translation);
-            else
-                position = position + translation;
-        }
-
-        public void Translate(float x, float y, float z, Transform relativeTo)
         {
             Translate(new Vector3(x, y, z), relativeTo);
         }
@@ -252,20 +175,6 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
         }
 
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-                localRotation = Mul(m_localRotation, q);
-            else
-                rotation = Mul(q, rotation);
-        }
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = AngleAxis(angle, axis);
@@ -277,12 +186,6 @@ namespace UnityEngine
         {
             if (target != null)
                 LookAt(target.position, new Vector3(0f, 1f, 0f));
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            if (target != null)
-                LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition)
@@ -304,11 +207,6 @@ namespace UnityEngine
         {
             get { return m_parent; }
             set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
         }
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -410,36 +308,6 @@ namespace UnityEngine
                     return true;
             }
             return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_children.ToArray())
-                c.parent = null;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_parent == null)
-                return;
-            List<Transform> list = m_parent.m_children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         public IEnumerator GetEnumerator()
