@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine types (UnityEngine): YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame,
-// WaitForFixedUpdate, AsyncOperation, and the scheduler that steps coroutines and Invoke timers in the player loop.
+// WaitForFixedUpdate, AsyncOperation, and the scheduler that steps coroutines in the player loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,9 +34,6 @@ namespace UnityEngine
         float m_progress;
 
         public bool isDone { get { return m_isDone; } }
-        public float progress { get { return m_progress; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
 
         internal void Complete()
         {
@@ -237,30 +234,6 @@ namespace UnityEngine
             s_routines.RemoveAll(r => r.m_done);
         }
 
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine c in s_routines)
-            {
-                if (ReferenceEquals(c.m_owner, owner) && c.m_methodName == methodName)
-                    Finish(c);
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_routines)
-            {
-                if (ReferenceEquals(c.m_owner, owner) && ReferenceEquals(c.m_root, routine))
-                    Finish(c);
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.m_owner, owner))
-                Finish(routine);
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_routines)
@@ -268,82 +241,6 @@ namespace UnityEngine
                 if (ReferenceEquals(c.m_owner, owner))
                     Finish(c);
             }
-        }
-    }
-
-    internal static class InvokeRunner
-    {
-        sealed class Entry
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public double fireAt;
-            public float repeat;
-            public bool cancelled;
-        }
-
-        static List<Entry> s_entries = new List<Entry>();
-
-        internal static void Reset()
-        {
-            s_entries = new List<Entry>();
-        }
-
-        internal static void Add(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            Entry e = new Entry();
-            e.owner = owner;
-            e.method = method;
-            e.fireAt = Time.s_time + Math.Max(0f, time);
-            e.repeat = repeat;
-            s_entries.Add(e);
-        }
-
-        internal static void Cancel(MonoBehaviour owner, string method)
-        {
-            foreach (Entry e in s_entries)
-            {
-                if (ReferenceEquals(e.owner, owner) && (method == null || e.method == method))
-                    e.cancelled = true;
-            }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (Entry e in s_entries)
-            {
-                if (!e.cancelled && ReferenceEquals(e.owner, owner) && (method == null || e.method == method))
-                    return true;
-            }
-            return false;
-        }
-
-        internal static void Run()
-        {
-            List<Entry> snapshot = new List<Entry>(s_entries);
-            foreach (Entry e in snapshot)
-            {
-                if (e.cancelled)
-                    continue;
-                if (e.owner == null)
-                {
-                    e.cancelled = true;
-                    continue;
-                }
-                if (!e.owner.gameObject.activeInHierarchy || Time.s_time + 1e-6 < e.fireAt)
-                    continue;
-                if (e.repeat > 0f)
-                    e.fireAt += e.repeat;
-                else
-                    e.cancelled = true;
-                Messages.InvokeByName(e.owner, e.method);
-            }
-            s_entries.RemoveAll(x => x.cancelled);
-        }
-
-        internal static void RemoveOwner(MonoBehaviour owner)
-        {
-            Cancel(owner, null);
         }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
         static readonly List<string> s_sceneOrder = new List<string>();
         static readonly Dictionary<string, Func<Object>> s_resources = new Dictionary<string, Func<Object>>();
         static readonly Dictionary<string, Object> s_resourceCache = new Dictionary<string, Object>();
-        static readonly Dictionary<string, Type> s_typeByName = new Dictionary<string, Type>();
         static List<GameObject> s_objects = new List<GameObject>();
         static List<PendingLoad> s_loads = new List<PendingLoad>();
         static List<PendingDestroy> s_destroys = new List<PendingDestroy>();
@@ -76,7 +75,6 @@ namespace UnityEngine
             s_sceneBuildSet = null;
             s_inFrame = false;
             CoroutineRunner.Reset();
-            InvokeRunner.Reset();
             Time.Reset();
             PlayerPrefs.DeleteAll();
             Application.s_loadedLevelName = "";
@@ -147,7 +145,6 @@ namespace UnityEngine
                 StartPass();
                 CallAll("Update");
                 CoroutineRunner.RunPhase(1);
-                InvokeRunner.Run();
                 CallAll("LateUpdate");
                 EngineUpdates();
                 CallAll("OnGUI");
@@ -210,32 +207,6 @@ namespace UnityEngine
         static void Compact()
         {
             s_objects.RemoveAll(go => go.m_destroyed);
-        }
-
-        internal static Type FindComponentType(string name)
-        {
-            Type found;
-            if (s_typeByName.TryGetValue(name, out found))
-                return found;
-            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try { types = asm.GetTypes(); }
-                catch (ReflectionTypeLoadException e) { types = e.Types; }
-                foreach (Type t in types)
-                {
-                    if (t != null && (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t))
-                    {
-                        found = t;
-                        break;
-                    }
-                }
-                if (found != null)
-                    break;
-            }
-            if (found != null)
-                s_typeByName[name] = found;
-            return found;
         }
 
         // ---- lifecycle ----
@@ -501,7 +472,6 @@ namespace UnityEngine
                 if (mb != null)
                 {
                     CoroutineRunner.StopAll(mb);
-                    InvokeRunner.RemoveOwner(mb);
                     if (mb.m_awoken && !mb.m_destroyed)
                         Messages.Call(mb, "OnDestroy");
                 }
@@ -521,7 +491,6 @@ namespace UnityEngine
             if (mb != null)
             {
                 CoroutineRunner.StopAll(mb);
-                InvokeRunner.RemoveOwner(mb);
                 if (mb.m_enableCalled)
                 {
                     mb.m_enableCalled = false;
@@ -557,15 +526,6 @@ namespace UnityEngine
         }
 
         // ---- level loading ----
-
-        internal static int SceneCount { get { return s_sceneOrder.Count; } }
-
-        internal static bool HasPendingLoads { get { return s_loads.Count > 0; } }
-
-        internal static string SceneName(int index)
-        {
-            return index >= 0 && index < s_sceneOrder.Count ? s_sceneOrder[index] : "#" + index;
-        }
 
         internal static AsyncOperation RequestLoad(string name, bool additive, bool async)
         {

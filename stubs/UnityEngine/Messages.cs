@@ -60,11 +60,6 @@ namespace UnityEngine
             return null;
         }
 
-        internal static bool Has(MonoBehaviour mb, string name)
-        {
-            return FindNoArg(mb.GetType(), name) != null;
-        }
-
         static object Invoke(MethodInfo m, object target, object[] args)
         {
             try
@@ -92,17 +87,6 @@ namespace UnityEngine
             object result = Invoke(m, mb, s_noArgs);
             if (result is IEnumerator && name == "Start")
                 CoroutineRunner.Start(mb, (IEnumerator)result, null);
-        }
-
-        internal static void InvokeByName(MonoBehaviour mb, string name)
-        {
-            MethodInfo m = FindNoArg(mb.GetType(), name);
-            if (m == null)
-            {
-                Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called.");
-                return;
-            }
-            Invoke(m, mb, s_noArgs);
         }
 
         // Chooses the overload that takes the value (or none); returns false if the script has no such method.
@@ -188,35 +172,6 @@ namespace UnityEngine
         {
             if (!SendTo(go, name, value, hasValue))
                 NoReceiver(name, options);
-        }
-
-        internal static void SendUpwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = go.transform; t != null; t = t.m_parent)
-            {
-                if (SendTo(t.gameObject, name, value, hasValue))
-                    received = true;
-            }
-            if (!received)
-                NoReceiver(name, options);
-        }
-
-        internal static void Broadcast(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            if (!BroadcastTo(go, name, value, hasValue))
-                NoReceiver(name, options);
-        }
-
-        static bool BroadcastTo(GameObject go, string name, object value, bool hasValue)
-        {
-            bool received = SendTo(go, name, value, hasValue);
-            foreach (Transform child in go.transform.m_children.ToArray())
-            {
-                if (BroadcastTo(child.gameObject, name, value, hasValue))
-                    received = true;
-            }
-            return received;
         }
 
         // StartCoroutine(string[, value]): calls the IEnumerator method of that name and returns its routine.
