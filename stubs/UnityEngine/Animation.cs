@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         Default = 0,
         Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -21,12 +20,6 @@ namespace UnityEngine
     {
         StopSameLayer = 0,
         StopAll = 4
-    }
-
-    public enum QueueMode
-    {
-        CompleteOthers = 0,
-        PlayNow = 2
     }
 
     public sealed class AnimationEvent
@@ -54,33 +47,6 @@ namespace UnityEngine
             this.time = time;
         }
 
-        public string data
-        {
-            get { return stringParameter; }
-            set { stringParameter = value; }
-        }
-
-        // The state that fired the event (legacy Animation).
-        public AnimationState animationState
-        {
-            get { return m_state; }
-        }
-
-        public AnimatorStateInfo animatorStateInfo
-        {
-            get { return m_animatorStateInfo; }
-        }
-
-        public bool isFiredByAnimator
-        {
-            get { return m_fromAnimator; }
-        }
-
-        public bool isFiredByLegacy
-        {
-            get { return m_state != null; }
-        }
-
         internal AnimationEvent Copy()
         {
             return (AnimationEvent)MemberwiseClone();
@@ -90,7 +56,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         float m_length;
-        float m_frameRate = 30f;
         WrapMode m_wrapMode = WrapMode.Default;
         readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
 
@@ -124,43 +89,10 @@ namespace UnityEngine
             get { return m_length; }
         }
 
-        public float frameRate
-        {
-            get { return m_frameRate; }
-            set { m_frameRate = value; }
-        }
-
         public WrapMode wrapMode
         {
             get { return m_wrapMode; }
             set { m_wrapMode = value; }
-        }
-
-        public bool legacy
-        {
-            get { return true; }
-            set { }
-        }
-
-        // Copies in and out, sorted by time, as Unity does.
-        public AnimationEvent[] events
-        {
-            get
-            {
-                AnimationEvent[] copy = new AnimationEvent[m_events.Count];
-                for (int i = 0; i < copy.Length; i++)
-                    copy[i] = m_events[i].Copy();
-                return copy;
-            }
-            set
-            {
-                m_events.Clear();
-                if (value != null)
-                {
-                    foreach (AnimationEvent e in value)
-                        AddEvent(e);
-                }
-            }
         }
 
         public void AddEvent(AnimationEvent evt)
@@ -244,12 +176,6 @@ namespace UnityEngine
         {
             get { return m_speed; }
             set { m_speed = value; }
-        }
-
-        public float normalizedSpeed
-        {
-            get { return length > 0f ? m_speed / length : 0f; }
-            set { m_speed = value * length; }
         }
 
         public bool enabled
@@ -344,12 +270,6 @@ namespace UnityEngine
             }
         }
 
-        public bool playAutomatically
-        {
-            get { return m_playAutomatically; }
-            set { m_playAutomatically = value; }
-        }
-
         public WrapMode wrapMode
         {
             get { return m_wrapMode; }
@@ -372,12 +292,6 @@ namespace UnityEngine
                 }
                 return false;
             }
-        }
-
-        // Host-readable (not Unity): how many times Sample() was called.
-        public int sampleCount
-        {
-            get { return m_sampleCount; }
         }
 
         public AnimationState this[string name]
@@ -403,29 +317,6 @@ namespace UnityEngine
             if (existing != null)
                 m_states.Remove(existing);
             m_states.Add(new AnimationState(this, clip, newName));
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            AnimationState s = GetState(clipName);
-            if (s != null)
-                m_states.Remove(s);
-        }
-
-        public void RemoveClip(AnimationClip clip)
-        {
-            m_states.RemoveAll(s => s.clip == clip);
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState s = GetState(name);
-            return s != null ? s.clip : null;
-        }
-
-        public int GetClipCount()
-        {
-            return m_states.Count;
         }
 
         public bool IsPlaying(string name)
@@ -473,32 +364,6 @@ namespace UnityEngine
             return true;
         }
 
-        // No blending is computed: the target plays at once and the others of its layer stop.
-        public void CrossFade(string animation)
-        {
-            Play(animation, PlayMode.StopSameLayer);
-        }
-
-        public void CrossFade(string animation, float fadeLength)
-        {
-            Play(animation, PlayMode.StopSameLayer);
-        }
-
-        public void CrossFade(string animation, float fadeLength, PlayMode mode)
-        {
-            Play(animation, mode);
-        }
-
-        public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
-        {
-            AnimationState s = GetState(animation);
-            if (s == null)
-                return;
-            m_commandSinceUpdate = true;
-            s.enabled = true;
-            s.weight = targetWeight;
-        }
-
         static void StopState(AnimationState s)
         {
             s.enabled = false;
@@ -511,27 +376,6 @@ namespace UnityEngine
             m_commandSinceUpdate = true;
             foreach (AnimationState s in m_states)
                 StopState(s);
-        }
-
-        public void Stop(string name)
-        {
-            m_commandSinceUpdate = true;
-            AnimationState s = GetState(name);
-            if (s != null)
-                StopState(s);
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_states)
-                s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = GetState(name);
-            if (s != null)
-                s.time = 0f;
         }
 
         // Applies the states' current times to the pose; with no pose here, nothing moves and no event fires.

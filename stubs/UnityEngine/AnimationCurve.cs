@@ -13,15 +13,6 @@ namespace UnityEngine
         private float m_OutTangent;
         private int m_TangentMode;
 
-        public Keyframe(float time, float value)
-        {
-            m_Time = time;
-            m_Value = value;
-            m_InTangent = 0f;
-            m_OutTangent = 0f;
-            m_TangentMode = 0;
-        }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             m_Time = time;
@@ -35,7 +26,6 @@ namespace UnityEngine
         public float value { get { return m_Value; } set { m_Value = value; } }
         public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
         public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
-        public int tangentMode { get { return m_TangentMode; } set { m_TangentMode = value; } }
     }
 
     // Keys are kept sorted by time. Before the first key and after the last the curve holds the end values
@@ -55,16 +45,6 @@ namespace UnityEngine
         public AnimationCurve()
         {
         }
-
-        public Keyframe[] keys
-        {
-            get { return m_Keys.ToArray(); }
-            set { SetKeys(value ?? new Keyframe[0]); }
-        }
-
-        public int length { get { return m_Keys.Count; } }
-
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
 
         private void SetKeys(Keyframe[] keys)
         {
@@ -119,57 +99,6 @@ namespace UnityEngine
             float h01 = -2f * s3 + 3f * s2;
             float h11 = s3 - s2;
             return h00 * k0.value + h10 * m0 + h01 * k1.value + h11 * m1;
-        }
-
-        // Returns the index of the new key, or -1 if a key already exists at that time.
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            for (int i = 0; i < m_Keys.Count; i++)
-            {
-                if (m_Keys[i].time == key.time)
-                    return -1;
-            }
-            int index = 0;
-            while (index < m_Keys.Count && m_Keys[index].time < key.time)
-                index++;
-            m_Keys.Insert(index, key);
-            return index;
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            m_Keys.RemoveAt(index);
-            int at = 0;
-            while (at < m_Keys.Count && m_Keys[at].time < key.time)
-                at++;
-            m_Keys.Insert(at, key);
-            return at;
-        }
-
-        public void RemoveKey(int index)
-        {
-            m_Keys.RemoveAt(index);
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
         }
     }
 }

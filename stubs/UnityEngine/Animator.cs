@@ -20,34 +20,13 @@ namespace UnityEngine
 
         // Hash of the state's name (Animator.StringToHash(name)).
         public int nameHash { get { return m_nameHash; } }
-        public int shortNameHash { get { return m_nameHash; } }
-        // Hash of "Base Layer.<name>".
-        public int fullPathHash { get { return m_fullPathHash; } }
         public float normalizedTime { get { return m_normalizedTime; } }
-        public float length { get { return m_length; } }
-        public bool loop { get { return m_loop; } }
-        public int tagHash { get { return m_tagHash; } }
-        public float speed { get { return m_speed; } }
-
-        public bool IsName(string name)
-        {
-            if (name == null || m_name == null)
-                return false;
-            int h = Animator.StringToHash(name);
-            return h == m_nameHash || h == m_fullPathHash;
-        }
-
-        public bool IsTag(string tag)
-        {
-            return tag != null && Animator.StringToHash(tag) == m_tagHash;
-        }
     }
 
     public enum AnimatorControllerParameterType
     {
         Float = 1,
         Int = 3,
-        Bool = 4,
         Trigger = 9
     }
 
@@ -85,7 +64,6 @@ namespace UnityEngine
         float m_time;                       // seconds into the current state (grows past its length)
         bool m_includeStart = true;
         float m_speed = 1f;
-        bool m_applyRootMotion;
         HashSet<string> m_triggersRead;     // while a transition condition runs
 
         // ---- host API (not Unity) ----
@@ -106,12 +84,6 @@ namespace UnityEngine
             s.clip = AnimationClip.Create(name, s.length, loop ? WrapMode.Loop : WrapMode.Once, events ?? new AnimationEvent[0]);
             m_states.RemoveAll(x => x.name == name);
             m_states.Add(s);
-        }
-
-        // Declares a parameter (SetX on an undeclared name declares it too).
-        public void AddParameter(string name, AnimatorControllerParameterType type, float defaultValue = 0f)
-        {
-            m_parameters[name] = new Parameter { type = type, value = defaultValue };
         }
 
         // A transition from a state (null: any state) to another, taken at the next update when condition holds
@@ -145,33 +117,6 @@ namespace UnityEngine
                     crc = (crc & 1u) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
             }
             return unchecked((int)(crc ^ 0xFFFFFFFFu));
-        }
-
-        public float speed
-        {
-            get { return m_speed; }
-            set { m_speed = value; }
-        }
-
-        public bool applyRootMotion
-        {
-            get { return m_applyRootMotion; }
-            set { m_applyRootMotion = value; }
-        }
-
-        public int layerCount
-        {
-            get { return 1; }
-        }
-
-        public bool isInitialized
-        {
-            get { return true; }
-        }
-
-        public string GetLayerName(int layerIndex)
-        {
-            return layerIndex == 0 ? BaseLayer : null;
         }
 
         State FindState(string name)
@@ -220,11 +165,6 @@ namespace UnityEngine
             Play(stateName, -1, float.NegativeInfinity);
         }
 
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
-        }
-
         public void Play(string stateName, int layer, float normalizedTime)
         {
             if (!CheckLayer(layer))
@@ -236,16 +176,6 @@ namespace UnityEngine
                 return;
             }
             GoTo(s, normalizedTime);
-        }
-
-        public void Play(int stateNameHash)
-        {
-            Play(stateNameHash, -1, float.NegativeInfinity);
-        }
-
-        public void Play(int stateNameHash, int layer)
-        {
-            Play(stateNameHash, layer, float.NegativeInfinity);
         }
 
         public void Play(int stateNameHash, int layer, float normalizedTime)
@@ -274,27 +204,6 @@ namespace UnityEngine
             Enter(s, normalizedTime);
         }
 
-        // No blending is computed: the state is entered at once.
-        public void CrossFade(string stateName, float transitionDuration)
-        {
-            CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity);
-        }
-
-        public void CrossFade(string stateName, float transitionDuration, int layer)
-        {
-            CrossFade(stateName, transitionDuration, layer, float.NegativeInfinity);
-        }
-
-        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
-        {
-            Play(stateName, layer, normalizedTime);
-        }
-
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Play(stateNameHash, layer, normalizedTime);
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             EnsureState();
@@ -302,16 +211,6 @@ namespace UnityEngine
             if (layerIndex != 0 || m_current == null)
                 return info;
             return Info(m_current, m_time);
-        }
-
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo();
-        }
-
-        public bool IsInTransition(int layerIndex)
-        {
-            return false;
         }
 
         AnimatorStateInfo Info(State s, float time)
@@ -344,20 +243,7 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { GetParam(name, AnimatorControllerParameterType.Float, true).value = value; }
-        public void SetFloat(int id, float value) { SetFloat(NameOf(id), value); }
         public void SetInteger(string name, int value) { GetParam(name, AnimatorControllerParameterType.Int, true).value = value; }
-        public void SetInteger(int id, int value) { SetInteger(NameOf(id), value); }
-        public void SetBool(string name, bool value) { GetParam(name, AnimatorControllerParameterType.Bool, true).value = value ? 1f : 0f; }
-        public void SetBool(int id, bool value) { SetBool(NameOf(id), value); }
-
-        public void SetTrigger(string name)
-        {
-            Parameter p = GetParam(name, AnimatorControllerParameterType.Trigger, true);
-            p.type = AnimatorControllerParameterType.Trigger;
-            p.value = 1f;
-        }
-
-        public void SetTrigger(int id) { SetTrigger(NameOf(id)); }
 
         public void ResetTrigger(string name)
         {
@@ -366,34 +252,7 @@ namespace UnityEngine
                 p.value = 0f;
         }
 
-        public void ResetTrigger(int id) { ResetTrigger(NameOf(id)); }
-
-        public float GetFloat(string name) { Parameter p = GetParam(name, AnimatorControllerParameterType.Float, false); return p != null ? p.value : 0f; }
-        public float GetFloat(int id) { return GetFloat(NameOf(id)); }
         public int GetInteger(string name) { Parameter p = GetParam(name, AnimatorControllerParameterType.Int, false); return p != null ? (int)p.value : 0; }
-        public int GetInteger(int id) { return GetInteger(NameOf(id)); }
-
-        public bool GetBool(string name)
-        {
-            Parameter p = GetParam(name, AnimatorControllerParameterType.Bool, false);
-            if (p == null)
-                return false;
-            if (p.type == AnimatorControllerParameterType.Trigger && m_triggersRead != null && p.value != 0f)
-                m_triggersRead.Add(name);
-            return p.value != 0f;
-        }
-
-        public bool GetBool(int id) { return GetBool(NameOf(id)); }
-
-        string NameOf(int id)
-        {
-            foreach (string n in m_parameters.Keys)
-            {
-                if (StringToHash(n) == id)
-                    return n;
-            }
-            return "#" + id;
-        }
 
         // ---- update ----
 

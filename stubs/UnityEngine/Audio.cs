@@ -7,8 +7,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         float m_length;
-        int m_frequency = 44100;
-        int m_channels = 2;
 
         public AudioClip()
         {
@@ -24,34 +22,13 @@ namespace UnityEngine
             return c;
         }
 
-        // Unity's signature: lengthSamples samples per channel at frequency.
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-        {
-            AudioClip c = new AudioClip();
-            c.name = name;
-            c.m_channels = channels;
-            c.m_frequency = frequency;
-            c.m_length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-            return c;
-        }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return Create(name, lengthSamples, channels, frequency, false, stream);
-        }
-
         public float length { get { return m_length; } }
-        public int frequency { get { return m_frequency; } }
-        public int channels { get { return m_channels; } }
-        public int samples { get { return (int)(m_length * m_frequency); } }
-        public bool isReadyToPlay { get { return true; } }
     }
 
     public class AudioListener : Behaviour
     {
         static float s_volume = 1f;
 
-        public static float volume { get { return s_volume; } set { s_volume = value; } }
         public static bool pause { get; set; }
 
         internal static void Reset()
@@ -67,12 +44,7 @@ namespace UnityEngine
         float m_volume = 1f;
         float m_pitch = 1f;
         bool m_loop;
-        bool m_mute;
         bool m_playOnAwake = true;
-        int m_priority = 128;
-        float m_minDistance = 1f;
-        float m_maxDistance = 500f;
-        float m_panLevel = 1f;
         float m_time;
         bool m_playing;
         bool m_paused;
@@ -84,25 +56,9 @@ namespace UnityEngine
 
         public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
         public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_pitch; } set { m_pitch = value; } }
         public bool loop { get { return m_loop; } set { m_loop = value; } }
-        public bool mute { get { return m_mute; } set { m_mute = value; } }
-        public bool playOnAwake { get { return m_playOnAwake; } set { m_playOnAwake = value; } }
-        public int priority { get { return m_priority; } set { m_priority = value; } }
-        public float minDistance { get { return m_minDistance; } set { m_minDistance = value; } }
-        public float maxDistance { get { return m_maxDistance; } set { m_maxDistance = value; } }
-        public float panLevel { get { return m_panLevel; } set { m_panLevel = value; } }
-
-        public float time
-        {
-            get { return m_time; }
-            set { m_time = m_clip != null ? Mathf.Clamp(value, 0f, m_clip.length) : 0f; }
-        }
 
         public bool isPlaying { get { return m_playing && !m_paused; } }
-
-        // Host-readable (not Unity): names of the clips given to PlayOneShot, oldest first.
-        public List<string> oneShotsPlayed { get { return new List<string>(m_oneShotLog); } }
 
         public void Play()
         {
@@ -115,17 +71,6 @@ namespace UnityEngine
             m_paused = false;
         }
 
-        public void Play(ulong delay)
-        {
-            PlayDelayed(m_clip != null && m_clip.frequency > 0 ? (float)delay / m_clip.frequency : 0f);
-        }
-
-        public void PlayDelayed(float delay)
-        {
-            Play();
-            m_delay = Mathf.Max(0f, delay);
-        }
-
         public void Stop()
         {
             m_commandSinceUpdate = true;
@@ -133,50 +78,6 @@ namespace UnityEngine
             m_paused = false;
             m_time = 0f;
             m_oneShots.Clear();
-        }
-
-        public void Pause()
-        {
-            m_commandSinceUpdate = true;
-            if (m_playing)
-                m_paused = true;
-        }
-
-        public void UnPause()
-        {
-            m_paused = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null)
-                return;
-            m_oneShots.Add(new KeyValuePair<AudioClip, float>(clip, clip.length));
-            m_oneShotLog.Add(clip.name);
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-        {
-            PlayClipAtPoint(clip, position, 1f);
-        }
-
-        // As Unity: a temporary "One shot audio" object plays the clip and is destroyed when it ends.
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-        {
-            if (clip == null)
-                return;
-            GameObject go = new GameObject("One shot audio");
-            go.transform.position = position;
-            AudioSource s = go.AddComponent<AudioSource>();
-            s.clip = clip;
-            s.volume = volume;
-            s.Play();
-            Object.Destroy(go, clip.length);
         }
 
         protected internal override void EngineUpdate()
