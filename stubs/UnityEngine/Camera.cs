@@ -7,8 +7,6 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
         Depth = 3,
         Nothing = 4
     }
@@ -49,32 +47,7 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current
-        {
-            get { return s_current; }
-        }
-
         static Camera s_current;
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Object o in FindObjectsOfType(typeof(Camera)))
-                {
-                    Camera c = o as Camera;
-                    if (c != null && c.enabled && c.gameObject.activeInHierarchy)
-                        list.Add(c);
-                }
-                return list.ToArray();
-            }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
-        }
 
         // ---- settings ----
 
@@ -82,36 +55,6 @@ namespace UnityEngine
         {
             get { return m_fieldOfView; }
             set { m_fieldOfView = value; }
-        }
-
-        public float nearClipPlane
-        {
-            get { return m_nearClipPlane; }
-            set { m_nearClipPlane = value; }
-        }
-
-        public float farClipPlane
-        {
-            get { return m_farClipPlane; }
-            set { m_farClipPlane = value; }
-        }
-
-        public bool orthographic
-        {
-            get { return m_orthographic; }
-            set { m_orthographic = value; }
-        }
-
-        public float orthographicSize
-        {
-            get { return m_orthographicSize; }
-            set { m_orthographicSize = value; }
-        }
-
-        public float depth
-        {
-            get { return m_depth; }
-            set { m_depth = value; }
         }
 
         public int cullingMask
@@ -126,23 +69,10 @@ namespace UnityEngine
             set { m_backgroundColor = value; }
         }
 
-        public CameraClearFlags clearFlags
-        {
-            get { return m_clearFlags; }
-            set { m_clearFlags = value; }
-        }
-
         public RenderTexture targetTexture
         {
             get { return m_targetTexture; }
             set { m_targetTexture = value; }
-        }
-
-        // Normalized viewport rectangle on the target.
-        public Rect rect
-        {
-            get { return m_rect; }
-            set { m_rect = value; }
         }
 
         // Size of what the camera renders to: its target texture, else the screen.
@@ -194,17 +124,6 @@ namespace UnityEngine
             set { m_aspect = value; }
         }
 
-        public void ResetAspect()
-        {
-            m_aspect = -1f;
-        }
-
-        // Host-readable (not Unity): how many times this camera has rendered (each frame while enabled, plus Render()).
-        public int renderCount
-        {
-            get { return m_renderCount; }
-        }
-
         // ---- matrices ----
 
         // Camera space is right-handed: the camera looks down -z (Unity's convention). Scale is ignored.
@@ -215,11 +134,6 @@ namespace UnityEngine
                 Matrix4x4 camToWorld = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
                 return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * camToWorld.inverse;
             }
-        }
-
-        public Matrix4x4 cameraToWorldMatrix
-        {
-            get { return worldToCameraMatrix.inverse; }
         }
 
         public Matrix4x4 projectionMatrix

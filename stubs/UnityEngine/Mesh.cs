@@ -32,29 +32,6 @@ namespace UnityEngine
             set { m_normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
         }
 
-        public Vector2[] uv
-        {
-            get { return (Vector2[])m_uv.Clone(); }
-            set { m_uv = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
-
-        public Color[] colors
-        {
-            get { return (Color[])m_colors.Clone(); }
-            set { m_colors = value != null ? (Color[])value.Clone() : new Color[0]; }
-        }
-
-        public int[] triangles
-        {
-            get { return (int[])m_triangles.Clone(); }
-            set { m_triangles = value != null ? (int[])value.Clone() : new int[0]; }
-        }
-
-        public int vertexCount
-        {
-            get { return m_vertices.Length; }
-        }
-
         public Bounds bounds
         {
             get { return m_bounds; }
@@ -77,33 +54,6 @@ namespace UnityEngine
             Bounds b = new Bounds();
             b.SetMinMax(min, max);
             m_bounds = b;
-        }
-
-        // Face normals of the triangles, averaged per vertex.
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[m_vertices.Length];
-            for (int t = 0; t + 2 < m_triangles.Length; t += 3)
-            {
-                int a = m_triangles[t], b = m_triangles[t + 1], c = m_triangles[t + 2];
-                Vector3 face = Vector3.Cross(m_vertices[b] - m_vertices[a], m_vertices[c] - m_vertices[a]);
-                n[a] += face;
-                n[b] += face;
-                n[c] += face;
-            }
-            for (int i = 0; i < n.Length; i++)
-                n[i] = n[i].normalized;
-            m_normals = n;
-        }
-
-        public void Clear()
-        {
-            m_vertices = new Vector3[0];
-            m_normals = new Vector3[0];
-            m_uv = new Vector2[0];
-            m_colors = new Color[0];
-            m_triangles = new int[0];
-            m_bounds = new Bounds(Vector3.zero, Vector3.zero);
         }
 
         protected internal override void OnCloned()

@@ -12,7 +12,6 @@ namespace UnityEngine
         Material[] m_materials = new Material[0];
         bool m_instanced;                       // m_materials hold this renderer's own copies
         Bounds m_localBounds = new Bounds(Vector3.zero, Vector3.one);
-        int m_sortingOrder;
 
         public bool enabled
         {
@@ -32,18 +31,6 @@ namespace UnityEngine
             set { m_receiveShadows = value; }
         }
 
-        public int sortingOrder
-        {
-            get { return m_sortingOrder; }
-            set { m_sortingOrder = value; }
-        }
-
-        // Enabled, on an active object (nothing is culled: no rendering happens).
-        public bool isVisible
-        {
-            get { return m_enabled && gameObject.activeInHierarchy; }
-        }
-
         public Material sharedMaterial
         {
             get { return m_materials.Length > 0 ? m_materials[0] : null; }
@@ -52,16 +39,6 @@ namespace UnityEngine
                 if (m_materials.Length == 0)
                     m_materials = new Material[1];
                 m_materials[0] = value;
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_materials.Clone(); }
-            set
-            {
-                m_materials = value != null ? (Material[])value.Clone() : new Material[0];
-                m_instanced = false;
             }
         }
 
@@ -79,20 +56,6 @@ namespace UnityEngine
                 if (m_materials.Length == 0)
                     m_materials = new Material[1];
                 m_materials[0] = value;
-                m_instanced = true;
-            }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                Instance();
-                return (Material[])m_materials.Clone();
-            }
-            set
-            {
-                m_materials = value != null ? (Material[])value.Clone() : new Material[0];
                 m_instanced = true;
             }
         }
@@ -172,47 +135,8 @@ namespace UnityEngine
     {
     }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-        Mesh m_sharedMesh;
-
-        public Mesh sharedMesh
-        {
-            get { return m_sharedMesh; }
-            set { m_sharedMesh = value; }
-        }
-    }
-
     public class TrailRenderer : Renderer
     {
-        float m_time = 5f;
-        float m_startWidth = 1f;
-        float m_endWidth = 1f;
-        bool m_autodestruct;
-
-        public float time
-        {
-            get { return m_time; }
-            set { m_time = value; }
-        }
-
-        public float startWidth
-        {
-            get { return m_startWidth; }
-            set { m_startWidth = value; }
-        }
-
-        public float endWidth
-        {
-            get { return m_endWidth; }
-            set { m_endWidth = value; }
-        }
-
-        public bool autodestruct
-        {
-            get { return m_autodestruct; }
-            set { m_autodestruct = value; }
-        }
     }
 
     public class MeshFilter : Component
@@ -230,27 +154,6 @@ namespace UnityEngine
             }
         }
 
-        // First get copies the shared mesh for this filter only, as Unity does.
-        public Mesh mesh
-        {
-            get
-            {
-                if (!m_instanced && m_sharedMesh != null)
-                {
-                    Mesh copy = Object.Instantiate(m_sharedMesh);
-                    copy.name = m_sharedMesh.name + " Instance";
-                    m_sharedMesh = copy;
-                }
-                m_instanced = true;
-                return m_sharedMesh;
-            }
-            set
-            {
-                m_sharedMesh = value;
-                m_instanced = true;
-            }
-        }
-
         protected internal override void OnCloned()
         {
             if (m_instanced && m_sharedMesh != null)
@@ -261,15 +164,8 @@ namespace UnityEngine
     // Level-of-detail group: holds the forced level (-1 = automatic); nothing chooses levels without rendering.
     public class LODGroup : Component
     {
-        bool m_enabled = true;
         int m_forcedLevel = -1;
         int m_lodCount = 3;
-
-        public bool enabled
-        {
-            get { return m_enabled; }
-            set { m_enabled = value; }
-        }
 
         public int lodCount
         {

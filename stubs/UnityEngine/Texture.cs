@@ -6,40 +6,18 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        DXT1 = 10,
-        DXT5 = 12,
-        RGBA4444 = 13,
-        BGRA32 = 14
+        ARGB32 = 5
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
-        RGB565 = 4,
-        ARGB4444 = 5,
-        ARGB1555 = 6,
         Default = 7
     }
 
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
+        Bilinear = 1
     }
 
     public class Texture : Object
@@ -51,7 +29,6 @@ namespace UnityEngine
         internal Color[] m_pixels;
         FilterMode m_filterMode = FilterMode.Bilinear;
         int m_anisoLevel = 1;
-        TextureWrapMode m_wrapMode = TextureWrapMode.Repeat;
         int m_nativeId;
 
         protected Texture()
@@ -87,12 +64,6 @@ namespace UnityEngine
         {
             get { return m_anisoLevel; }
             set { m_anisoLevel = value; }
-        }
-
-        public TextureWrapMode wrapMode
-        {
-            get { return m_wrapMode; }
-            set { m_wrapMode = value; }
         }
 
         // A distinct non-zero handle per texture (there is no graphics device).
@@ -134,10 +105,6 @@ namespace UnityEngine
         bool m_mipmap;
         int m_applyCount;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
-        {
-        }
-
         // A blank image: every pixel clear black.
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
@@ -146,61 +113,11 @@ namespace UnityEngine
             m_mipmap = mipmap;
         }
 
-        public TextureFormat format
-        {
-            get { return m_format; }
-        }
-
-        public int mipmapCount
-        {
-            get
-            {
-                if (!m_mipmap)
-                    return 1;
-                int n = 1, s = Math.Max(m_width, m_height);
-                while (s > 1)
-                {
-                    s >>= 1;
-                    n++;
-                }
-                return n;
-            }
-        }
-
-        // Host-readable (not Unity): how many times Apply was called.
-        public int applyCount
-        {
-            get { return m_applyCount; }
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return PixelAt(x, y);
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= m_width || y >= m_height)
                 return;
             m_pixels[y * m_width + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])m_pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length != m_pixels.Length)
-                throw new ArgumentException("Array size must be at least width*height");
-            Array.Copy(colors, m_pixels, colors.Length);
-        }
-
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
         }
 
         // Copies the rectangle of the active render texture (or of the blank screen) to destX, destY.
@@ -226,16 +143,6 @@ namespace UnityEngine
         public void Apply()
         {
             m_applyCount++;
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-            Apply();
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-            Apply();
         }
     }
 
@@ -264,34 +171,6 @@ namespace UnityEngine
             set { s_active = value; }
         }
 
-        public int depth
-        {
-            get { return m_depth; }
-            set { m_depth = value; }
-        }
-
-        public RenderTextureFormat format
-        {
-            get { return m_format; }
-            set { m_format = value; }
-        }
-
-        public bool Create()
-        {
-            m_created = true;
-            return true;
-        }
-
-        public bool IsCreated()
-        {
-            return m_created;
-        }
-
-        public void Release()
-        {
-            m_created = false;
-        }
-
         // A camera rendering into it clears it to its background colour (nothing else is drawn).
         internal void ClearTo(Color c)
         {
@@ -304,25 +183,11 @@ namespace UnityEngine
     public class GUITexture : Behaviour
     {
         Texture m_texture;
-        Color m_color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-        Rect m_pixelInset;
 
         public Texture texture
         {
             get { return m_texture; }
             set { m_texture = value; }
-        }
-
-        public Color color
-        {
-            get { return m_color; }
-            set { m_color = value; }
-        }
-
-        public Rect pixelInset
-        {
-            get { return m_pixelInset; }
-            set { m_pixelInset = value; }
         }
     }
 }

@@ -24,11 +24,6 @@ namespace UnityEngine
             m_startFrame = Time.frameCount;
         }
 
-        public string url
-        {
-            get { return m_url; }
-        }
-
         // Done from the next frame on (the read happens then).
         public bool isDone
         {
@@ -40,16 +35,6 @@ namespace UnityEngine
             }
         }
 
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
-        public float uploadProgress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
         public string error
         {
             get
@@ -57,33 +42,6 @@ namespace UnityEngine
                 if (!isDone)
                     return null;
                 return m_error;
-            }
-        }
-
-        public byte[] bytes
-        {
-            get
-            {
-                if (!WaitDone("bytes"))
-                    return new byte[0];
-                return m_bytes ?? new byte[0];
-            }
-        }
-
-        public int bytesDownloaded
-        {
-            get { return isDone && m_bytes != null ? m_bytes.Length : 0; }
-        }
-
-        public string text
-        {
-            get
-            {
-                if (!WaitDone("text"))
-                    return "";
-                byte[] b = m_bytes ?? new byte[0];
-                int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
 
@@ -101,16 +59,6 @@ namespace UnityEngine
                         m_assetBundle = AssetBundle.Open(LocalPath(m_url), m_url);
                 }
                 return m_assetBundle;
-            }
-        }
-
-        public Texture2D texture
-        {
-            get
-            {
-                if (!WaitDone("texture"))
-                    return null;
-                return new Texture2D(8, 8);
             }
         }
 
@@ -178,22 +126,6 @@ namespace UnityEngine
         {
             m_disposed = true;
             m_bytes = null;
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return Uri.EscapeDataString(s ?? "");
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString(s ?? "");
-        }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version)
-        {
-            Caching.MarkCached(url, version);
-            return new WWW(url);
         }
     }
 
@@ -299,33 +231,11 @@ namespace UnityEngine
             return true;
         }
 
-        public Object mainAsset
-        {
-            get
-            {
-                if (!Check() || m_objects.Length == 0)
-                    return null;
-                return Hand(m_objects[0]);
-            }
-        }
-
         Object Hand(Object o)
         {
             if (o != null && !m_handedOut.Contains(o))
                 m_handedOut.Add(o);
             return o;
-        }
-
-        public bool Contains(string name)
-        {
-            if (!Check())
-                return false;
-            foreach (Object o in m_objects)
-            {
-                if (o != null && o.name == name)
-                    return true;
-            }
-            return false;
         }
 
         public Object Load(string name)
@@ -343,21 +253,6 @@ namespace UnityEngine
                     return Hand(o);
             }
             return null;
-        }
-
-        public T Load<T>(string name) where T : Object
-        {
-            return Load(name, typeof(T)) as T;
-        }
-
-        public Object LoadAsset(string name)
-        {
-            return Load(name);
-        }
-
-        public Object LoadAsset(string name, Type type)
-        {
-            return Load(name, type);
         }
 
         public Object[] LoadAll()
@@ -413,21 +308,9 @@ namespace UnityEngine
 
         public static long maximumAvailableDiskSpace { get; set; }
 
-        // Only what LoadFromCacheOrDownload has fetched is cached.
         public static bool IsVersionCached(string url, int version)
         {
             return s_cached.Contains(version + "|" + url);
-        }
-
-        public static bool CleanCache()
-        {
-            s_cached.Clear();
-            return true;
-        }
-
-        internal static void MarkCached(string url, int version)
-        {
-            s_cached.Add(version + "|" + url);
         }
 
         internal static void Reset()
