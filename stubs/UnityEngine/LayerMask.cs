@@ -25,12 +25,6 @@ namespace UnityEngine
 
         int m_Mask;
 
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask)
         {
             return mask.m_Mask;
@@ -53,13 +47,6 @@ namespace UnityEngine
                     return i;
             }
             return -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= s_names.Length)
-                return "";
-            return s_names[layer] ?? "";
         }
 
         public static int GetMask(params string[] layerNames)

@@ -7,18 +7,11 @@ namespace UnityEngine
     public class Collider : Component
     {
         bool m_enabled = true;
-        bool m_isTrigger;
 
         public bool enabled
         {
             get { return m_enabled; }
             set { m_enabled = value; }
-        }
-
-        public bool isTrigger
-        {
-            get { return m_isTrigger; }
-            set { m_isTrigger = value; }
         }
 
         // The collider's shape as a box in its transform's local space.
@@ -32,29 +25,12 @@ namespace UnityEngine
         {
             get { return Renderer.TransformBounds(transform, LocalBounds); }
         }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = new RaycastHit();
-            float dist;
-            Vector3 normal;
-            if (!Physics.IntersectBox(bounds, ray, out dist, out normal) || dist > maxDistance)
-                return false;
-            hitInfo = Physics.MakeHit(this, ray, dist, normal);
-            return true;
-        }
     }
 
     public class BoxCollider : Collider
     {
         Vector3 m_center = Vector3.zero;
         Vector3 m_size = Vector3.one;
-
-        public Vector3 center
-        {
-            get { return m_center; }
-            set { m_center = value; }
-        }
 
         public Vector3 size
         {
@@ -73,18 +49,6 @@ namespace UnityEngine
         Vector3 m_center = Vector3.zero;
         float m_radius = 0.5f;
 
-        public Vector3 center
-        {
-            get { return m_center; }
-            set { m_center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_radius; }
-            set { m_radius = value; }
-        }
-
         internal override Bounds LocalBounds
         {
             get { return new Bounds(m_center, Vector3.one * (m_radius * 2f)); }
@@ -94,12 +58,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         Mesh m_sharedMesh;
-
-        public Mesh sharedMesh
-        {
-            get { return m_sharedMesh; }
-            set { m_sharedMesh = value; }
-        }
 
         internal override Bounds LocalBounds
         {
@@ -119,45 +77,10 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
-
-        public static bool Raycast(Ray ray)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
         }
 
         // The nearest enabled collider on an active object of a layer in layerMask whose box the ray enters
@@ -180,19 +103,6 @@ namespace UnityEngine
                 found = true;
             }
             return found;
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            List<RaycastHit> hits = new List<RaycastHit>();
-            foreach (Collider c in LiveColliders(layerMask))
-            {
-                float dist;
-                Vector3 normal;
-                if (IntersectBox(c.bounds, ray, out dist, out normal) && dist <= maxDistance)
-                    hits.Add(MakeHit(c, ray, dist, normal));
-            }
-            return hits.ToArray();
         }
 
         static IEnumerable<Collider> LiveColliders(int layerMask)

@@ -15,13 +15,6 @@ namespace UnityEngine
             InitState(Environment.TickCount ^ Guid.NewGuid().GetHashCode());
         }
 
-        // Unity 4 API: reading gives the last seed set; setting restarts the sequence.
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { InitState(value); }
-        }
-
         public static void InitState(int seed)
         {
             s_Seed = seed;
@@ -105,51 +98,6 @@ namespace UnityEngine
             {
                 float radius = (float)Math.Pow(NextFloatInclusive(), 1.0 / 3.0);
                 return onUnitSphere * radius;
-            }
-        }
-
-        // Uniformly distributed random rotation.
-        public static Quaternion rotationUniform
-        {
-            get
-            {
-                float u1 = NextFloatInclusive();
-                float u2 = Range(0f, 2f * Mathf.PI);
-                float u3 = Range(0f, 2f * Mathf.PI);
-                float a = Mathf.Sqrt(1f - u1);
-                float b = Mathf.Sqrt(u1);
-                return new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3));
-            }
-        }
-
-        public static Quaternion rotation { get { return rotationUniform; } }
-
-        public static Color ColorHSV()
-        {
-            return ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f);
-        }
-
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax)
-        {
-            float h = Mathf.Lerp(hueMin, hueMax, value);
-            float s = Mathf.Lerp(saturationMin, saturationMax, value);
-            float v = Mathf.Lerp(valueMin, valueMax, value);
-            float a = Mathf.Lerp(alphaMin, alphaMax, value);
-            // HSV to RGB.
-            float hh = (h - Mathf.Floor(h)) * 6f;
-            int sector = (int)hh;
-            float f = hh - sector;
-            float p = v * (1f - s);
-            float q = v * (1f - s * f);
-            float t = v * (1f - s * (1f - f));
-            switch (sector)
-            {
-                case 0: return new Color(v, t, p, a);
-                case 1: return new Color(q, v, p, a);
-                case 2: return new Color(p, v, t, a);
-                case 3: return new Color(p, q, v, a);
-                case 4: return new Color(t, p, v, a);
-                default: return new Color(v, p, q, a);
             }
         }
     }
