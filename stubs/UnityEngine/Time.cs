@@ -8,6 +8,8 @@ namespace UnityEngine
         internal static double s_levelLoadTime;
         internal static int s_frameCount;
 
+        public static float time { get { return (float)s_time; } }
+
         internal static void Reset()
         {
             s_time = 0;
@@ -24,9 +26,6 @@ namespace UnityEngine
         }
 
         public static float deltaTime { get { return EngineHost.FixedStep; } }
-        public static float fixedDeltaTime { get { return EngineHost.FixedStep; } }
-        public static float time { get { return (float)s_time; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_time - s_levelLoadTime); } }
         public static float realtimeSinceStartup { get { return (float)s_realtime; } }
         public static int frameCount { get { return s_frameCount; } }
     }
