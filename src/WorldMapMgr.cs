@@ -189,8 +189,8 @@ public class WorldMapMgr
 		if (!m_troops.TryGetValue(troopId, out troop) || cam == null)
 			return;
 		cam.m_popTroopInfo = true;
-		cam.m_popTroopPos = troop.GetCoordinate();
-		cam.MoveToPosition(cam.m_popTroopPos);
+		cam.m_popTroopPos = WorldMapConfig.PosToCoordinate(troop.transform.position.x, troop.transform.position.z);
+		cam.MoveToMyCity(cam.m_popTroopPos);
 	}
 
 	public void AddNewTroop(long troopId, Vector2 from, Vector2 to, float startTime, float endTime, int a, int b, float c, int d)
