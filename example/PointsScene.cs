@@ -38,7 +38,7 @@ public static partial class Scenes
         AddNumberPrefabs();
     }
 
-    public static void AddNumberPrefabs()
+    static void AddNumberPrefabs()
     {
         if (WorldMapMgr.getInstance().worldNumberPrefs.Count == 0)
             for (int i = 1; i <= 5; i++)
@@ -48,7 +48,7 @@ public static partial class Scenes
     /// <summary>
     /// A map point of that kind: mesh with its level point, the owner flag and its point, the name label.
     /// </summary>
-    public static GameObject PointPrefab<T>(string name) where T : ForDemoFakeBase
+    static GameObject PointPrefab<T>(string name) where T : ForDemoFakeBase
     {
         return Prefab(name, go =>
         {
@@ -56,8 +56,11 @@ public static partial class Scenes
             point.mesh = Child("mesh", go);
             Child("Level_Point", point.mesh);
             point.mapFlag = Child("mapFlag", go);
-            point.mapFlag.AddComponent<MeshRenderer>().sharedMaterial = new Material("flag", "Diffuse");
+            MeshRenderer flag = point.mapFlag.AddComponent<MeshRenderer>();
+            flag.sharedMaterial = new Material("flag", "Diffuse");
+            flag.localBounds = new Bounds(Vector3.zero, new Vector3(0.1f, 0.1f, 0.01f));
             point.mapFlag.SetActive(false);
+            point.CanFlagBeClicked = true;
             point.mapFlagPoint = Child("mapFlagPoint", go).transform;
             GameObject txt = Child("txt", go);
             txt.AddComponent<TextMesh>();
@@ -80,7 +83,7 @@ public static partial class Scenes
     /// The headquarters: a point with the city model (Headquarters with its move animation, the defence guns, the
     /// resource city), the shield, the flags and the base's battle effects (Base).
     /// </summary>
-    public static GameObject HeadquartersPrefab()
+    static GameObject HeadquartersPrefab()
     {
         GameObject hq = PointPrefab<ForDemoFakeHeadQuaters>("HeadQuarters");
         EngineHost.BuildAsset(() =>

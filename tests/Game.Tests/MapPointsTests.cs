@@ -7,32 +7,13 @@ using Xunit;
 /// </summary>
 public class MapPointsTests
 {
-    const string HQ = "UpdateOceanPoint 1\\1HeadQuarters\\110\\120\\142\\10\\17\\13\\11\\1Tom\\11\\10\\10\\10\\10\\11";
+    const string HQ = "UpdateOceanPoint 1\\1HeadQuarters\\1256\\1512\\142\\10\\17\\13\\11\\1Tom\\11\\10\\10\\10\\10\\11";
 
-    // A map scene of the example's point builders, the consts the points read, and the server clock at 1000.
+    // The map entered from the start for a role at (256, 512), the consts the points read, the server clock at 1000.
     static Harness Map()
     {
-        Harness run = new Harness();
-        EngineHost.RegisterScene("PointsTest", () =>
-        {
-            GameObject rig = Scenes.Make("CameraGroup", null);
-            Scenes.Make("MainCamera", rig.transform, go =>
-            {
-                go.tag = "MainCamera";
-                go.AddComponent<Camera>();
-                go.transform.position = new Vector3(10, 10, 10);
-                go.transform.LookAt(new Vector3(10, 0, 20));
-            });
-            Scenes.Make("skillconfig", null, go => go.AddComponent<SkillConfig>());
-            PoolManager.AddPool("HeadQuarters", Scenes.HeadquartersPrefab());
-            PoolManager.AddPool("Resource", Scenes.PointPrefab<ForDemoFakeResources>("Resource"));
-            PoolManager.AddPool("Fort", Scenes.PointPrefab<FortPoint>("Fort"));
-            PoolManager.AddPool("Monster", Scenes.PointPrefab<MonsterPoint>("Monster"));
-            PoolManager.AddPool("Troop", Scenes.Prefab("Troop", go => go.AddComponent<Troop>()));
-            Scenes.AddNumberPrefabs();
-        });
-        Application.LoadLevel("PointsTest");
-        return run.Do("SetConst SA_Proto\\1STRATEGY_SIDE_DEFENDER\\11", "SetConst SA_Proto\\1STRATEGY_SIDE_ATTACKER\\12",
+        return new Harness().Do("SVNVersion 1", "UpdateRoleInfo 42\\1Captain\\12560512\\10\\17", "LoadLevel Game_Map", ":frames 5",
+            "SetConst SA_Proto\\1STRATEGY_SIDE_DEFENDER\\11", "SetConst SA_Proto\\1STRATEGY_SIDE_ATTACKER\\12",
             "SetConst SA_Proto\\1STRATEGY_SIDE_THRID\\13", "SetConst SA_WorldPointOwner\\1Mine\\11",
             "SetConst SA_WorldPointOwner\\1Friendly\\12", "SetConst SA_WorldPointOwner\\1Enemy\\13", "SetSeverTime 1000", ":frames 1");
     }
@@ -51,21 +32,21 @@ public class MapPointsTests
     [Fact]
     public void OceanPointsSpawnChangeAndLeaveTheirPools()
     {
-        var run = Map().Do(HQ, "UpdateOceanPoint 2\\1Resource\\112\\120\\10\\10\\10\\12\\11\\1Oil\\15",
-            "UpdateOceanPoint 3\\1Fort\\114\\120\\10\\10\\10\\11\\10\\1Fort\\10", "UpdateOceanPoint 4\\1Monster\\116\\120\\10\\10\\10\\14\\10\\1M\\10", ":frames 2");
+        var run = Map().Do(HQ, "UpdateOceanPoint 2\\1Resource\\1258\\1512\\10\\10\\10\\12\\11\\1Oil\\15",
+            "UpdateOceanPoint 3\\1Fort\\1254\\1512\\10\\10\\10\\11\\10\\1Fort\\10", "UpdateOceanPoint 4\\1Monster\\1256\\1514\\10\\10\\10\\14\\10\\1M\\10", ":frames 2");
         Assert.Equal(4, WorldMapMgr.getInstance().fordemo.Count);
         ForDemoFakeResources res = Point<ForDemoFakeResources>();
-        Assert.Equal(At(12, 20), res.transform.position);
+        Assert.Equal(At(258, 512), res.transform.position);
         Assert.Equal("Number2(Clone)", res.mesh.transform.Find("Level_Point").GetChild(0).name);
         Assert.Equal("myFlag", res.GetFlagMaterial().mainTexture.name);
         Assert.True(res.mapFlag.activeSelf);
-        run.Do("OnOceanPointChanged 4\\1Monster\\116\\120\\10\\10\\10\\15\\10\\1M\\10", "OnCityNameChanged 1\\1Ann", "OnCityLevelChanged 1\\14", ":frames 1");
+        run.Do("OnOceanPointChanged 4\\1Monster\\1256\\1514\\10\\10\\10\\15\\10\\1M\\10", "OnCityNameChanged 1\\1Ann", "OnCityLevelChanged 1\\14", ":frames 1");
         Assert.Equal(5, Point<MonsterPoint>().level);
         Assert.Equal("Ann", Point<ForDemoFakeHeadQuaters>().txt.GetComponent<TextMesh>().text);
         Assert.Equal(4, Point<ForDemoFakeHeadQuaters>().cityLevel);
         run.Do("OnOceanPointDeleted 3", ":frames 1");
         Assert.Empty(WorldMapMgr.getInstance().fordemo.OfType<FortPoint>());
-        run.Do("UpdateOceanPoint 5\\1Fort\\118\\120\\10\\10\\10\\11\\10\\1F\\10", ":frames 1");
+        run.Do("UpdateOceanPoint 5\\1Fort\\1252\\1512\\10\\10\\10\\11\\10\\1F\\10", ":frames 1");
         Assert.Equal(1, PoolManager.GetObjects().Count(o => o.name == "Fort"));
         run.Do("ResetMapInfo 0", ":frames 1");
         Assert.Empty(WorldMapMgr.getInstance().fordemo);
@@ -74,7 +55,7 @@ public class MapPointsTests
     [Fact]
     public void ViewBatchKeepsOnlyItsPointsUnlessCached()
     {
-        var run = Map().Do(HQ, "UpdateOceanPoint 3\\1Fort\\114\\120\\10\\10\\10\\11\\10\\1F\\10", "UpdateOceanPointsEnd 2",
+        var run = Map().Do(HQ, "UpdateOceanPoint 3\\1Fort\\1254\\1512\\10\\10\\10\\11\\10\\1F\\10", "UpdateOceanPointsEnd 2",
             "OnGridViewContentChanged 1", HQ, "UseCachedOceanPoints 1", ":frames 1");
         Assert.Equal(2, WorldMapMgr.getInstance().fordemo.Count);
         run.Do(HQ, "UpdateOceanPointsEnd 1", ":frames 1");
@@ -82,25 +63,28 @@ public class MapPointsTests
     }
 
     [Fact]
-    public void WarIconsFollowTheSideAndComeBackAfterAReset()
+    public void WarIconsFollowTheSideComeBackAfterAResetAndATapOnTheFlagClicksIt()
     {
-        var run = Map().Do(HQ, "UpdateOceanPoint 4\\1Monster\\116\\120\\10\\10\\10\\14\\10\\1M\\12", ":frames 2");
-        Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 100020") && m.EndsWith("Defence"));
-        Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 160020") && m.EndsWith("Monster"));
+        var run = Map().Do(HQ, "UpdateOceanPoint 4\\1Monster\\1256\\1514\\10\\10\\10\\14\\10\\1M\\12", ":frames 2");
+        Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 2560512") && m.EndsWith("Defence"));
+        Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 2560514") && m.EndsWith("Monster"));
         run.Do("OnBattleNotify 1\\19\\13", ":frames 1");
-        Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 100020") && m.EndsWith("Third"));
+        Assert.Contains(run.ToLua, m => m.StartsWith("AddIconWar 2560512") && m.EndsWith("Third"));
         run.ToLua.Clear();
         run.Do("ResetFlagState", "RecoverFlagState", ":frames 2");
-        Assert.Equal(new[] { "RemoveIconWar 100020", "RemoveIconWar 160020" }, run.ToLua.Where(m => m.StartsWith("Remove")).OrderBy(m => m));
+        Assert.Equal(new[] { "RemoveIconWar 2560512", "RemoveIconWar 2560514" }, run.ToLua.Where(m => m.StartsWith("Remove")).OrderBy(m => m));
         Assert.Equal(2, run.ToLua.Count(m => m.StartsWith("AddIconWar")));
-        Point<ForDemoFakeHeadQuaters>().OnMapFlagClicked();
-        Assert.True(run.Sent("OnMapFlagClicked 100020"));
+        Vector3 flag = Camera.main.WorldToScreenPoint(Point<ForDemoFakeHeadQuaters>().mapFlag.transform.position);
+        run.Do(":touch " + (flag.x + 40) + " " + flag.y, ":release");
+        Assert.False(run.Sent("OnMapFlagClicked"));
+        run.Do(":touch " + flag.x + " " + flag.y, ":release");
+        Assert.True(run.Sent("OnMapFlagClicked 2560512"));
     }
 
     [Fact]
     public void HeadquartersShowsShieldBurnSmokeGunsAndHidesForBattle()
     {
-        var run = Map().Do("UpdateOceanPoint 1\\1HeadQuarters\\110\\120\\142\\10\\17\\13\\11\\1Tom\\10\\11001\\11002\\11001\\10\\12", ":frames 2");
+        var run = Map().Do("UpdateOceanPoint 1\\1HeadQuarters\\1256\\1512\\142\\10\\17\\13\\11\\1Tom\\10\\11001\\11002\\11001\\10\\12", ":frames 2");
         ForDemoFakeHeadQuaters hq = Point<ForDemoFakeHeadQuaters>();
         Base b = hq.transform.Find("Base").GetComponent<Base>();
         Transform city = hq.mesh.transform.Find("Headquarters");
@@ -114,12 +98,15 @@ public class MapPointsTests
         Assert.Equal(3, b.getState());
         run.Do(":frames 40");
         Assert.Equal(0, b.getState());
-        WorldMapMgr.getInstance().hideObjectForBattle = true;
-        run.Do(":frames 1");
-        Assert.False(hq.mesh.transform.Find("Resource_Lv_Point").GetComponent<MeshRenderer>().enabled);
         run.Do("OnBattleNotify 1\\19\\10", ":frames 1");
+        Assert.Equal(1, b.getState());
+        run.Do(":drag 640 360 645 362", ":pinch 640 360 100 600", ":pinch 640 360 100 600", ":frames 1");
+        Assert.True(run.Sent("EnterBattle 9"));
+        run.Do("EnterBattleBegin", "EnterBattleSuccess", ":frames 1");
+        Assert.False(hq.mesh.transform.Find("Resource_Lv_Point").GetComponent<MeshRenderer>().enabled);
         Assert.Equal(0, b.getState());
-        WorldMapMgr.getInstance().hideObjectForBattle = false;
+        // The way back (BackToMap) is the battle's; it calls this at the start of its flight out.
+        WorldMapMgr.getInstance().HideObjForBattle(false);
         run.Do(":frames 1");
         Assert.Equal(1, b.getState());
         Assert.True(hq.mesh.transform.Find("Resource_Lv_Point").GetComponent<MeshRenderer>().enabled);
@@ -128,42 +115,38 @@ public class MapPointsTests
     [Fact]
     public void MovedCitySinksRisesAndItsOldPointIsDestroyedAtTheAnimationEnd()
     {
-        var run = Map();
-        Loading.IsMap = true;
-        run.Do(HQ, ":frames 1", "UpdateOceanPoint 1\\1HeadQuarters\\130\\140\\142\\10\\17\\13\\11\\1Tom\\11\\10\\10\\10\\10\\11", ":frames 1");
+        var run = Map().Do(HQ, ":frames 1", "UpdateOceanPoint 1\\1HeadQuarters\\1260\\1516\\142\\10\\17\\13\\11\\1Tom\\11\\10\\10\\10\\10\\11", ":frames 1");
         Assert.Equal(2, WorldMapMgr.getInstance().fordemo.Count);
         Assert.NotNull(GameObject.Find("CityTransDown(Clone)"));
         Assert.NotNull(GameObject.Find("CityTransUp(Clone)"));
         Assert.NotNull(GameObject.Find("CityDive(Clone)"));
         run.Do(":frames 35");
-        Assert.Equal(new Vector2(30, 40), WorldMapMgr.getInstance().fordemo.Single().c_pos);
+        Assert.Equal(new Vector2(260, 516), WorldMapMgr.getInstance().fordemo.Single().c_pos);
         run.Do(":frames 40");
         Assert.True(Point<ForDemoFakeHeadQuaters>().mesh.activeSelf);
     }
 
     [Fact]
-    public void TroopsMarchHideAndLeaveAndTheBattlePointIsMarked()
+    public void TroopsMarchPopAndLeaveAndTheBattlePointIsMarked()
     {
-        var run = Map().Do("UpdateTroops 7\\10\\10\\110\\10\\1-1\\11\\10\\10\\10\\10", ":frames 15");
+        var run = Map().Do("UpdateTroops 7\\1250\\1510\\1260\\1510\\1-1\\11\\10\\10\\10\\10", ":frames 15");
         Troop troop = Object.FindObjectsOfType<Troop>().Single();
-        Assert.InRange(Vector3.Distance(troop.transform.position, Vector3.Lerp(At(0, 0), At(10, 0), 0.75f)), 0f, 0.1f * Vector3.Distance(At(0, 0), At(10, 0)));
+        Assert.InRange(Vector3.Distance(troop.transform.position, Vector3.Lerp(At(250, 510), At(260, 510), 0.75f)), 0f, 0.1f * Vector3.Distance(At(250, 510), At(260, 510)));
         run.Do(":frames 30");
-        Assert.Equal(At(10, 0), troop.transform.position);
-        WorldMapMgr.getInstance().HideAllTroops();
-        Assert.False(troop.gameObject.activeSelf);
-        WorldMapMgr.getInstance().ShowAllTroops();
+        Assert.Equal(At(260, 510), troop.transform.position);
+        run.Do("UpdateTroopPop 7", "UpdateOceanPointsEnd 0", "UpdateOceanPointsEnd 0", ":frames 40");
+        Assert.True(run.Sent("SelectTroop Troop"));
         run.Do("DeleteTroop 7", ":frames 1");
         Assert.Empty(Object.FindObjectsOfType<Troop>());
-        run.Do(HQ, "SetBattlePos 10\\120", ":frames 1");
+        run.Do(HQ, "SetBattlePos 256\\1512", ":frames 1");
         Assert.True(Point<ForDemoFakeHeadQuaters>().transform.Find("WorldmapBattle(Clone)").gameObject.activeSelf);
     }
 
     [Fact]
     public void TutorialMapDoesWhatLuaAsks()
     {
-        var run = new Harness();
-        Application.LoadLevel("FTE01");
-        run.Do(":frames 1", "TutorialCreateElite", "CreateTutorialTroop", "CreateTutorialSpy", "ShowMayDay", "ShowCityFlag", "ShowTutorialSkill");
+        var run = new Harness().Do("LoadLevel FTE01", ":frames 3", "TutorialLoad", "StartLoadHeroStage", ":frames 4");
+        run.Do("TutorialCreateElite", "CreateTutorialTroop", "CreateTutorialSpy", "ShowMayDay", "ShowCityFlag", "ShowTutorialSkill");
         TutorialMapBattle map = TutorialMgr.getInstance().m_tutorialMap;
         Assert.Equal(Vector3.zero, map.transform.position);
         Assert.True(map.m_elite.activeSelf && map.m_troop.activeSelf && map.m_spy.activeSelf && map.m_skill.particleSystem.isPlaying);
