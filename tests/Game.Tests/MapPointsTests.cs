@@ -105,9 +105,7 @@ public class MapPointsTests
         run.Do("EnterBattleBegin", "EnterBattleSuccess", ":frames 1");
         Assert.False(hq.mesh.transform.Find("Resource_Lv_Point").GetComponent<MeshRenderer>().enabled);
         Assert.Equal(0, b.getState());
-        // The way back (BackToMap) is the battle's; it calls this at the start of its flight out.
-        WorldMapMgr.getInstance().HideObjForBattle(false);
-        run.Do(":frames 1");
+        run.Do(":frames 31", "BackToMap", ":frames 31");
         Assert.Equal(1, b.getState());
         Assert.True(hq.mesh.transform.Find("Resource_Lv_Point").GetComponent<MeshRenderer>().enabled);
     }
