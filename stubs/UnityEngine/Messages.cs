@@ -60,11 +60,6 @@ namespace UnityEngine
             return null;
         }
 
-        internal static bool Has(MonoBehaviour mb, string name)
-        {
-            return FindNoArg(mb.GetType(), name) != null;
-        }
-
         static object Invoke(MethodInfo m, object target, object[] args)
         {
             try
@@ -92,17 +87,6 @@ namespace UnityEngine
             object result = Invoke(m, mb, s_noArgs);
             if (result is IEnumerator && name == "Start")
                 CoroutineRunner.Start(mb, (IEnumerator)result, null);
-        }
-
-        internal static void InvokeByName(MonoBehaviour mb, string name)
-        {
-            MethodInfo m = FindNoArg(mb.GetType(), name);
-            if (m == null)
-            {
-                Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called.");
-                return;
-            }
-            Invoke(m, mb, s_noArgs);
         }
 
         // Chooses the overload that takes the value (or none); returns false if the script has no such method.
@@ -187,18 +171,6 @@ namespace UnityEngine
         internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
         {
             if (!SendTo(go, name, value, hasValue))
-                NoReceiver(name, options);
-        }
-
-        internal static void SendUpwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = go.transform; t != null; t = t.m_parent)
-            {
-                if (SendTo(t.gameObject, name, value, hasValue))
-                    received = true;
-            }
-            if (!received)
                 NoReceiver(name, options);
         }
 
