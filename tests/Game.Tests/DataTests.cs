@@ -118,12 +118,12 @@ public class DataTests
     [Fact]
     public void CameraSettingsAreReadFromTheDocumentsFolderOnAwake()
     {
-        string dir = TempDir("CameraSetting.xml", "<Config><x name=\"speedHori\" type=\"float\" value=\"2.5\"/><x name=\"zoomFactor\" type=\"float\" value=\"-1\"/></Config>");
-        var run = new Harness().Do("DocResourcePath " + dir);
-        CameraCitySetting setting = new GameObject("CameraSetting").AddComponent<CameraCitySetting>();
-        Assert.Equal(2.5f, setting.speedHori);
-        Assert.Equal(-1f, setting.zoomFactor);
+        string dir = TempDir("CameraSetting.xml", "<Config><x name=\"speedHori\" type=\"float\" value=\"2.5\"/><x name=\"horizonFactor\" type=\"float\" value=\"7\"/></Config>");
+        var run = new Harness().Do("DocResourcePath " + dir, "SVNVersion 1", "UpdateRoleInfo 42\\1Captain\\12560512\\10\\17", "LoadLevel Game_Map", ":frames 5");
+        GameObject group = GameObject.Find("CameraGroup");
+        Assert.Equal(7f, group.GetComponent<CameraControlWorld>().horizonFactor);
         Assert.True(run.Logged("Read file: " + dir + "/CameraSetting.xml"));
+        CameraCitySetting setting = group.GetComponent<CameraCitySetting>();
         setting.speedHori = 9;
         setting.LoadCameraOtherSetting();
         Assert.Equal(9f, setting.speedHori);
