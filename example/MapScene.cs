@@ -42,6 +42,7 @@ public static partial class Scenes
     {
         GameObject grid = Make("Grid", null);
         grid.SetActive(false);
+        Make("SeaMapConfig", null, go => go.AddComponent<SeaMapConfig>());
         Make("sea_map", null, go =>
         {
             GameObject tile = Make("Tile", go.transform, t => t.AddComponent<MeshRenderer>().sharedMaterial = new Material("sea", "Water"));

@@ -114,6 +114,7 @@ public class MapCameraTests
         Assert.NotNull(GameObject.Find("Reef_A(Clone)"));
         Assert.Single(Object.FindObjectsOfType<BoxCollider>(), c => c.name == "island_a");
         Assert.True(TerrainManager.getInstance().GetCurrentMapStaticType().ContainsKey(2600520));
+        Assert.Equal("CityDive", SeaMapConfig.GetInstance().cityDivePrefab.name);
         run.Do(":drag 600 300 500 300");
         Color sea = GameObject.Find("sea_map").transform.Find("Tile").GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor");
         Assert.NotEqual(new Color(0, 0, 0, 0), sea);
