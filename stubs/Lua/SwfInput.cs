@@ -8,7 +8,6 @@ public static class SwfInput
     static Touch[] s_touches = new Touch[0];
     static Vector3 s_mousePosition;
     static bool s_wasDown;
-    static bool s_downEdge;
     static bool s_upEdge;
     static int s_edgeFrame = -1;
     static float s_scroll;
@@ -22,13 +21,11 @@ public static class SwfInput
             s_mousePosition = new Vector3(s_touches[0].position.x, s_touches[0].position.y, 0f);
         if (down && !s_wasDown)
         {
-            s_downEdge = true;
             s_upEdge = false;
         }
         else if (!down && s_wasDown)
         {
             s_upEdge = true;
-            s_downEdge = false;
         }
         s_wasDown = down;
         s_edgeFrame = -1;
@@ -40,7 +37,6 @@ public static class SwfInput
         s_touches = new Touch[0];
         s_mousePosition = Vector3.zero;
         s_wasDown = false;
-        s_downEdge = false;
         s_upEdge = false;
         s_edgeFrame = -1;
         s_scroll = 0f;
@@ -72,7 +68,6 @@ public static class SwfInput
             s_edgeFrame = frame;
         else if (frame != s_edgeFrame)
         {
-            s_downEdge = false;
             s_upEdge = false;
             s_edgeFrame = frame;
         }

@@ -11,7 +11,6 @@ namespace UnityEngine
         private float m_Value;
         private float m_InTangent;
         private float m_OutTangent;
-        private int m_TangentMode;
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
@@ -19,7 +18,6 @@ namespace UnityEngine
             m_Value = value;
             m_InTangent = inTangent;
             m_OutTangent = outTangent;
-            m_TangentMode = 0;
         }
 
         public float time { get { return m_Time; } set { m_Time = value; } }

@@ -27,13 +27,10 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        static float s_volume = 1f;
-
         public static bool pause { get; set; }
 
         internal static void Reset()
         {
-            s_volume = 1f;
             pause = false;
         }
     }

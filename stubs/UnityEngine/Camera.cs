@@ -17,9 +17,6 @@ namespace UnityEngine
         float m_nearClipPlane = 0.3f;
         float m_farClipPlane = 1000f;
         float m_aspect = -1f;               // < 0: from the pixel rect
-        bool m_orthographic;
-        float m_orthographicSize = 5f;
-        float m_depth;
         int m_cullingMask = -1;
         Rect m_rect = new Rect(0f, 0f, 1f, 1f);
         Color m_backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
@@ -40,7 +37,7 @@ namespace UnityEngine
                     Camera c = o as Camera;
                     if (c == null || !c.enabled || !c.gameObject.activeInHierarchy || c.gameObject.tag != "MainCamera")
                         continue;
-                    if (best == null || c.m_depth < best.m_depth)
+                    if (best == null)
                         best = c;
                 }
                 return best;
@@ -140,11 +137,6 @@ namespace UnityEngine
         {
             get
             {
-                if (m_orthographic)
-                {
-                    float hh = m_orthographicSize, hw = m_orthographicSize * aspect;
-                    return Matrix4x4.Ortho(-hw, hw, -hh, hh, m_nearClipPlane, m_farClipPlane);
-                }
                 return Matrix4x4.Perspective(m_fieldOfView, aspect, m_nearClipPlane, m_farClipPlane);
             }
         }
@@ -170,18 +162,9 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 v = ToView(position);
-            float nx, ny;
-            if (m_orthographic)
-            {
-                nx = v.x / (m_orthographicSize * aspect);
-                ny = v.y / m_orthographicSize;
-            }
-            else
-            {
-                float t = TanHalfFov;
-                nx = v.x / (v.z * t * aspect);
-                ny = v.y / (v.z * t);
-            }
+            float t = TanHalfFov;
+            float nx = v.x / (v.z * t * aspect);
+            float ny = v.y / (v.z * t);
             return new Vector3(nx * 0.5f + 0.5f, ny * 0.5f + 0.5f, v.z);
         }
 
@@ -190,14 +173,8 @@ namespace UnityEngine
             float nx = position.x * 2f - 1f;
             float ny = position.y * 2f - 1f;
             float z = position.z;
-            Vector3 v;
-            if (m_orthographic)
-                v = new Vector3(nx * m_orthographicSize * aspect, ny * m_orthographicSize, z);
-            else
-            {
-                float t = TanHalfFov;
-                v = new Vector3(nx * z * t * aspect, ny * z * t, z);
-            }
+            float t = TanHalfFov;
+            Vector3 v = new Vector3(nx * z * t * aspect, ny * z * t, z);
             return FromView(v);
         }
 
@@ -229,7 +206,7 @@ namespace UnityEngine
         {
             Vector3 vp = new Vector3(position.x, position.y, m_nearClipPlane);
             Vector3 origin = ViewportToWorldPoint(vp);
-            Vector3 dir = m_orthographic ? transform.rotation * Vector3.forward : (origin - transform.position);
+            Vector3 dir = origin - transform.position;
             return new Ray(origin, dir.normalized);
         }
 

@@ -31,14 +31,12 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         bool m_isDone;
-        float m_progress;
 
         public bool isDone { get { return m_isDone; } }
 
         internal void Complete()
         {
             m_isDone = true;
-            m_progress = 1f;
         }
     }
 

@@ -51,7 +51,6 @@ namespace UnityEngine
         static Color s_contentColor = new Color(1f, 1f, 1f, 1f);
         static Color s_backgroundColor = new Color(1f, 1f, 1f, 1f);
         static bool s_enabled = true;
-        static int s_depth;
 
         // Host API (not Unity): the controls drawn by OnGUI in the current (or last) frame that drew any.
         public static List<Drawn> DrawnThisFrame
@@ -73,7 +72,6 @@ namespace UnityEngine
             s_frame = -1;
             s_color = s_contentColor = s_backgroundColor = new Color(1f, 1f, 1f, 1f);
             s_enabled = true;
-            s_depth = 0;
         }
 
         // A new frame's first GUI call: clear the record, drop clicks that a whole earlier GUI frame did not use.

@@ -11,7 +11,6 @@ namespace UnityEngine
         bool m_playOnAwake = true;
         float m_time;
         float m_playbackSpeed = 1f;
-        float m_startDelay;
         bool m_playing;
         bool m_paused;
         int m_playCount;
@@ -95,7 +94,7 @@ namespace UnityEngine
             if (!m_playing || m_paused)
                 return;
             m_time += Time.deltaTime * m_playbackSpeed;
-            if (!m_loop && m_time >= m_startDelay + m_duration)
+            if (!m_loop && m_time >= m_duration)
             {
                 m_playing = false;
                 m_time = 0f;

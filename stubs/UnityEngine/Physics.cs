@@ -44,35 +44,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        Vector3 m_center = Vector3.zero;
-        float m_radius = 0.5f;
-
-        internal override Bounds LocalBounds
-        {
-            get { return new Bounds(m_center, Vector3.one * (m_radius * 2f)); }
-        }
-    }
-
-    public class MeshCollider : Collider
-    {
-        Mesh m_sharedMesh;
-
-        internal override Bounds LocalBounds
-        {
-            get
-            {
-                if (m_sharedMesh != null)
-                    return m_sharedMesh.bounds;
-                MeshFilter mf = GetComponent<MeshFilter>();
-                if (mf != null && mf.sharedMesh != null)
-                    return mf.sharedMesh.bounds;
-                return base.LocalBounds;
-            }
-        }
-    }
-
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;

@@ -8,7 +8,6 @@ namespace UnityEngine
 
         static int s_width = DefaultWidth;
         static int s_height = DefaultHeight;
-        static bool s_fullScreen;
 
         public static int width
         {
@@ -24,7 +23,6 @@ namespace UnityEngine
         {
             s_width = DefaultWidth;
             s_height = DefaultHeight;
-            s_fullScreen = false;
         }
     }
 

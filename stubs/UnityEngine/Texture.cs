@@ -156,7 +156,6 @@ namespace UnityEngine
 
         int m_depth;
         RenderTextureFormat m_format;
-        bool m_created;
 
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default)
         {
@@ -178,7 +177,6 @@ namespace UnityEngine
         // A camera rendering into it clears it to its background colour (nothing else is drawn).
         internal void ClearTo(Color c)
         {
-            m_created = true;
             Fill(c);
         }
     }
