@@ -53,16 +53,16 @@ public static partial class Scenes
         return Prefab(name, go =>
         {
             T point = go.AddComponent<T>();
-            point.mesh = Child("mesh", go);
-            Child("Level_Point", point.mesh);
-            point.mapFlag = Child("mapFlag", go);
+            point.mesh = Child(go, "mesh");
+            Child(point.mesh, "Level_Point");
+            point.mapFlag = Child(go, "mapFlag");
             MeshRenderer flag = point.mapFlag.AddComponent<MeshRenderer>();
             flag.sharedMaterial = new Material("flag", "Diffuse");
             flag.localBounds = new Bounds(Vector3.zero, new Vector3(0.1f, 0.1f, 0.01f));
             point.mapFlag.SetActive(false);
             point.CanFlagBeClicked = true;
-            point.mapFlagPoint = Child("mapFlagPoint", go).transform;
-            GameObject txt = Child("txt", go);
+            point.mapFlagPoint = Child(go, "mapFlagPoint").transform;
+            GameObject txt = Child(go, "txt");
             txt.AddComponent<TextMesh>();
             txt.AddComponent<CameraFacingBillboard>();
             if (point is ForDemoFakeResources)
@@ -94,19 +94,19 @@ public static partial class Scenes
             point.friendlyFlag = new Texture2D(4, 4) { name = "friendlyFlag" };
             point.enemyFlag = new Texture2D(4, 4) { name = "enemyFlag" };
             point.shieldPrefab = Prefab("Shield", go => { });
-            GameObject city = Child("Headquarters", point.mesh);
+            GameObject city = Child(point.mesh, "Headquarters");
             city.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>("Materials/Map/ResourceAll_w");
-            GameObject move = Child("Move", city);
+            GameObject move = Child(city, "Move");
             Animation anim = move.AddComponent<Animation>();
             anim.playAutomatically = false;
             anim.AddClip(AnimationClip.Create("city_move", 1f, new UnityEngine.AnimationEvent("DestroySelf", 1f)), "city_move");
             move.AddComponent<CityMoveAnimController>();
-            GameObject guns = Child("Gun_pos", point.mesh);
+            GameObject guns = Child(point.mesh, "Gun_pos");
             for (int i = 1; i <= 3; i++)
-                Child("Headquarters_GunT" + i, guns);
-            Child("Resource_Lv_Point", point.mesh).AddComponent<MeshRenderer>();
+                Child(guns, "Headquarters_GunT" + i);
+            Child(point.mesh, "Resource_Lv_Point").AddComponent<MeshRenderer>();
             AddHeadquarterBattle(hq);
-            GameObject baseGo = hq.transform.Find("Base") != null ? hq.transform.Find("Base").gameObject : Child("Base", hq);
+            GameObject baseGo = hq.transform.Find("Base") != null ? hq.transform.Find("Base").gameObject : Child(hq, "Base");
             Base b = baseGo.GetComponent<Base>() ?? baseGo.AddComponent<Base>();
             b.m_inBattleParticle = Particle("inBattle", baseGo);
             b.m_loseBattleParticle = Particle("loseBattle", baseGo);
@@ -117,16 +117,9 @@ public static partial class Scenes
         return hq;
     }
 
-    static GameObject Child(string name, GameObject parent)
+    static GameObject Particle(string name, GameObject parent)
     {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    static GameObject Particle(string name, GameObject parent = null)
-    {
-        GameObject go = parent == null ? Prefab(name, g => { }) : Child(name, parent);
+        GameObject go = Child(parent, name);
         go.AddComponent<ParticleSystem>().SetDuration(1f);
         return go;
     }
@@ -152,19 +145,19 @@ public static partial class Scenes
         return Prefab("FTE", go =>
         {
             TutorialMapBattle map = go.AddComponent<TutorialMapBattle>();
-            map.m_monster = Child("Monster", go);
-            map.m_elite = Child("EliteMonster", go);
-            map.m_mayDay = Child("MayDay", go);
-            map.m_cityFlag = Child("CityFlag", go);
-            map.m_troop = Child("TutorialTroop", go);
-            map.m_spy = Child("Spy", go);
+            map.m_monster = Child(go, "Monster");
+            map.m_elite = Child(go, "EliteMonster");
+            map.m_mayDay = Child(go, "MayDay");
+            map.m_cityFlag = Child(go, "CityFlag");
+            map.m_troop = Child(go, "TutorialTroop");
+            map.m_spy = Child(go, "Spy");
             map.m_skill = Particle("Skill", go);
             map.m_mayDay.transform.position = new Vector3(2, 0, 1);
             map.m_cityFlag.transform.position = new Vector3(-2, 0, 0);
             map.m_troop.transform.position = new Vector3(3, 0, 4);
             foreach (GameObject hidden in new[] { map.m_elite, map.m_troop, map.m_spy, map.m_skill })
                 hidden.SetActive(false);
-            GameObject cam = Child("FTEBattleCamera", go);
+            GameObject cam = Child(go, "FTEBattleCamera");
             cam.AddComponent<FTEBattleCamera>();
             map.m_battleCamera = cam.AddComponent<Animator>();
             map.m_battleCamera.enabled = false;
