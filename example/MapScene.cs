@@ -27,8 +27,7 @@ public static partial class Scenes
     /// </summary>
     static void IslandPart(GameObject island, string name)
     {
-        GameObject part = new GameObject(name);
-        part.transform.parent = island.transform;
+        GameObject part = Child(island, name);
         part.layer = LayerMask.NameToLayer("Island");
         part.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
         part.AddComponent<Animation>();
