@@ -185,12 +185,10 @@ public class WorldMapMgr
 	public void UpdateTroopPop(long troopId)
 	{
 		Troop troop;
-		CameraControlWorld cam = UnityEngine.Object.FindObjectOfType<CameraControlWorld>();
-		if (!m_troops.TryGetValue(troopId, out troop) || cam == null)
+		if (!m_troops.TryGetValue(troopId, out troop))
 			return;
-		cam.m_popTroopInfo = true;
-		cam.m_popTroopPos = WorldMapConfig.PosToCoordinate(troop.transform.position.x, troop.transform.position.z);
-		cam.MoveToMyCity(cam.m_popTroopPos);
+		Vector2 coordinate = WorldMapConfig.PosToCoordinate(troop.transform.position.x, troop.transform.position.z);
+		ProcessMoveToTroop(coordinate, coordinate);
 	}
 
 	public void AddNewTroop(long troopId, Vector2 from, Vector2 to, float startTime, float endTime, int a, int b, float c, int d)
