@@ -44,8 +44,6 @@ public class HeroIconMgr
     }
     public void ShowHeroIcon(int headindex)
     {
-        if (!heroHead)
-            Init();
         if (heroHead)
         {
             heroHead.SetActive(true);

@@ -29,6 +29,16 @@ public class LoadNavMesh : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Once the map or tutorial level that Loading loaded has started (not the loader added over a level, nor the
+	/// boot on a restart), HeroIconMgr spawns the hero icon's head, so its Start has run before Lua picks a head.
+	/// </summary>
+	void OnLevelWasLoaded(int level)
+	{
+		if (Application.loadedLevelName == Loading.mLoadLevel && (Loading.IsMap || Loading.IsTutorialMap))
+			HeroIconMgr.getInstance().Init();
+	}
+
+	/// <summary>
 	/// Loads the hero prefabs from index type on, one a frame, into the database's "hero" prefabs.
 	/// </summary>
 	public void LoadHeroPrefabs(int type)

@@ -164,11 +164,11 @@ public class CityTests
     [Fact]
     public void HeroIconShowsAHeadTakesMoodsAndHides()
     {
-        var run = new Harness();
-        Application.LoadLevel("Game_04_Map");
-        run.Do(":frames 2", "ShowHeroIcon 2", "PlayHeroIconAnim 4");
+        var run = new Harness().Do("SVNVersion 1", "UpdateRoleInfo 42\\1Captain\\12560256\\10\\17", "LoadLevel Game_Map", ":frames 10");
+        run.Do("ShowHeroIcon 2", "PlayHeroIconAnim 4", ":frames 2");
         HeroHead head = Object.FindObjectOfType<HeroHead>();
         Assert.True(head.heroHeads[1].activeSelf);
+        Assert.False(head.heroHeads[0].activeSelf);
         Animator face = head.heroHeads[1].GetComponentInChildren<Animator>();
         Assert.Equal(4, face.GetInteger("state"));
         HeroIconMgr.getInstance().SetHeroHeadState(5);
