@@ -127,7 +127,10 @@ public static class GameHost
         object[] args = new object[words.Length - 4];
         for (int i = 4; i < words.Length; i++)
             args[i - 4] = ParseArg(words[i]);
-        mono.CallVoidFunction(words[3], args);
+        if (mono.m_script != null && mono.m_script.m_funcList.ContainsKey(words[3]))
+            Out.WriteLine(words[3] + " returned " + mono.CallFunction(words[3], args));
+        else
+            mono.CallVoidFunction(words[3], args);
     }
 
     static void Show(string name)

@@ -37,6 +37,10 @@ public class CityTests
         Assert.Null(Find("Point3").Find("Building12(Clone)"));
         Assert.Empty(CSBuildingMgr.buildingList[12]);
         Assert.True(Find("Point3").Find("BuildingPoint/Address").gameObject.activeSelf);
+        var printed = new System.IO.StringWriter();
+        GameHost.Out = printed;
+        run.Do(":call CityBuildingBase CityBuildingBase GetBuildingBySlot 3");
+        Assert.Contains("GetBuildingBySlot returned Point3", printed.ToString());
     }
 
     [Fact]
