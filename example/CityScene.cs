@@ -114,12 +114,14 @@ public static partial class Scenes
             }));
         foreach (string mark in new[] { "Locked", "Unlocked", "LevelUpIcon", "RepairIcon" })
             EngineHost.RegisterResource("_GameObject/Number/" + mark, () => Prefab(mark, go => { }));
-        EngineHost.RegisterResource("_GameObject/Hero/Hero1", () => Prefab("Hero1", go =>
-        {
-            Animator ani = go.AddComponent<Animator>();
-            ani.AddState("idle", 2f, true);
-            ani.AddState("attack", 1f);
-            go.AddComponent<HeroRandomAnimaPlayer>();
-        }));
+        // The hero prefabs that data/Database.xml lists in its "hero" AssetBundleInfo.
+        foreach (string hero in new[] { "Hero1", "Hero2" })
+            EngineHost.RegisterResource("_GameObject/Hero/" + hero, () => Prefab(hero, go =>
+            {
+                Animator ani = go.AddComponent<Animator>();
+                ani.AddState("idle", 2f, true);
+                ani.AddState("attack", 1f);
+                go.AddComponent<HeroRandomAnimaPlayer>();
+            }));
     }
 }

@@ -7,8 +7,6 @@ public static partial class Scenes
     /// </summary>
     public static bool LoadingOneLevel;
 
-    static readonly string[] HeroPrefabPaths = { "_GameObject/Hero/hero_1", "_GameObject/Hero/hero_2" };
-
     // Clip names under Sounds/SoundData/ with their lengths in seconds; name*N stands for name_1 .. name_N.
     static readonly string[] Music = { "bgm_city", "m_idle_1", "m_idle_2", "m_idle_3", "m_battle", "m_battle_retreat" };
     static readonly string[] Effects = { "sfx_click", "sfx_map_select_volcano", "sfx_map_select_island",
@@ -19,7 +17,7 @@ public static partial class Scenes
         "sfx_bat_submarine_fire*4", "sfx_bat_missile_support_explosion*4", "sfx_bat_hit_by_destroyer*4", "sfx_bat_ship_sink*3" };
 
     /// <summary>
-    /// The loading scene Game_02_Load, the sound clips, the hero prefabs and the one-level bundles of the city.
+    /// The loading scene Game_02_Load, the sound clips and the one-level bundles of the city.
     /// </summary>
     static partial void RegisterLoading()
     {
@@ -35,8 +33,6 @@ public static partial class Scenes
             for (int i = 1; parts.Length > 1 && i <= int.Parse(parts[1]); i++)
                 RegisterClip(parts[0] + "_" + i, 1f);
         }
-        foreach (string path in HeroPrefabPaths)
-            EngineHost.RegisterResource(path, () => Prefab(path.Substring(path.LastIndexOf('/') + 1), go => { }));
         string streaming = Application.streamingAssetsPath + "/";
         AssetBundle.Register(streaming + "Game_03_City.skybox.assets", new Material("Skybox_City", "RenderFX/Skybox"));
         AssetBundle.Register(streaming + "AllDependencies.assets");

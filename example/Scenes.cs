@@ -9,7 +9,7 @@ public static partial class Scenes
     public static void Register()
     {
         EngineHost.RegisterScene("Game_01_test_start", BuildBoot);
-        EngineHost.RegisterResource("_GameObject/LoadNavMesh", () => Prefab("LoadNavMesh", go => go.AddComponent<LoadNavMesh>().heroPrefabPaths = HeroPrefabPaths));
+        EngineHost.RegisterResource("_GameObject/LoadNavMesh", () => Prefab("LoadNavMesh", go => go.AddComponent<LoadNavMesh>()));
         EngineHost.RegisterScene("Game_03_City", BuildCity);
         RegisterLoading();
         RegisterData();

@@ -36,7 +36,7 @@ public class Database
 	}
 
 	/// <summary>
-	/// Loads (once) the prefabs at the asset paths of the asset bundle entry named category.
+	/// Drops the prefabs loaded for category and unloads the assets that nothing uses any more.
 	/// </summary>
 	public void UnLoadPrefabs(string category)
 	{

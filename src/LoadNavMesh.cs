@@ -13,9 +13,6 @@ public class LoadNavMesh : MonoBehaviour
 	public bool isFTE;
 	public bool isRoleDone;
 
-	// Resources paths of the hero prefabs that the hero stage shows (inspector).
-	public string[] heroPrefabPaths = new string[0];
-
 	void Update()
 	{
 		// The tutorial map needs no role; the world map needs the role's map type.
@@ -39,7 +36,8 @@ public class LoadNavMesh : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Loads the hero prefabs from index type on, one a frame, into the database's "hero" prefabs.
+	/// Loads the hero prefabs, the assets of the database's "hero" AssetBundleInfo from index type on, one a frame,
+	/// into the database's "hero" prefabs.
 	/// </summary>
 	public void LoadHeroPrefabs(int type)
 	{
@@ -48,10 +46,11 @@ public class LoadNavMesh : MonoBehaviour
 
 	IEnumerator LoadHeroes(int first)
 	{
+		AssetInfo[] assets = AssetBundleInfo.FindAssetBundleByName("hero").Assets;
 		List<Object> heroes = new List<Object>();
-		for (int i = first; i < heroPrefabPaths.Length; i++)
+		for (int i = first; i < assets.Length; i++)
 		{
-			Object prefab = Resources.Load(heroPrefabPaths[i]);
+			Object prefab = Resources.Load(assets[i].Path);
 			if (prefab != null)
 				heroes.Add(prefab);
 			yield return null;

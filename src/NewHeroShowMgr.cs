@@ -36,13 +36,13 @@ namespace Prj303.MapEx
 		}
 
 		/// <summary>
-		/// info[0] names the hero prefab under _GameObject/Hero/; it replaces the hero on the stage.
+		/// info[0] names one of the database's loaded "hero" prefabs; it replaces the hero on the stage.
 		/// </summary>
 		public void SwitchHero(string[] info)
 		{
 			if (m_hero != null)
 				Object.Destroy(m_hero);
-			m_hero = Object.Instantiate(Resources.Load("_GameObject/Hero/" + info[0])) as GameObject;
+			m_hero = Object.Instantiate(System.Array.Find(Database.Instance.m_prefabs["hero"], p => p.name == info[0])) as GameObject;
 			m_hero.transform.parent = GetStage().transform;
 			m_hero.transform.localPosition = Vector3.zero;
 			m_hero.transform.localRotation = Quaternion.identity;

@@ -158,11 +158,13 @@ public class CityTests
     [Fact]
     public void HeroStageShowsSwitchesAndHides()
     {
-        var run = City("HeroRota 1", "SwitchHero Hero1", "HeroAnimPlay attack", ":frames 1");
+        var run = City("DocResourcePath " + GameHost.DataDir, "SetBundleFromDoc Database.xml", "StartLoadHeroStage", ":frames 3",
+            "HeroRota 1", "SwitchHero Hero2", "HeroAnimPlay attack", ":frames 1");
         GameObject stage = GameObject.Find("HeroStage");
-        Assert.Equal("attack", stage.transform.Find("Hero1(Clone)").GetComponent<Animator>().currentStateName);
+        Assert.Equal("attack", stage.transform.Find("Hero2(Clone)").GetComponent<Animator>().currentStateName);
         run.Do("HeroRota 2");
         Assert.False(stage.activeSelf);
+        Assert.False(Database.Instance.m_prefabs.ContainsKey("hero"));
     }
 
     [Fact]

@@ -31,7 +31,7 @@ public class DataTests
         + "<Nope/></Database>";
 
     [Fact]
-    public void DlcFilesFillTheDatabaseAndItsPrefabsLoadAndUnloadByCategory()
+    public void DlcFilesFillTheDatabase()
     {
         string dir = TempDir("base.xml", Base, "dlc.xml", "<Database><AssetBundleInfo><DatabaseID>base</DatabaseID><Assets/></AssetBundleInfo></Database>");
         var run = Run("DocResourcePath " + dir, "SetBundleFromDoc base.xml\\1dlc.xml");
@@ -43,12 +43,6 @@ public class DataTests
         Assert.Equal("_GameObject/LoadNavMesh", hero.Assets[0].Path);
         Assert.Null(AssetBundleInfo.FindAssetBundleByName("none"));
         Assert.True(run.Logged("Unknown Database Entry type: Nope"));
-
-        Application.LoadLevel("Game_03_City");
-        run.Do("StartLoadHeroStage", ":frames 4");
-        Assert.True(Database.Instance.m_prefabs.ContainsKey("hero"));
-        run.Do("SetConst SA_HeroRotaDirection\\1ShowHeroRota\\11", "SetConst SA_HeroRotaDirection\\1HideHeroRota\\12", "HeroRota 2");
-        Assert.False(Database.Instance.m_prefabs.ContainsKey("hero"));
     }
 
     [Fact]

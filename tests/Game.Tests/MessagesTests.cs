@@ -151,7 +151,7 @@ public class MessagesTests
         var run = new Harness().Do("LoadLevel FTE01", ":frames 3", "LoadLevel FTE01", ":frames 3");
         Assert.Single(Object.FindObjectsOfType<Loading>());
         Assert.False(run.Logged("FTE01"));
-        run.Do("TutorialLoad", "StartLoadHeroStage", ":frames 4");
+        run.Do("TutorialLoad", "DocResourcePath " + GameHost.DataDir, "SetBundleFromDoc Database.xml", "StartLoadHeroStage", ":frames 4");
         Assert.Equal("FTE01", Application.loadedLevelName);
         Assert.Equal(2, Database.Instance.m_prefabs["hero"].Length);
     }
