@@ -96,6 +96,10 @@ public static partial class Scenes
         {
             Make("Building_Lv_Point", go.transform);
             Make("BuildingInfo", Make("Info", go.transform).transform, info => AddScript(info, "CityBuildingInfo"));
+            // The model's animation, which StartAnimation plays and stops.
+            Animation anim = go.AddComponent<Animation>();
+            anim.playAutomatically = false;
+            anim.clip = AnimationClip.Create("work", 2f, WrapMode.Loop);
         }));
         foreach (string kind in new[] { "Upgrade", "Build" })
             EngineHost.RegisterResource("_GameObject/Building/Building" + kind + "Anim_a", () => Prefab("Building" + kind + "Anim_a", go =>

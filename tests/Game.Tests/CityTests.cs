@@ -68,8 +68,8 @@ public class CityTests
         Assert.True(run.Sent("CSBuildingMgr.HandleLuaMessage"));
         Assert.True(run.Sent("CSBuildingMgr.SelectBuildingBySlot"));
         Assert.True(run.Sent("CSBuildingMgr.CameraReturn"));
-        Animation anim = Find("Point2").Find("Building12(Clone)").gameObject.AddComponent<Animation>();
-        anim.clip = AnimationClip.Create("open", 5f);
+        Animation anim = Find("Point2").Find("Building12(Clone)").GetComponent<Animation>();
+        Assert.False(anim.isPlaying);
         run.Do("StartAnimation true\\112");
         Assert.True(anim.isPlaying);
         run.Do("StartAnimation false\\112");
