@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Fades the AudioSource beside it over to another clip: the clip playing fades out over fadeTime, then the new
-/// one starts and fades in to its volume.
+/// one starts and fades in to its volume. While SoundManager's music is off it stays stopped.
 /// </summary>
 public class FadingAudioSource : MonoBehaviour
 {
@@ -24,7 +24,7 @@ public class FadingAudioSource : MonoBehaviour
 		m_nextClip = clip;
 		m_nextVolume = volume;
 		m_nextLoop = loop;
-		if (!m_source.isPlaying)
+		if (!m_source.isPlaying && SoundManager.IsBGMEnabled())
 			Switch();
 	}
 
@@ -40,6 +40,11 @@ public class FadingAudioSource : MonoBehaviour
 
 	void Update()
 	{
+		if (!SoundManager.IsBGMEnabled())
+		{
+			m_source.Stop();
+			return;
+		}
 		float step = Time.deltaTime / fadeTime;
 		if (m_nextClip != null)
 		{

@@ -111,6 +111,11 @@ public class SoundManager
 			sm.Play(sm.m_lastMusic, true);
 	}
 
+	public static bool IsBGMEnabled()
+	{
+		return getInstance().m_enableBGM;
+	}
+
 	public static void SetEnableSFX(bool enable)
 	{
 		SoundManager sm = getInstance();

@@ -196,13 +196,15 @@ public class CityTests
     [Fact]
     public void IdleMusicFadesInTurnAndAnimationEventsAct()
     {
-        City(":frames 40");
+        var run = City(":frames 40");
         AudioSource music = GameObject.Find("BackgroundSound").GetComponent<AudioSource>();
         string first = music.clip.name;
         Assert.StartsWith("m_idle_", first);
         Assert.Equal(1f, music.volume);
         EngineHost.RunFrames(59 * 30 + 15);
         Assert.True(music.volume < 1f);
+        run.Do("Sound SwitchBGM:false", ":frames 1800");
+        Assert.False(music.isPlaying);
         GameObject point = Scenes.Prefab("Point", go => Scenes.Make("Mesh", Scenes.Make("Model", go.transform).transform, m => Scenes.Make("Move", m.transform, a =>
         {
             a.AddComponent<Animation>().AddClip(AnimationClip.Create("city_up", 1f), "city_up");
