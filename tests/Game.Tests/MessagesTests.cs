@@ -140,7 +140,8 @@ public class MessagesTests
     public void LoadLevelMapWaitsForTheLoaderThenLoadsTheMapOfTheRole()
     {
         var run = new Harness().Do("LoadLevel Game_Map", ":frames 5");
-        Assert.False(run.Logged("Game_04_Map"));
+        Assert.Equal("Game_01_test_start", Application.loadedLevelName);
+        Assert.Single(Object.FindObjectsOfType<Loading>());
         run.Do("SVNVersion 1", "UpdateRoleInfo 42\\1Captain\\12560256\\13\\17", ":frames 3");
         Assert.Equal("Game_04_Map", Application.loadedLevelName);
     }
@@ -150,7 +151,7 @@ public class MessagesTests
     {
         var run = new Harness().Do("LoadLevel FTE01", ":frames 3", "LoadLevel FTE01", ":frames 3");
         Assert.Single(Object.FindObjectsOfType<Loading>());
-        Assert.False(run.Logged("FTE01"));
+        Assert.Equal("Game_01_test_start", Application.loadedLevelName);
         run.Do("TutorialLoad", "DocResourcePath " + GameHost.DataDir, "SetBundleFromDoc Database.xml", "StartLoadHeroStage", ":frames 4");
         Assert.Equal("FTE01", Application.loadedLevelName);
         Assert.Equal(2, Database.Instance.m_prefabs["hero"].Length);
