@@ -140,10 +140,13 @@ public static class GameHost
         }
         Transform t = go.transform;
         string text = go.name + " position " + t.position + " rotation " + t.eulerAngles + " scale " + t.lossyScale
-            + " active " + go.activeInHierarchy;
+            + " active " + go.activeInHierarchy + " layer " + go.layer;
         Camera cam = go.GetComponent<Camera>();
         if (cam != null)
-            text += " fov " + cam.fieldOfView.ToString(CultureInfo.InvariantCulture);
+            text += " fov " + cam.fieldOfView.ToString(CultureInfo.InvariantCulture) + " cullingMask " + cam.cullingMask;
+        foreach (AudioSource source in go.GetComponents<AudioSource>())
+            text += " | clip " + (source.clip != null ? source.clip.name : "none") + " playing " + source.isPlaying + " loop " + source.loop
+                + " volume " + source.volume.ToString(CultureInfo.InvariantCulture);
         Out.WriteLine(text);
     }
 }

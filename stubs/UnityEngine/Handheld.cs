@@ -1,4 +1,4 @@
-// Stand-in for Unity's Handheld (UnityEngine): full-screen movies are recorded for the host, not shown.
+// Stand-in for Unity's Handheld (UnityEngine): full-screen movies are recorded for the host and printed, not shown.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -25,6 +25,7 @@ namespace UnityEngine
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
         {
             s_movies.Add(path);
+            System.Console.Out.WriteLine("Movie: " + path);
             return true;
         }
 

@@ -12,12 +12,13 @@ public class Harness
 {
     public readonly List<string> Logs = new List<string>();
     public readonly List<string> ToLua = new List<string>();
+    public readonly StringWriter Out = new StringWriter();
 
     public Harness()
     {
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         ResetStatics(typeof(LuaMessageMgr).Assembly);
-        GameHost.Boot(TextWriter.Null, () =>
+        GameHost.Boot(Out, () =>
         {
             EngineHost.LogWritten += (type, msg) => Logs.Add(type + ": " + msg);
             swf2D.MessageToLua += (cmd, arg) => ToLua.Add(cmd + " " + arg);

@@ -27,7 +27,8 @@ public class MessagesTests
         var run = new Harness().Do("Sound PlayMusic:bgm_city", "Sound PlaySound:sfx_click", ":frames 2");
         Assert.True(Playing("bgm_city") && Source("bgm_city").loop);
         Assert.True(Playing("sfx_click") && !Source("sfx_click").loop);
-        Assert.Equal(SoundConfig.getInstance().m_musicVolume, Source("bgm_city").volume);
+        run.Do(":show SoundManager");
+        Assert.Contains("clip bgm_city playing True loop True volume " + SoundConfig.getInstance().m_musicVolume, run.Out.ToString());
         run.Do("Sound StopSound:sfx_click");
         Assert.False(Playing("sfx_click"));
         Assert.True(Playing("bgm_city"));
