@@ -73,6 +73,13 @@ public static class GameHost
                 case ":show":
                     Show(line.Substring(words[0].Length).Trim());
                     return;
+                case ":gui":
+                    foreach (GUI.Drawn drawn in GUI.DrawnThisFrame)
+                        Out.WriteLine(drawn);
+                    return;
+                case ":click":
+                    GUI.Click(line.Substring(words[0].Length).Trim());
+                    return;
             }
             int space = line.IndexOf(' ');
             string cmd = space < 0 ? line : line.Substring(0, space);

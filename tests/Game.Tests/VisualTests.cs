@@ -23,8 +23,7 @@ public class VisualTests
 
     static void Click(Harness run, string button)
     {
-        GUI.Click(button);
-        run.Do(":frames 1");
+        run.Do(":click " + button, ":frames 1");
     }
 
     class LodProbe : MonoBehaviour
@@ -39,7 +38,8 @@ public class VisualTests
         var run = Art();
         Transform cam = T("DebugCamera");
         Vector3 start = cam.position;
-        Assert.Contains(GUI.DrawnThisFrame, d => d.kind == "Label" && d.text.StartsWith("pos") && d.text.EndsWith("MoveHorizon"));
+        run.Do(":gui");
+        Assert.Contains("Label 'pos(0.0, 30.0, -20.0)MoveHorizon'", run.Out.ToString());
         run.Do(":drag 600 300 800 300");
         Assert.True(cam.position.x < start.x - 1 && Mathf.Abs(cam.position.y - start.y) < 0.001f);
         Click(run, "1");
