@@ -5,6 +5,7 @@ public static partial class Scenes
     static partial void RegisterVisuals()
     {
         EngineHost.RegisterScene("Game_Art", BuildArt);
+        EngineHost.RegisterScene("Game_ArtDebug", BuildArtDebug);
         EngineHost.RegisterResource("_GameObject/LoadNavMeshForArt", () => Prefab("LoadNavMeshForArt", go => { }));
     }
 
@@ -22,8 +23,7 @@ public static partial class Scenes
 
     /// <summary>
     /// Game_Art: the art test scene. The art boot; the older city camera (Main Camera) orbiting CityPivot, with its
-    /// low/normal/high points, a building Point012 to tap and the Selected marker; the debug camera with its look
-    /// target and rotate axis, culling and LOD of a pooled ship; the water; the ambient animations.
+    /// low/normal/high points, a building Point012 to tap and the Selected marker; the water; the ambient animations.
     /// </summary>
     static void BuildArt()
     {
@@ -52,26 +52,6 @@ public static partial class Scenes
             trans.CameraHigh = high;
         });
 
-        Transform lookPos = Make("LookPos", null).transform;
-        Transform rotateAxis = Make("RotateAxis", null, go => go.transform.position = new Vector3(0, 0, 10)).transform;
-        Make("DebugCamera", null, go =>
-        {
-            go.transform.position = new Vector3(0, 30, -20);
-            go.transform.LookAt(Vector3.zero);
-            go.AddComponent<Camera>();
-            CameraControl debug = go.AddComponent<CameraControl>();
-            debug.lookPos = lookPos;
-            debug.rotateAxis = rotateAxis;
-            go.AddComponent<CameraCulling>().cullingLayer = LayerMask.GetMask("Default", "Water");
-            go.AddComponent<CameraLOD>();
-        });
-        PoolManager.AddPool("ArtShip", Prefab("ArtShip", go =>
-        {
-            go.AddComponent<LodControl>();
-            go.AddComponent<LODGroup>();
-        }));
-        PoolManager.Spawn("ArtShip");
-
         Make("Sea", null, go => { go.AddComponent<WaterBase>(); go.AddComponent<Displace>(); });
         Make("SeaGerstner", null, go => { go.AddComponent<WaterBase>(); go.AddComponent<GerstnerDisplace>(); });
         Make("Island", null, go =>
@@ -97,5 +77,33 @@ public static partial class Scenes
         Make("Firework", null, go => { Anim(go, "burst", 1, new UnityEngine.AnimationEvent("Event", 1)); go.AddComponent<AnimationEvent>(); });
         Make("Boat", null, go => go.AddComponent<AnimationComponent>().m_anim = Anim(go, "rock", 2));
         Make("Base", null, go => go.AddComponent<BaseAnimalControl>().base_control = go.AddComponent<Animator>());
+    }
+
+    /// <summary>
+    /// Game_ArtDebug: the debug camera (DebugCamera, the main camera here) with its look target and rotate axis,
+    /// culling and LOD of a pooled ship.
+    /// </summary>
+    static void BuildArtDebug()
+    {
+        Transform lookPos = Make("LookPos", null).transform;
+        Transform rotateAxis = Make("RotateAxis", null, go => go.transform.position = new Vector3(0, 0, 10)).transform;
+        Make("DebugCamera", null, go =>
+        {
+            go.tag = "MainCamera";
+            go.transform.position = new Vector3(0, 30, -20);
+            go.transform.LookAt(Vector3.zero);
+            go.AddComponent<Camera>();
+            CameraControl debug = go.AddComponent<CameraControl>();
+            debug.lookPos = lookPos;
+            debug.rotateAxis = rotateAxis;
+            go.AddComponent<CameraCulling>().cullingLayer = LayerMask.GetMask("Default", "Water");
+            go.AddComponent<CameraLOD>();
+        });
+        PoolManager.AddPool("ArtShip", Prefab("ArtShip", go =>
+        {
+            go.AddComponent<LodControl>();
+            go.AddComponent<LODGroup>();
+        }));
+        PoolManager.Spawn("ArtShip");
     }
 }

@@ -3,16 +3,16 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the art test scene Game_Art with the debug and older city cameras, culling and LOD, the water and the
-/// ambient animations; the art boot.
+/// Issue 10: the art test scene Game_Art with the older city camera, the water and the ambient animations, the art
+/// boot; the debug camera's scene Game_ArtDebug with culling and LOD.
 /// </summary>
 public class VisualTests
 {
-    static Harness Art()
+    static Harness Art(string scene = "Game_Art")
     {
         var run = new Harness();
         Random.InitState(7);
-        Application.LoadLevel("Game_Art");
+        Application.LoadLevel(scene);
         return run.Do(":frames 2");
     }
 
@@ -35,7 +35,7 @@ public class VisualTests
     [Fact]
     public void DebugCameraMovesByModeDecaysItsSpinAndResetsFromItsButtons()
     {
-        var run = Art();
+        var run = Art("Game_ArtDebug");
         Transform cam = T("DebugCamera");
         Vector3 start = cam.position;
         run.Do(":gui");
@@ -49,10 +49,12 @@ public class VisualTests
         Assert.True(Vector3.Angle(cam.position - axis, start - axis) > 10);
         run.Do(":drag 600 300 600 500");
         Assert.True(cam.position.y < start.y - 1);
-        Transform main = Camera.main.transform;
-        float y = main.position.y;
+        float y = cam.position.y;
+        run.Do(":pinch 640 360 300 100");
+        Assert.True(cam.position.y > y + 5);
+        y = cam.position.y;
         run.Do(":pinch 640 360 100 300");
-        Assert.True(main.position.y < y - 5);
+        Assert.True(cam.position.y < y - 5);
         Click(run, "reset");
         Assert.Equal(start, cam.position);
     }
@@ -132,7 +134,7 @@ public class VisualTests
     public void CullingByDeviceClassAndLodHighestOnlyWhileCulling()
     {
         int refract = 1 << LayerMask.NameToLayer("OnlyRefract"), mask = LayerMask.GetMask("Default", "Water");
-        var run = Art();
+        var run = Art("Game_ArtDebug");
         Camera cam = T("DebugCamera").GetComponent<Camera>();
         Assert.Equal(mask, cam.cullingMask);
         LodProbe probe = cam.gameObject.AddComponent<LodProbe>();
@@ -141,7 +143,7 @@ public class VisualTests
         Assert.Equal(-1, Object.FindObjectOfType<LodControl>().GetComponent<LODGroup>().forcedLevel);
         Assert.True(run.Logged("CameraLOD Start"));
         GlobalSetting.m_DeviceClass = GlobalSetting.E_DEVICE_CLASS.E_MidEnd_Device;
-        Application.LoadLevel("Game_Art");
+        Application.LoadLevel("Game_ArtDebug");
         run.Do(":frames 2");
         Assert.Equal(mask | refract, T("DebugCamera").GetComponent<Camera>().cullingMask);
     }
