@@ -4,6 +4,7 @@ using System.Threading;
 
 /// <summary>
 /// The start: boots the game as Unity and the Lua UI layer would, then reads typed commands until the end of input.
+/// With --one-level, Game_02_Load's Loading takes the one-level path.
 /// </summary>
 public static class Program
 {
@@ -11,6 +12,7 @@ public static class Program
     {
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        Scenes.LoadingOneLevel = Array.IndexOf(args, "--one-level") >= 0;
         GameHost.Boot(Console.Out);
         string line;
         while ((line = Console.ReadLine()) != null)

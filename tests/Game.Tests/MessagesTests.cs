@@ -168,10 +168,11 @@ public class MessagesTests
     [Fact]
     public void OneLevelLoadingReadsTheRenderSettingsAndInstantiatesTheLevel()
     {
-        Scenes.LoadingOneLevel = true;
+        new Harness();
+        System.Console.SetIn(new System.IO.StringReader("LoadLevel Game_03_City\n:frames 12\n"));
         try
         {
-            new Harness().Do("LoadLevel Game_03_City", ":frames 12");
+            Program.Main(new[] { "--one-level" });
         }
         finally
         {
