@@ -271,7 +271,7 @@ public class WorldMapMgr
 	}
 
 	/// <summary>
-	/// A tap on the tile of a troop selects it: the Lua layer hears "SelectTroop" with the troop's name.
+	/// A tap on the tile of a troop selects it: the Lua layer hears "SelectTroop" with the troop's id.
 	/// </summary>
 	public bool ProcessSelectTroop(Vector2 coordinate)
 	{
@@ -280,7 +280,7 @@ public class WorldMapMgr
 			Vector3 p = troop.transform.position;
 			if (WorldMapConfig.PosToCoordinate(p.x, p.z) == coordinate)
 			{
-				LuaMessageMgr.SendMessage("SelectTroop", troop.name);
+				LuaMessageMgr.SendMessage("SelectTroop", troop.m_id.ToString());
 				return true;
 			}
 		}

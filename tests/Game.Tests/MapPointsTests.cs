@@ -133,7 +133,7 @@ public class MapPointsTests
         run.Do(":frames 30");
         Assert.Equal(At(260, 510), troop.transform.position);
         run.Do("UpdateTroopPop 7", "UpdateOceanPointsEnd 0", "UpdateOceanPointsEnd 0", ":frames 40");
-        Assert.True(run.Sent("SelectTroop Troop"));
+        Assert.True(run.Sent("SelectTroop 7"));
         run.Do("DeleteTroop 7", ":frames 1");
         Assert.Empty(Object.FindObjectsOfType<Troop>());
         run.Do(HQ, "SetBattlePos 256\\1512", ":frames 1");
