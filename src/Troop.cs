@@ -6,8 +6,8 @@ using UnityEngine;
 public class Troop : MonoBehaviour
 {
 	public long m_id;
-	private Vector2 m_from;
-	private Vector2 m_to;
+	public Vector2 m_from;
+	public Vector2 m_to;
 	private float m_startTime;
 	private float m_endTime;
 

@@ -239,14 +239,21 @@ public class WorldMapMgr
 	}
 
 	/// <summary>
-	/// Flies the camera to a troop marching from one coordinate to another; on arrival the troop there is selected.
+	/// Flies the camera to where a troop marching from one coordinate to another now is (to the first coordinate when
+	/// there is none); on arrival the troop there is selected.
 	/// </summary>
 	public void ProcessMoveToTroop(Vector2 from, Vector2 to)
 	{
+		Vector2 at = from;
+		foreach (Troop troop in m_troops.Values)
+		{
+			if (troop.m_from == from && troop.m_to == to)
+				at = WorldMapConfig.PosToCoordinate(troop.transform.position.x, troop.transform.position.z);
+		}
 		CameraControlWorld cam = GameObject.Find("CameraGroup").GetComponent<CameraControlWorld>();
 		cam.m_popTroopInfo = true;
-		cam.m_popTroopPos = from;
-		cam.MoveToMyCity(from);
+		cam.m_popTroopPos = at;
+		cam.MoveToMyCity(at);
 	}
 
 	public void ProcessFocusOnTroop(Vector2 pos)

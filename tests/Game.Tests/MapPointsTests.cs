@@ -132,6 +132,9 @@ public class MapPointsTests
         Assert.InRange(Vector3.Distance(troop.transform.position, Vector3.Lerp(At(250, 510), At(260, 510), 0.75f)), 0f, 0.1f * Vector3.Distance(At(250, 510), At(260, 510)));
         run.Do(":frames 30");
         Assert.Equal(At(260, 510), troop.transform.position);
+        run.Do("FocusTroop 0\\1250\\1510\\1260\\1510", "UpdateOceanPointsEnd 0", "UpdateOceanPointsEnd 0", ":frames 40");
+        Assert.True(run.Sent("SelectTroop 7"));
+        run.ToLua.Clear();
         run.Do("UpdateTroopPop 7", "UpdateOceanPointsEnd 0", "UpdateOceanPointsEnd 0", ":frames 40");
         Assert.True(run.Sent("SelectTroop 7"));
         run.Do("DeleteTroop 7", ":frames 1");
