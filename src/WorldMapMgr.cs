@@ -99,7 +99,7 @@ public class WorldMapMgr
 		SetPointInfo(point, fields);
 		if (moved)
 		{
-			GameObject dive = (GameObject)UnityEngine.Object.Instantiate(TerrainManager.getInstance().GetMapPvePrefabByName("CityDive"));
+			GameObject dive = (GameObject)UnityEngine.Object.Instantiate(SeaMapConfig.GetInstance().cityDivePrefab);
 			dive.GetComponent<CityDive>().StartUp(go.transform.position, (GameObject)UnityEngine.Object.Instantiate(point.mesh), point);
 		}
 	}
