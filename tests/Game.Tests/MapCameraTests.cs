@@ -115,9 +115,12 @@ public class MapCameraTests
         Assert.Single(Object.FindObjectsOfType<BoxCollider>(), c => c.name == "island_a");
         Assert.True(TerrainManager.getInstance().GetCurrentMapStaticType().ContainsKey(2600520));
         Assert.Equal("CityDive", SeaMapConfig.GetInstance().cityDivePrefab.name);
+        Material sea = GameObject.Find("sea_map").transform.Find("Tile").GetComponent<MeshRenderer>().sharedMaterial;
+        CameraWonder wonder = GameObject.Find("sea_map").GetComponent<CameraWonder>();
         run.Do(":drag 600 300 500 300");
-        Color sea = GameObject.Find("sea_map").transform.Find("Tile").GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor");
-        Assert.NotEqual(new Color(0, 0, 0, 0), sea);
+        Assert.InRange(sea.GetColor("_BaseColor").g, wonder.wonder.g + 0.1f, wonder.center.g);
+        run.Do("MoveCamerToMyCity 500\\1512", ":frames 10");
+        Assert.InRange(sea.GetColor("_BaseColor").g, wonder.normal.g, wonder.wonder.g - 0.1f);
         CameraFacingBillboard label = new GameObject("txtFace").AddComponent<CameraFacingBillboard>();
         label.m_needUpdate = true;
         run.Do(":frames 2");
