@@ -99,7 +99,7 @@ public class WorldMapMgr
 		SetPointInfo(point, fields);
 		if (moved)
 		{
-			GameObject dive = (GameObject)UnityEngine.Object.Instantiate(TerrainManager.getInstance().GetMapPvePrefabByName("CityDive"));
+			GameObject dive = (GameObject)UnityEngine.Object.Instantiate(SeaMapConfig.GetInstance().cityDivePrefab);
 			dive.GetComponent<CityDive>().StartUp(go.transform.position, (GameObject)UnityEngine.Object.Instantiate(point.mesh), point);
 		}
 	}
@@ -239,14 +239,21 @@ public class WorldMapMgr
 	}
 
 	/// <summary>
-	/// Flies the camera to a troop marching from one coordinate to another; on arrival the troop there is selected.
+	/// Flies the camera to where a troop marching from one coordinate to another now is (to the first coordinate when
+	/// there is none); on arrival the troop there is selected.
 	/// </summary>
 	public void ProcessMoveToTroop(Vector2 from, Vector2 to)
 	{
+		Vector2 at = from;
+		foreach (Troop troop in m_troops.Values)
+		{
+			if (troop.m_from == from && troop.m_to == to)
+				at = WorldMapConfig.PosToCoordinate(troop.transform.position.x, troop.transform.position.z);
+		}
 		CameraControlWorld cam = GameObject.Find("CameraGroup").GetComponent<CameraControlWorld>();
 		cam.m_popTroopInfo = true;
-		cam.m_popTroopPos = from;
-		cam.MoveToMyCity(from);
+		cam.m_popTroopPos = at;
+		cam.MoveToMyCity(at);
 	}
 
 	public void ProcessFocusOnTroop(Vector2 pos)
@@ -271,7 +278,7 @@ public class WorldMapMgr
 	}
 
 	/// <summary>
-	/// A tap on the tile of a troop selects it: the Lua layer hears "SelectTroop" with the troop's name.
+	/// A tap on the tile of a troop selects it: the Lua layer hears "SelectTroop" with the troop's id.
 	/// </summary>
 	public bool ProcessSelectTroop(Vector2 coordinate)
 	{
@@ -280,7 +287,7 @@ public class WorldMapMgr
 			Vector3 p = troop.transform.position;
 			if (WorldMapConfig.PosToCoordinate(p.x, p.z) == coordinate)
 			{
-				LuaMessageMgr.SendMessage("SelectTroop", troop.name);
+				LuaMessageMgr.SendMessage("SelectTroop", troop.m_id.ToString());
 				return true;
 			}
 		}
