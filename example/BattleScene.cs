@@ -24,13 +24,14 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A ship: blank hull (with its monster look and side shadows) and turret, its hurt point, and the parts the
+    /// A ship: blank hull (with its monster look and side shadows) and turret, a collider for a tap, its hurt point, and the parts the
     /// battle code finds on it, armed by its prefab name (ArmShip: the shooter, its Idle/Fire/Hurt states and the skill parts).
     /// </summary>
     static GameObject Ship(string name)
     {
         return Prefab(name, go =>
         {
+            go.AddComponent<BoxCollider>();
             GameObject hull = Child(go, "Hull");
             hull.AddComponent<MeshRenderer>().sharedMaterial = new Material("ship", "Diffuse");
             MonsterChangeMat look = go.AddComponent<MonsterChangeMat>();

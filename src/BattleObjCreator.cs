@@ -1275,6 +1275,7 @@ public class BattleObjCreator : MonoBehaviour
 		}
 		UpdateTotalHp();
 		UpdateAllHpBar();
+		UpdateSelectHp();
 
 		if (m_cameraState == CameraState.Near)
 		{

@@ -122,7 +122,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void HpBarsAreSentEveryFrameInBattle()
+    public void HpBarsAndATappedEnemysHpAreSentEveryFrameInBattle()
     {
         Harness h = new Harness();
         BattleObjCreator bc = Map(h);
@@ -131,6 +131,8 @@ public class BattleTests
         h.Do(":frames 1");
         Assert.Contains("UpdateNewHpBar 37\u0001500\u0001300", h.ToLua);
         Assert.True(h.Sent("UpdateMyHPBar 62\u0001") && h.Sent("UpdateAllBar 0\u0001"));
+        h.Do(":touch 955 356", ":frames 1", ":release", ":frames 1");
+        Assert.True(h.Sent("ShowSelectHP Ann"));
         bc.destroyAllAtkObj();
         bc.destroyAllDefObj();
         h.Do(":frames 1");
