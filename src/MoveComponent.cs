@@ -9,7 +9,7 @@ public class MoveComponent : MonoBehaviour
 {
 	public class MOVE_STATUS
 	{
-		public const int IDLE = 0;
+		public const int IDLE = AnimationState.ATTACK; // a standing ship is the one that fights (and plays Hurt)
 		public const int RETREAT = 2;
 		public const int REINFORCE = 3;
 		public const int MOVETOP2 = 4;

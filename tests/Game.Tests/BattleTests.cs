@@ -73,7 +73,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void HitsLowerHpButNeverSinkAShipAndDeathsRemoveIt()
+    public void HitsLowerHpAndPlayHurtButNeverSinkAShipAndDeathsRemoveIt()
     {
         Harness h = new Harness();
         BattleObjCreator bc = Map(h);
@@ -81,7 +81,7 @@ public class BattleTests
         CombatComponent tom = Ship(bc, 6);
         tom.addHp(-100);
         Assert.Equal(400, tom.m_hp);
-        Assert.True(h.Sent("ShowHPAnim -100\u0001"));
+        Assert.True(h.Sent("ShowHPAnim -100\u0001") && tom.m_anim.currentStateName == "Hurt");
         tom.addHp(-9999);
         Assert.Equal(1, tom.m_hp);
         h.Do("SetConst SA_HeroHeadAnimState\\1Enemy_Boat_Destroyed\\13", "UpdateDeadBoat 201\\1-1", ":frames 2");
@@ -90,13 +90,15 @@ public class BattleTests
     }
 
     [Fact]
-    public void MovesTakeTheTroopAlongItsPathOverItsTime()
+    public void MovesTakeTheTroopAlongItsPathOverItsTimeAndAMovingShipPlaysNoHurt()
     {
         Harness h = new Harness();
         BattleObjCreator bc = Map(h);
         h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31", "MoveToP2 101\\16\\114\\10\\12000");
         MoveComponent move = Ship(bc, 6).GetComponent<MoveComponent>();
         Assert.Equal(MoveComponent.MOVE_STATUS.MOVETOP2, move.m_state);
+        move.GetComponent<CombatComponent>().addHp(-10);
+        Assert.Equal("Idle", move.GetComponent<CombatComponent>().m_anim.currentStateName);
         h.Do(":frames 30");
         Vector3 half = Vector3.Lerp(bc.AttackPos[6].position, bc.AttackPos[14].position, 0.5f);
         Assert.True(Vector3.Distance(half, move.transform.position) < 0.2f);
