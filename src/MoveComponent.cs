@@ -52,6 +52,8 @@ public class MoveComponent : MonoBehaviour
 
 	public void InitMoveToP2(bool isAttacker, int startIdx, int endIdx, int tnow, int tcount)
 	{
+		startIdx = GetComponent<CombatComponent>().GetRealPos(startIdx); // the server's bases, 0 and 12, to this ship's own slots
+		endIdx = GetComponent<CombatComponent>().GetRealPos(endIdx);
 		transform.position = (isAttacker ? shipCreator.AttackPos[startIdx] : shipCreator.DefendPos[startIdx]).position;
 		StartMove(isAttacker ? shipCreator.AttackPos[endIdx] : shipCreator.DefendPos[endIdx], MOVE_STATUS.MOVETOP2, tnow, tcount);
 	}

@@ -94,15 +94,18 @@ public class BattleTests
     {
         Harness h = new Harness();
         BattleObjCreator bc = Map(h);
-        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31", "MoveToP2 101\\16\\114\\10\\12000");
-        MoveComponent move = Ship(bc, 6).GetComponent<MoveComponent>();
+        h.Do("EnterBattleBegin", "CreateBoats 101\\1Tom\\14001002\\10\\1500\\1800\\11\\11\\10", "CreateBoats 101\\1Tom\\14002001\\10\\1500\\1800\\11\\11\\10",
+            Ann, "EnterBattleSuccess", ":frames 31", "MoveToP2 101\\10\\112\\10\\12000");
+        MoveComponent move = Ship(bc, 2).GetComponent<MoveComponent>();
         Assert.Equal(MoveComponent.MOVE_STATUS.MOVETOP2, move.m_state);
         move.GetComponent<CombatComponent>().addHp(-10);
         Assert.Equal("Idle", move.GetComponent<CombatComponent>().m_anim.currentStateName);
         h.Do(":frames 30");
-        Vector3 half = Vector3.Lerp(bc.AttackPos[6].position, bc.AttackPos[14].position, 0.5f);
+        Vector3 half = Vector3.Lerp(bc.AttackPos[2].position, bc.AttackPos[14].position, 0.5f);
         Assert.True(Vector3.Distance(half, move.transform.position) < 0.2f);
-        h.Do(":frames 31", "RetreatInBattle 101\\10\\10");
+        h.Do(":frames 31");
+        Assert.True(move.transform.position == bc.AttackPos[14].position && Ship(bc, 3).transform.position == bc.AttackPos[15].position);
+        h.Do("RetreatInBattle 101\\10\\10");
         Assert.Equal(bc.AtkRetreatPos[0].position, move.transform.position);
         Assert.True(h.Logged("retreat id:101"));
     }
