@@ -86,7 +86,7 @@ public class Bullet : MonoBehaviour {
 		CheckTarget();
 
 		m_t += Time.deltaTime;
-		mytransform.Translate(mytransform.transform.forward * m_speed * Time.deltaTime);
+		mytransform.Translate(mytransform.transform.forward * m_speed * Time.deltaTime, Space.World);
 		if(m_t >= m_lifetime)
 			ProcessEnd();
 	}

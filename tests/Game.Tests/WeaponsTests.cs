@@ -52,19 +52,22 @@ public class WeaponsTests
     }
 
     [Fact]
-    public void TheHitRatioSetsTheDamagingShotsAndTheOthersShowMissEffects()
+    public void BulletsCloseInAndTheHitRatioSetsTheDamagingShotsAndTheOthersShowMissEffects()
     {
         Harness h = new Harness().Do("SetConst SA_HitRatio\\1ShootBullet_Ratio\\140");
-        Battle(h, 4004001, Ann);
+        Transform ann = Ship(Battle(h, 4004001, Ann), 2).transform;
         h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage");
         int misses = 0;
+        float nearest = float.MaxValue;
         for (int i = 0; i < 400; i++)
         {
             h.Do(":frames 1");
             misses = System.Math.Max(misses, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "miss(Clone)" && p.isPlaying));
+            foreach (Bullet b in Object.FindObjectsOfType<Bullet>().Where(b => b.GetComponent<PoolObject>().m_spawned))
+                nearest = Mathf.Min(nearest, Vector3.Distance(b.transform.position, ann.position));
         }
         Assert.Equal(6, h.ToLua.Count(m => m.StartsWith("ShowHPAnim -15\u0001")));
-        Assert.True(misses > 0);
+        Assert.True(misses > 0 && nearest < 0.5f);
     }
 
     [Fact]
