@@ -16,7 +16,8 @@ public static partial class Scenes
         "sfx_hero_skill_1_colonel_andrew_impact", "sfx_hero_skill_1_colonel_andrew_attack",
         "sfx_bat_hit_miss_small*6", "sfx_bat_hit_by_hovercraft*4", "sfx_bat_hit_by_gunboat*4", "sfx_bat_gunboat_fire*6",
         "sfx_bat_destroyer_fire*4", "sfx_bat_destroyer_t2_fire*4", "sfx_bat_hovercraft_fire*6", "sfx_bat_hit_miss_big*6",
-        "sfx_bat_submarine_fire*4", "sfx_bat_missile_support_explosion*4", "sfx_bat_hit_by_destroyer*4", "sfx_bat_ship_sink*3" };
+        "sfx_bat_submarine_fire*4", "sfx_bat_missile_support_explosion*4", "sfx_bat_hit_by_destroyer*4", "sfx_bat_ship_sink*3",
+        "sfx_bat_hit_by_submarine*4" };
 
     /// <summary>
     /// The loading scene Game_02_Load, the sound clips, the hero prefabs and the one-level bundles of the city.

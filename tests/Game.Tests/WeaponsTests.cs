@@ -40,7 +40,7 @@ public class WeaponsTests
     [InlineData(4001002, "shell")]
     [InlineData(4003001, "missile")]
     [InlineData(4002001, "torpedo")]
-    public void EachShipTypeFiresItsProjectilesThatHitAndReturnToThePool(int tom, string pool)
+    public void EachShipTypeFiresItsProjectilesThatHitWithTheirSoundAndReturnToThePool(int tom, string pool)
     {
         Harness h = new Harness();
         BattleObjCreator bc = Battle(h, tom, Ann);
@@ -48,7 +48,7 @@ public class WeaponsTests
         Assert.True(Spawned(pool) > 0);
         h.Do(":frames 400");
         Assert.Equal(210, Ship(bc, 2).m_hp);
-        Assert.Equal(0, Spawned(pool));
+        Assert.True(Spawned(pool) == 0 && !h.Logged("no clip"));
     }
 
     [Fact]
