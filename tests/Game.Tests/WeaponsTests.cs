@@ -40,7 +40,7 @@ public class WeaponsTests
     [InlineData(4001002, "shell")]
     [InlineData(4003001, "missile")]
     [InlineData(4002001, "torpedo")]
-    public void EachShipTypeFiresItsProjectilesThatHitAndReturnToThePool(int tom, string pool)
+    public void EachShipTypeFiresItsProjectilesThatHitWithTheirSoundAndReturnToThePool(int tom, string pool)
     {
         Harness h = new Harness();
         BattleObjCreator bc = Battle(h, tom, Ann);
@@ -48,23 +48,26 @@ public class WeaponsTests
         Assert.True(Spawned(pool) > 0);
         h.Do(":frames 400");
         Assert.Equal(210, Ship(bc, 2).m_hp);
-        Assert.Equal(0, Spawned(pool));
+        Assert.True(Spawned(pool) == 0 && !h.Logged("no clip"));
     }
 
     [Fact]
-    public void TheHitRatioSetsTheDamagingShotsAndTheOthersShowMissEffects()
+    public void BulletsCloseInAndTheHitRatioSetsTheDamagingShotsAndTheOthersShowMissEffects()
     {
         Harness h = new Harness().Do("SetConst SA_HitRatio\\1ShootBullet_Ratio\\140");
-        Battle(h, 4004001, Ann);
+        Transform ann = Ship(Battle(h, 4004001, Ann), 2).transform;
         h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage");
         int misses = 0;
+        float nearest = float.MaxValue;
         for (int i = 0; i < 400; i++)
         {
             h.Do(":frames 1");
             misses = System.Math.Max(misses, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "miss(Clone)" && p.isPlaying));
+            foreach (Bullet b in Object.FindObjectsOfType<Bullet>().Where(b => b.GetComponent<PoolObject>().m_spawned))
+                nearest = Mathf.Min(nearest, Vector3.Distance(b.transform.position, ann.position));
         }
         Assert.Equal(6, h.ToLua.Count(m => m.StartsWith("ShowHPAnim -15\u0001")));
-        Assert.True(misses > 0);
+        Assert.True(misses > 0 && nearest < 0.5f);
     }
 
     [Fact]
