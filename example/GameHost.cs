@@ -73,6 +73,13 @@ public static class GameHost
                 case ":show":
                     Show(line.Substring(words[0].Length).Trim());
                     return;
+                case ":gui":
+                    foreach (GUI.Drawn drawn in GUI.DrawnThisFrame)
+                        Out.WriteLine(drawn);
+                    return;
+                case ":click":
+                    GUI.Click(line.Substring(words[0].Length).Trim());
+                    return;
             }
             int space = line.IndexOf(' ');
             string cmd = space < 0 ? line : line.Substring(0, space);
@@ -143,10 +150,13 @@ public static class GameHost
         }
         Transform t = go.transform;
         string text = go.name + " position " + t.position + " rotation " + t.eulerAngles + " scale " + t.lossyScale
-            + " active " + go.activeInHierarchy;
+            + " active " + go.activeInHierarchy + " layer " + go.layer;
         Camera cam = go.GetComponent<Camera>();
         if (cam != null)
-            text += " fov " + cam.fieldOfView.ToString(CultureInfo.InvariantCulture);
+            text += " fov " + cam.fieldOfView.ToString(CultureInfo.InvariantCulture) + " cullingMask " + cam.cullingMask;
+        foreach (AudioSource source in go.GetComponents<AudioSource>())
+            text += " | clip " + (source.clip != null ? source.clip.name : "none") + " playing " + source.isPlaying + " loop " + source.loop
+                + " volume " + source.volume.ToString(CultureInfo.InvariantCulture);
         Out.WriteLine(text);
     }
 }

@@ -9,7 +9,7 @@ public class MoveComponent : MonoBehaviour
 {
 	public class MOVE_STATUS
 	{
-		public const int IDLE = 0;
+		public const int IDLE = AnimationState.ATTACK; // a standing ship is the one that fights (and plays Hurt)
 		public const int RETREAT = 2;
 		public const int REINFORCE = 3;
 		public const int MOVETOP2 = 4;
@@ -52,6 +52,8 @@ public class MoveComponent : MonoBehaviour
 
 	public void InitMoveToP2(bool isAttacker, int startIdx, int endIdx, int tnow, int tcount)
 	{
+		startIdx = GetComponent<CombatComponent>().GetRealPos(startIdx); // the server's bases, 0 and 12, to this ship's own slots
+		endIdx = GetComponent<CombatComponent>().GetRealPos(endIdx);
 		transform.position = (isAttacker ? shipCreator.AttackPos[startIdx] : shipCreator.DefendPos[startIdx]).position;
 		StartMove(isAttacker ? shipCreator.AttackPos[endIdx] : shipCreator.DefendPos[endIdx], MOVE_STATUS.MOVETOP2, tnow, tcount);
 	}

@@ -73,7 +73,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void HitsLowerHpButNeverSinkAShipAndDeathsRemoveIt()
+    public void HitsLowerHpAndPlayHurtButNeverSinkAShipAndDeathsRemoveIt()
     {
         Harness h = new Harness();
         BattleObjCreator bc = Map(h);
@@ -81,7 +81,7 @@ public class BattleTests
         CombatComponent tom = Ship(bc, 6);
         tom.addHp(-100);
         Assert.Equal(400, tom.m_hp);
-        Assert.True(h.Sent("ShowHPAnim -100\u0001"));
+        Assert.True(h.Sent("ShowHPAnim -100\u0001") && tom.m_anim.currentStateName == "Hurt");
         tom.addHp(-9999);
         Assert.Equal(1, tom.m_hp);
         h.Do("SetConst SA_HeroHeadAnimState\\1Enemy_Boat_Destroyed\\13", "UpdateDeadBoat 201\\1-1", ":frames 2");
@@ -90,17 +90,22 @@ public class BattleTests
     }
 
     [Fact]
-    public void MovesTakeTheTroopAlongItsPathOverItsTime()
+    public void MovesTakeTheTroopAlongItsPathOverItsTimeAndAMovingShipPlaysNoHurt()
     {
         Harness h = new Harness();
         BattleObjCreator bc = Map(h);
-        h.Do("EnterBattleBegin", Tom, Ann, "EnterBattleSuccess", ":frames 31", "MoveToP2 101\\16\\114\\10\\12000");
-        MoveComponent move = Ship(bc, 6).GetComponent<MoveComponent>();
+        h.Do("EnterBattleBegin", "CreateBoats 101\\1Tom\\14001002\\10\\1500\\1800\\11\\11\\10", "CreateBoats 101\\1Tom\\14002001\\10\\1500\\1800\\11\\11\\10",
+            Ann, "EnterBattleSuccess", ":frames 31", "MoveToP2 101\\10\\112\\10\\12000");
+        MoveComponent move = Ship(bc, 2).GetComponent<MoveComponent>();
         Assert.Equal(MoveComponent.MOVE_STATUS.MOVETOP2, move.m_state);
+        move.GetComponent<CombatComponent>().addHp(-10);
+        Assert.Equal("Idle", move.GetComponent<CombatComponent>().m_anim.currentStateName);
         h.Do(":frames 30");
-        Vector3 half = Vector3.Lerp(bc.AttackPos[6].position, bc.AttackPos[14].position, 0.5f);
+        Vector3 half = Vector3.Lerp(bc.AttackPos[2].position, bc.AttackPos[14].position, 0.5f);
         Assert.True(Vector3.Distance(half, move.transform.position) < 0.2f);
-        h.Do(":frames 31", "RetreatInBattle 101\\10\\10");
+        h.Do(":frames 31");
+        Assert.True(move.transform.position == bc.AttackPos[14].position && Ship(bc, 3).transform.position == bc.AttackPos[15].position);
+        h.Do("RetreatInBattle 101\\10\\10");
         Assert.Equal(bc.AtkRetreatPos[0].position, move.transform.position);
         Assert.True(h.Logged("retreat id:101"));
     }
@@ -122,7 +127,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void HpBarsAreSentEveryFrameInBattle()
+    public void HpBarsAndATappedEnemysHpAreSentEveryFrameInBattle()
     {
         Harness h = new Harness();
         BattleObjCreator bc = Map(h);
@@ -131,6 +136,8 @@ public class BattleTests
         h.Do(":frames 1");
         Assert.Contains("UpdateNewHpBar 37\u0001500\u0001300", h.ToLua);
         Assert.True(h.Sent("UpdateMyHPBar 62\u0001") && h.Sent("UpdateAllBar 0\u0001"));
+        h.Do(":touch 955 356", ":frames 1", ":release", ":frames 1");
+        Assert.True(h.Sent("ShowSelectHP Ann"));
         bc.destroyAllAtkObj();
         bc.destroyAllDefObj();
         h.Do(":frames 1");
