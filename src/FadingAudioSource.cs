@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Fades the AudioSource beside it over to another clip: the clip playing fades out over fadeTime, then the new
-/// one starts and fades in to its volume. While SoundManager's music is off it stays stopped.
+/// one starts and fades in to its volume. While SoundManager's music is off it stays stopped; a clip asked for
+/// meanwhile starts once the music is on again.
 /// </summary>
 public class FadingAudioSource : MonoBehaviour
 {
@@ -49,7 +50,7 @@ public class FadingAudioSource : MonoBehaviour
 		if (m_nextClip != null)
 		{
 			m_source.volume -= step * m_volume;
-			if (m_source.volume <= 0f)
+			if (m_source.volume <= 0f || !m_source.isPlaying)
 				Switch();
 		}
 		else if (m_source.volume < m_volume)

@@ -203,6 +203,8 @@ public class CityTests
         Assert.True(music.volume < 1f);
         run.Do("Sound SwitchBGM:false", ":frames 1800");
         Assert.False(music.isPlaying);
+        run.Do("Sound SwitchBGM:true", ":frames 1");
+        Assert.True(music.isPlaying);
         GameObject point = Scenes.Prefab("Point", go => Scenes.Make("Mesh", Scenes.Make("Model", go.transform).transform, m => Scenes.Make("Move", m.transform, a =>
         {
             a.AddComponent<Animation>().AddClip(AnimationClip.Create("city_up", 1f), "city_up");
