@@ -69,7 +69,8 @@ namespace Prj303.Control
 			}
 			bNoMoveRelease = false;
 			Touch t0 = SwfInput.GetTouch(0);
-			if (m_lastTouchNumber == 0)
+			// A touch that has just gone down starts a new gesture, also for a caller that does not see the lift.
+			if (m_lastTouchNumber == 0 || t0.phase == TouchPhase.Began)
 			{
 				m_moved = false;
 				m_startPos = t0.position;

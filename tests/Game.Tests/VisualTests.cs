@@ -42,6 +42,12 @@ public class VisualTests
         Assert.Contains("Label 'pos(0.0, 30.0, -20.0)MoveHorizon'", run.Out.ToString());
         run.Do(":drag 600 300 800 300");
         Assert.True(cam.position.x < start.x - 1 && Mathf.Abs(cam.position.y - start.y) < 0.001f);
+        Vector3 moved = cam.position;
+        run.Do(":drag 600 300 600 500");
+        Assert.Equal(moved.x, cam.position.x, 3);
+        moved = cam.position;
+        run.Do(":touch 600 300", ":release");
+        Assert.Equal(moved, cam.position);
         Click(run, "1");
         run.Do(":drag 600 300 800 300", ":frames 30");
         Vector3 axis = new Vector3(0, 0, 10);
