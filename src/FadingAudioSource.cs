@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Fades the AudioSource beside it over to another clip: the clip playing fades out over fadeTime, then the new
-/// one starts and fades in to its volume. While SoundManager's music is off it stays stopped; a clip asked for
-/// meanwhile starts once the music is on again.
+/// one starts and fades in to its volume. While SoundManager's music is off it stays stopped; the track it stopped,
+/// or a clip asked for meanwhile, starts once the music is on again.
 /// </summary>
 public class FadingAudioSource : MonoBehaviour
 {
@@ -43,6 +43,8 @@ public class FadingAudioSource : MonoBehaviour
 	{
 		if (!SoundManager.IsBGMEnabled())
 		{
+			if (m_source.isPlaying && m_nextClip == null)
+				Fade(m_source.clip, m_volume, m_source.loop);
 			m_source.Stop();
 			return;
 		}

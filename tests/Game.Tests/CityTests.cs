@@ -205,6 +205,10 @@ public class CityTests
         Assert.False(music.isPlaying);
         run.Do("Sound SwitchBGM:true", ":frames 1");
         Assert.True(music.isPlaying);
+        string track = music.clip.name;
+        run.Do("Sound SwitchBGM:false", ":frames 5", "Sound SwitchBGM:true", ":frames 30");
+        Assert.True(music.isPlaying);
+        Assert.Equal(track, music.clip.name);
         GameObject point = Scenes.Prefab("Point", go => Scenes.Make("Mesh", Scenes.Make("Model", go.transform).transform, m => Scenes.Make("Move", m.transform, a =>
         {
             a.AddComponent<Animation>().AddClip(AnimationClip.Create("city_up", 1f), "city_up");
