@@ -804,7 +804,7 @@ public class CameraControlWorld : MonoBehaviour
 			if(WorldMapMgr.getInstance().ProcessSelectTroop(curCoordinate))
 				return;
 			
-			if (TerrainManager.getInstance().GetCurrentMapStaticType().ContainsKey(value))
+			if (TerrainManager.getInstance().GetCurrentMapStaticType().ContainsKey(isBossCity ? value : key1))
 				return;
 		}
 	

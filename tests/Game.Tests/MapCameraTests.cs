@@ -80,6 +80,10 @@ public class MapCameraTests
         Vector3 castle = Camera.main.WorldToScreenPoint(GameObject.Find("evil_castle").transform.position);
         run.Do(":frames 30", ":touch " + castle.x + " " + castle.y, ":release");
         Assert.True(run.Sent("ClickIsland EvilCastle\u0001" + (250 * 10000 + 505)));
+        Vector2 rock = WorldMapConfig.CoordinateToPos(new Vector2(260, 520));
+        Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(rock.x, 0, rock.y));
+        run.Do(":frames 30", ":touch " + s.x + " " + s.y, ":release");
+        Assert.NotEqual(new Vector3(rock.x, 0.05f, rock.y), marker.transform.position);
     }
 
     [Fact]
