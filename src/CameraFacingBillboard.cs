@@ -15,6 +15,8 @@ public class CameraFacingBillboard : MonoBehaviour
 
 	private Vector3 m_camForward;
 	private Vector3 m_selfForward;
+	// Pitch of the last camera-facing pose; a face-up or face-down marker lies flat afterwards.
+	private float m_faceX;
 	
 	// Use this for initialization
 	void Start ()
@@ -24,6 +26,7 @@ public class CameraFacingBillboard : MonoBehaviour
 		{
 		}
 		mytransform = transform;
+		m_faceX = mytransform.rotation.eulerAngles.x;
 		camtransform = WorldMapConfig.mainCamera;
 		SetForward(m_Camera);
 	}
@@ -36,12 +39,12 @@ public class CameraFacingBillboard : MonoBehaviour
 	{
 		if (cam)
 		{	
-			float lastX = mytransform.rotation.eulerAngles.x;
+			float lastX = (m_isFaceUp || m_isFaceDown) ? m_faceX : mytransform.rotation.eulerAngles.x;
 			if (camtransform == null)
 				return;			
 			mytransform.LookAt(mytransform.position + camtransform.forward, camtransform.up);
 			
-			float newX = mytransform.rotation.eulerAngles.x;
+			float newX = m_faceX = mytransform.rotation.eulerAngles.x;
 
 			float v = Mathf.DeltaAngle(lastX, newX);
 			mytransform.Translate(new Vector3(v * 0.006f, 0, -v * 0.006f), Space.World);

@@ -129,6 +129,10 @@ public class MapCameraTests
         label.m_needUpdate = true;
         run.Do(":frames 2");
         Assert.True(Vector3.Distance(Camera.main.transform.forward, label.transform.forward) < 0.001f);
+        label.m_isFaceUp = true;
+        Vector3 at = label.transform.position;
+        run.Do(":frames 60", ":pinch 400 300 100 300", ":frames 2");
+        Assert.True(Vector3.Distance(at, label.transform.position) < 0.1f);
     }
 
     [Fact]
