@@ -41,7 +41,7 @@ public class CameraCulling : MonoBehaviour
 	public void SetCullingMask(string layerName)
 	{
 		if( camera )
-			camera.cullingMask = LayerMask.NameToLayer( layerName );
+			camera.cullingMask = 1 << ( LayerMask.NameToLayer( layerName ) & 31 );
 	}
 	
 	public void SetCullingMask(int mask)

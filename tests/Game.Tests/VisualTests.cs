@@ -148,6 +148,8 @@ public class VisualTests
         Assert.Equal(0, probe.seen);
         Assert.Equal(-1, Object.FindObjectOfType<LodControl>().GetComponent<LODGroup>().forcedLevel);
         Assert.True(run.Logged("CameraLOD Start"));
+        cam.GetComponent<CameraCulling>().SetCullingMask("Water");
+        Assert.Equal(LayerMask.GetMask("Water"), cam.cullingMask);
         GlobalSetting.m_DeviceClass = GlobalSetting.E_DEVICE_CLASS.E_MidEnd_Device;
         Application.LoadLevel("Game_ArtDebug");
         run.Do(":frames 2");
