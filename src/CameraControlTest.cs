@@ -169,6 +169,7 @@ public class CameraControlTest : MonoBehaviour
             {
                 isNewTouch = false;
                 rotateSpeed = 0f;
+                releaseSpeed = 0f;
                 isMouseMove = false;
             }
             float x = SwfInput.GetAxis("Mouse X");
@@ -232,6 +233,7 @@ public class CameraControlTest : MonoBehaviour
         {
             isNewTouch = false;
             rotateSpeed = 0f;
+            releaseSpeed = 0f;
             fovThisFrame = Camera.main.fieldOfView;
         }
         else if(SwfInput.touchCount == 1 && Prj303.Control.TouchMgr.getInstance().bStartDrag)
@@ -710,9 +712,10 @@ public class CameraControlTest : MonoBehaviour
         // The building is reported only when the tilt finishes, so scripts see the camera at rest.
         if(forceUpDownAngle == 0f || forceUpDownNow >= forceUpDownFrame)
         {
-            // Substring(5) needs the hit object's name to be at least five characters long, or it
-            // throws.
-            LuaMessageMgr.SendMessage("FocusOnBuilding", selectName.Substring(5));
+            // Only a name of at least five characters, like "Point012", has a building number
+            // after its five-letter prefix to report.
+            if (selectName.Length >= 5)
+                LuaMessageMgr.SendMessage("FocusOnBuilding", selectName.Substring(5));
             isForceUpDown = false;
             return;
         }

@@ -90,7 +90,8 @@ public class VisualTests
         yaw = cam.eulerAngles.y;
         run.Do(":frames 5");
         Assert.Equal(yaw, cam.eulerAngles.y);
-        run.Do(":pinch 640 360 100 400");
+        run.Do(":pinch 640 360 100 400", ":frames 5");
+        Assert.Equal(yaw, cam.eulerAngles.y);
         Assert.Equal(20f, Camera.main.fieldOfView);
         run.Do(":pinch 640 360 600 100");
         Assert.True(Camera.main.fieldOfView > 20f && Camera.main.fieldOfView <= 46f);
@@ -118,6 +119,12 @@ public class VisualTests
         Vector3 pivot = new Vector3(10, 0, 0), building = new Vector3(16, 0, 6);
         Assert.True(Vector3.Angle(GameUtils.GetVector3NoHeight(cam.position) - pivot, building - pivot) < 1);
         Assert.InRange(cam.eulerAngles.x, 21.99f, 48.01f);
+        T("Point012").name = "Pier";
+        p = Camera.main.WorldToScreenPoint(T("Pier").position);
+        run.Do(":touch " + p.x + " " + p.y, ":release", ":frames 12");
+        float yaw = cam.eulerAngles.y;
+        run.Do(":drag 400 300 800 300");
+        Assert.NotEqual(yaw, cam.eulerAngles.y);
     }
 
     [Fact]
