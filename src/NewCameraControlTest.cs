@@ -1280,6 +1280,7 @@ public class NewCameraControlTest : CSharpClass
         if (posTarget.sqrMagnitude < 0.1f)
         {
             forceRotateAngle = 0;
+            forceUpDownAngle = 0;
         }
         else
         {
@@ -1392,7 +1393,8 @@ public class NewCameraControlTest : CSharpClass
     void SelectBuildingOver()
     {
         Vector3 viewPos = Camera.main.WorldToViewportPoint(selectObj.transform.position);
-        LuaMessageMgr.SendMessage("FocusOnBuilding", selectObj.name.Substring(5) + '\u0001' + viewPos.x + '\u0001' + viewPos.y);
+        if (selectObj.name.Length >= 5)
+            LuaMessageMgr.SendMessage("FocusOnBuilding", selectObj.name.Substring(5) + '\u0001' + viewPos.x + '\u0001' + viewPos.y);
         m_isSelectBuilding = true;
         isForceUpDown = false;
         Common.g_b3DTouch = true;

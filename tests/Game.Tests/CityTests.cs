@@ -82,6 +82,13 @@ public class CityTests
         run.Do(":call CameraGroup NewCameraControlTest SelectBuildingByObj @Point4", ":frames 12");
         Assert.True(run.Sent("FocusOnBuilding 4\u0001"));
         Assert.NotEqual(before, Find("CameraGroup").rotation);
+        before = Find("CameraGroup").rotation;
+        Find("Point1").position = Vector3.zero;
+        run.Do(":call CameraGroup NewCameraControlTest SelectBuildingByObj @Point1", ":frames 1");
+        Assert.True(run.Sent("FocusOnBuilding 1\u0001"));
+        Assert.Equal(before, Find("CameraGroup").rotation);
+        run.Do(":call CameraGroup NewCameraControlTest SelectBuildingByObj @Sun", ":frames 12");
+        Assert.False(run.Logged("ArgumentOutOfRangeException"));
     }
 
     [Fact]
