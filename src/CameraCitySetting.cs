@@ -172,9 +172,9 @@ public class CameraCitySetting : MonoBehaviour
 			FieldInfo info = GetType().GetField(name);
 			if(type == "float")
 			{
-				// float.Parse uses the current culture, so a decimal point may be rejected or
-				// misread on some device locales.
-				info.SetValue(this, float.Parse(value));
+				// The values are written with a decimal point, so they are read under the invariant
+				// culture whatever the device locale.
+				info.SetValue(this, float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
 			}else if(type == "int")
 			{
 				// An "int" entry is widened to the float fields shown. Other type strings are ignored.

@@ -129,9 +129,12 @@ public class DataTests
         new Harness().Do("DocResourcePath " + TempDir());
         CameraCitySetting setting = new GameObject("CameraSetting").AddComponent<CameraCitySetting>();
         Assert.Equal(0f, setting.speedHori);
-        File.WriteAllText(CustomResManager.docResPath + "/CameraSetting.xml", "<Config><x name=\"speedHori\" type=\"int\" value=\"2\"/><x name=\"speedVert\" type=\"bool\" value=\"1\"/></Config>");
-        setting.LoadCameraOtherSetting();
+        File.WriteAllText(CustomResManager.docResPath + "/CameraSetting.xml", "<Config><x name=\"speedHori\" type=\"int\" value=\"2\"/><x name=\"speedVert\" type=\"bool\" value=\"1\"/><x name=\"horizonFactor\" type=\"float\" value=\"2.5\"/></Config>");
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { setting.LoadCameraOtherSetting(); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture; }
         Assert.Equal(2f, setting.speedHori);
         Assert.Equal(0f, setting.speedVert);
+        Assert.Equal(2.5f, setting.horizonFactor);
     }
 }
