@@ -138,7 +138,8 @@ public class Loading : MonoBehaviour {
 		
 		string streamPath = Application.streamingAssetsPath + "/";
 		
-		string pathPrefix = "file://" + streamPath;
+		// On Android the streaming assets path is already a jar:file:// URL into the package.
+		string pathPrefix = streamPath.Contains("://") ? streamPath : "file://" + streamPath;
 
 		IsCity = mLoadLevel == "Game_03_City";
 		IsMap = mLoadLevel == "Game_Map";
@@ -207,8 +208,10 @@ public class Loading : MonoBehaviour {
 				RenderSettings.skybox = skyMaterial;
 				wwwSky.assetBundle.Unload(false);
 
-						StreamReader streamReader = File.OpenText(streamPath + mLoadLevel + ".rendersetting");
-						string content = streamReader.ReadToEnd();
+						// Read through WWW: on Android the file lies inside the package, where File cannot open it.
+						WWW wwwSetting = new WWW(pathPrefix + mLoadLevel + ".rendersetting");
+						yield return wwwSetting;
+						string content = wwwSetting.text;
 						JsonData data = JsonMapper.ToObject(content);
 
 						if (data != null && data.Count > 0)

@@ -9,7 +9,9 @@ namespace UnityEngine
         public static string loadedLevelName { get { return s_loadedLevelName; } }
 
         public static string dataPath { get { return EngineHost.DataPath; } }
-        public static string streamingAssetsPath { get { return EngineHost.DataPath + "/StreamingAssets"; } }
+        // As on Android, which the project builds for (UNITY_ANDROID): the streaming assets lie inside the package
+        // (here the folder DataPath), under assets/, and only WWW reads them.
+        public static string streamingAssetsPath { get { return "jar:file://" + EngineHost.DataPath + "!/assets"; } }
 
         public static void LoadLevel(string name)
         {

@@ -42,7 +42,7 @@ namespace UnityEngine
         // Folder of loose resource files: Resources.Load(path) reads <ResourceDir>/<path>.txt|bytes|xml|json|rendersetting.
         public static string ResourceDir { get; set; }
 
-        // What Application.dataPath returns (streamingAssetsPath is DataPath + "/StreamingAssets").
+        // What Application.dataPath returns (streamingAssetsPath is "jar:file://" + DataPath + "!/assets").
         public static string DataPath { get; set; } = DefaultDataPath();
 
         static string DefaultDataPath()

@@ -15,6 +15,7 @@ namespace UnityEngine
         bool m_disposed;
         byte[] m_bytes;
         string m_error;
+        int m_cacheVersion = -1;
         AssetBundle m_assetBundle;
         bool m_bundleTaken;
 
@@ -42,6 +43,19 @@ namespace UnityEngine
                 if (!isDone)
                     return null;
                 return m_error;
+            }
+        }
+
+        // The file's bytes as UTF-8 text (a byte order mark is skipped).
+        public string text
+        {
+            get
+            {
+                if (!WaitDone("text"))
+                    return "";
+                byte[] b = m_bytes ?? new byte[0];
+                int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
 
@@ -74,9 +88,24 @@ namespace UnityEngine
             return false;
         }
 
+        // A download that the cache keeps: once it has read a bundle, Caching holds this url at this version.
+        public static WWW LoadFromCacheOrDownload(string url, int version)
+        {
+            WWW www = new WWW(url);
+            www.m_cacheVersion = version;
+            return www;
+        }
+
         void Complete()
         {
             m_done = true;
+            Read();
+            if (m_error == null && m_cacheVersion >= 0 && AssetBundle.IsRegistered(LocalPath(m_url)))
+                Caching.MarkCached(m_url, m_cacheVersion);
+        }
+
+        void Read()
+        {
             string path = LocalPath(m_url);
             if (path == null)
             {
@@ -311,6 +340,11 @@ namespace UnityEngine
         public static bool IsVersionCached(string url, int version)
         {
             return s_cached.Contains(version + "|" + url);
+        }
+
+        internal static void MarkCached(string url, int version)
+        {
+            s_cached.Add(version + "|" + url);
         }
 
         internal static void Reset()

@@ -179,6 +179,7 @@ public class MessagesTests
         {
             Scenes.LoadingOneLevel = false;
         }
+        Assert.Equal("Skybox_City", RenderSettings.skybox.name);
         Assert.True(RenderSettings.fog);
         Assert.Equal(FogMode.Linear, RenderSettings.fogMode);
         Assert.Equal(500f, RenderSettings.fogEndDistance);
