@@ -571,7 +571,7 @@ public class LuaMessageMgr
             case "CallFlashRenderIn3D":
                 string[] str = arg.Split(new char[] { '|' });
 
-                RenderTexture Tex = null;
+                RenderTexture Tex = GetBGRenderTexture();
                 SendMessage("SwfRenderIn3D", str[0] + "|" + (Tex as Texture).GetNativeTexturePtr() + "|" + Tex.width + "|" + Tex.height);
                 break;
 
@@ -935,7 +935,8 @@ public class LuaMessageMgr
                     cameraScript.targetTexture = GetBGRenderTexture();
                     // ReadPixels reads from RenderTexture.active, so the target must be made
                     // active before Render and ReadPixels. Otherwise the pixels would come from
-                    // the screen buffer instead.
+                    // the screen buffer instead. The active target is given back after the read.
+                    RenderTexture activeBefore = RenderTexture.active;
                     RenderTexture.active = cameraScript.targetTexture;
                     cameraScript.Render();
 
@@ -943,10 +944,13 @@ public class LuaMessageMgr
                     // render texture region read at (0, 0).
                     Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.ARGB32, false);
                     tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+                    RenderTexture.active = activeBefore;
                     // Apply uploads the pixels that ReadPixels placed in CPU memory. Without it
                     // the GUITexture would show stale content.
                     tex.Apply();
 
+                    // The still of the previous freeze is freed before the new one replaces it.
+                    UnityEngine.Object.Destroy(GetCurBGGUITexture().texture);
                     GetCurBGGUITexture().texture = tex;
                 }
                 else

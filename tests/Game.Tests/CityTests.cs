@@ -135,6 +135,9 @@ public class CityTests
         run.Do("EnableUnityCamera");
         Assert.False(bg.activeSelf);
         Assert.True(Find("CameraGroup/Main Camera").GetComponent<Camera>().enabled);
+        Texture still = GameObject.Find("Background Image").GetComponent<GUITexture>().texture;
+        run.Do("DisableUnityCamera", ":frames 1", "EnableUnityCamera");
+        Assert.True(still == null);
         GameObject group = GameObject.Find("CameraGroup");
         run.Do("ShowUIBackground");
         Assert.False(group.activeSelf);

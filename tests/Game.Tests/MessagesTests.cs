@@ -159,6 +159,13 @@ public class MessagesTests
     }
 
     [Fact]
+    public void FlashRenderIn3DGetsTheScreenSizedRenderTexture()
+    {
+        var run = new Harness().Do("CallFlashRenderIn3D panel|1");
+        Assert.Contains(run.ToLua, m => m.StartsWith("SwfRenderIn3D panel|") && m.EndsWith("|" + Screen.width + "|" + Screen.height));
+    }
+
+    [Fact]
     public void RestartStopsSoundsAndReturnsToTheStart()
     {
         new Harness().Do("Sound PlayMusic:bgm_city", "LoadLevel Game_03_City", ":frames 3", "RestartUnity", ":frames 1");
