@@ -80,7 +80,8 @@ public class CityBuildingInfo : CSharpClass {
 	{
 		Transform pointLv= GameUtils.TraverseFindChildObj(build.transform , pointName);
 		
-		// Old markers are cleared before the null check, so a missing point throws here first.
+		// Old markers are cleared; a building without the point has none, and gets no marker below.
+		if(pointLv != null)
 		foreach ( Transform child in pointLv )
 		{
 			GameObject.Destroy(child.gameObject);

@@ -33,6 +33,9 @@ public class CityTests
         Assert.NotNull(model.Find("Info/BuildingInfo/buildingIcon"));
         run.Do(":call CityBuildingBase CityBuildingBase SetBuildingFlag true 3 12003 0 5", ":frames 1");
         Assert.NotNull(model.Find("Building_Lv_Point/Number5(Clone)"));
+        Object.DestroyImmediate(model.Find("Building_Lv_Point").gameObject);
+        run.Do(":call CityBuildingBase CityBuildingBase SetBuildingFlag true 3 12003 2 5", ":frames 1");
+        Assert.NotNull(model.Find("Info/BuildingInfo/buildingIcon"));
         run.Do(":call CityBuildingBase CityBuildingBase RemoveBuilding 3 12003", ":frames 1");
         Assert.Null(Find("Point3").Find("Building12(Clone)"));
         Assert.Empty(CSBuildingMgr.buildingList[12]);
