@@ -34,7 +34,7 @@ public class ResourceMgr
 		
 		if (!Caching.IsVersionCached(PathURL + bundle_name, 0))
 		{
-			WWW bundle = new WWW(PathURL + bundle_name);
+			WWW bundle = WWW.LoadFromCacheOrDownload(PathURL + bundle_name, 0);
 			yield return bundle;
 			
 			// Nothing is kept from this bundle, so true also frees every object it loaded.

@@ -107,6 +107,9 @@ public class DataTests
         Assert.True(boat == null);
         Assert.Null(mgr.InstantiateObj("Boat"));
         Assert.True(run.Logged("ResourceMgr:You need to cache it in loading scene - Boat"));
+        UnityEngine.Object.FindObjectOfType<LoadNavMesh>().StartCoroutine(mgr.CacheBattleAssetbundle("battle.assetbundle"));
+        run.Do(":frames 3");
+        Assert.True(Caching.IsVersionCached(ResourceMgr.PathURL + "battle.assetbundle", 0));
     }
 
     [Fact]
