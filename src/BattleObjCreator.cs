@@ -954,7 +954,7 @@ public class BattleObjCreator : MonoBehaviour
 				continue;
 			}
 			// Only the first live destroyer takes the whole position-99 entry, and then the flag
-			// is cleared. Later destroyers are averaged like other ships.
+			// is cleared. Every live ship, that destroyer too, then takes its share of the rest.
 			if (checkDestroyerSkill && AttackList[j].GetComponent<CombatComponent>().isDestroyer())
 			{
 				// deal destroyer's damage to all
@@ -962,7 +962,6 @@ public class BattleObjCreator : MonoBehaviour
 				checkDestroyerSkill = false;
 				
 			}
-			else
 			{
 				if (allDamage == 0)
 				{
@@ -974,9 +973,9 @@ public class BattleObjCreator : MonoBehaviour
 					{
 						for (int k = loopBIndex; k < DefendIndexs.Count; k++)
 						{
-							// While the position-99 entry is still set aside for a destroyer, the
-							// final sweep skips it so it is not credited twice.
-							if (checkDestroyerSkill && DefendIndexs[k] == 99)
+							// The position-99 entry set aside for a destroyer is skipped by the final
+							// sweep, so it is not credited twice.
+							if (k == destroyerIndex)
 							{
 								continue;
 							}
@@ -989,7 +988,7 @@ public class BattleObjCreator : MonoBehaviour
 					{
 						// The set-aside position-99 entry is stepped over here without using up
 						// any of the current share.
-						if (checkDestroyerSkill && DefendIndexs[loopBIndex] == 99)
+						if (loopBIndex == destroyerIndex)
 						{
 							loopBIndex++;
 						}

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -170,6 +171,21 @@ public class BattleTests
             "UpdateTroopsDamage 102\\14002000\\12", ":frames 1", "EndRefreshDamage");
         Assert.False(h.Logged("adddamage index :6 damage:0"));
         Assert.True(h.Logged("adddamage index :7 damage:2"));
+    }
+
+    [Fact]
+    public void TheCityEntryGoesOnceToTheDestroyerAndTheRestIsSharedInFull()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Map(h);
+        h.Do("EnterBattleBegin", "CreateBoats 103\\1Dan\\14003001\\14\\1500\\1500\\11\\10\\10", Tom, Ann, "EnterBattleSuccess", ":frames 31",
+            "StartRefreshDamage");
+        bc.RefreshDefendByPos(99, 100);
+        h.Do("UpdateTroopsDamage 201\\14001000\\160", "EndRefreshDamage");
+        int[] credited = { 0, 0 };
+        foreach (string l in h.Logs.Where(l => l.Contains("adddamage index :")))
+            credited[l.Contains(":99 ") ? 0 : 1] += int.Parse(l.Substring(l.IndexOf("damage:") + 7));
+        Assert.Equal(new[] { 100, 60 }, credited);
     }
 
     [Fact]
