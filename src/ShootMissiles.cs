@@ -94,6 +94,7 @@ public class ShootMissiles : ShootBase {
 		if(m_target == null)
 		{
 			GetComponent<CombatComponent>().playIdle();
+			return;
 		}
 
 		Transform point = shootPoints[shootindex];

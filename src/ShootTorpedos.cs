@@ -49,6 +49,7 @@ public class ShootTorpedos : ShootBase
      	if (m_target == null)
 		{
 			GetComponent<CombatComponent>().playIdle();
+			return;
 		}
 		
 		if (this.shootPoint == null){ Debug.Log("Wrong shoot point index" + shootindex); return; }

@@ -81,6 +81,24 @@ public class WeaponsTests
         Assert.Equal(0, Spawned("shell"));
     }
 
+    [Theory]
+    [InlineData(4001002, "shell")]
+    [InlineData(4003001, "missile")]
+    [InlineData(4002001, "torpedo")]
+    public void AShipWhoseTargetSinksAsItsFireAnimationStartsLaunchesNothing(int tom, string pool)
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, tom, Ann);
+        CombatComponent shooter = Ship(bc, BattleConfig.TroopDict[tom] % 4 + 4, true);
+        h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage");
+        for (int i = 0; i < 60 && shooter.m_anim.currentStateName != "Fire"; i++)
+            h.Do(":frames 1");
+        Assert.Equal("Fire", shooter.m_anim.currentStateName);
+        h.Do("SetConst SA_HeroHeadAnimState\\1Enemy_Boat_Destroyed\\13", "UpdateDeadBoat 201\\1-1", ":frames 300");
+        Assert.Empty(bc.DefendList);
+        Assert.Equal(0, PoolManager.GetObjects().Count(o => o.name == pool));
+    }
+
     /// <summary>
     /// Nothing in the program builds the _out shooters: a small fixture of each fires at Ann.
     /// </summary>
