@@ -78,14 +78,17 @@ public class SkillComponent : MonoBehaviour
         if (needUpdateShield)
         {
             needUpdateShield = false;
-            m_shieldAnimObj1.GetComponent<Animator>().Play("BattleDisappear");
+            if (m_shieldAnimObj1 != null)
+                m_shieldAnimObj1.GetComponent<Animator>().Play("BattleDisappear");
         }
 
     }
 
     public void UpdateNewShield()
     {
-        if (!needUpdateShield)
+        // Only a unit with the shield animation object runs this shield; a shield that OpenShield
+        // started is advanced by UpdateShield.
+        if (!needUpdateShield || m_shieldAnimObj1 == null)
         {
             return;
         }

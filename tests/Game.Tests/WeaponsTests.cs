@@ -196,6 +196,30 @@ public class WeaponsTests
         Assert.Equal(450, Ship(bc, 6, true).m_hp);
     }
 
+    /// <summary>
+    /// Nothing in the program opens the older shield: a small unit without a hero shield point opens one for a
+    /// second and drives it each frame, as its caller would.
+    /// </summary>
+    [Fact]
+    public void AnOpenedShieldRunsItsOwnTimeThenBreaksAndBallLightningCanStopIt()
+    {
+        Harness h = new Harness();
+        Battle(h, 4001002, Ann);
+        SkillComponent unit = Scenes.Make("ShieldUnit", null, go => go.AddComponent<SkillComponent>()).GetComponent<SkillComponent>();
+        unit.InitShield(Scenes.Particle("ShieldOn"), Scenes.Particle("ShieldHit"), Scenes.Particle("ShieldBreak"));
+        unit.OpenShield(1f);
+        for (int i = 0; i < 40; i++)
+        {
+            Assert.True(i > 25 || unit.needUpdateShield);
+            unit.UpdateShield();
+            h.Do(":frames 1");
+        }
+        Assert.True(unit.m_ShieldDamage.GetComponent<ParticleSystem>().isPlaying && !h.Logged("Exception"));
+        unit.OpenShield(1f);
+        unit.StopNewShield1();
+        Assert.False(unit.needUpdateShield);
+    }
+
     [Fact]
     public void TheMissileSkillShakesTheCameraAndItsParticleStopsAfterThreeSeconds()
     {
