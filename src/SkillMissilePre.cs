@@ -125,6 +125,7 @@ public class SkillMissilePre : MonoBehaviour
         m_shootPre.enabled = true;
         m_shootPre.Play("SkillMissilePoint");
         SetAllTrailEnable(true);
+        SetAllMissileVisible(true);
         m_shipCreator = shipcreator;
         // The flag is stored inverted: a launcher for the attacker reads DefendPos below, and one
         // for the defender reads AttackPos.

@@ -171,6 +171,17 @@ public class WeaponsTests
     }
 
     [Fact]
+    public void AReusedMissileLauncherShowsAgain()
+    {
+        Harness h = new Harness();
+        Battle(h, 4001002, Ann);
+        string[] cast = { "StartCastSkill 1", "UpdateSkillDamage 201\\14001000\\160", "EndCastSkill 101\\1302\\19" };
+        h.Do(cast).Do(":frames 120").Do(cast).Do(":frames 1");
+        GameObject launcher = PoolManager.GetObjects().Single(o => o.name == "SkillMissilePre");
+        Assert.True(launcher.GetComponent<PoolObject>().m_spawned && launcher.GetComponentInChildren<Renderer>().enabled);
+    }
+
+    [Fact]
     public void BallLightningHitsTwice()
     {
         Harness h = new Harness();
