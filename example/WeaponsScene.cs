@@ -94,8 +94,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Arms a battle ship (in its builder, before it wakes): the shooter of its prefab name (hovercraft,
-    /// gunboat, destroyer, submarine, cityboat) with its shoot points and particles, the "Idle", "Fire" and
+    /// Arms a battle ship (in its builder, before it wakes): the shooter of its prefab name (hovercraft with
+    /// its twin muzzles, gunboat, destroyer, submarine, cityboat) with its shoot points and particles, the "Idle", "Fire" and
     /// "Hurt" states whose Fire events launch the shots, the hero shield and the ball lightning.
     /// </summary>
     static void ArmShip(GameObject ship, string prefabName)
@@ -107,6 +107,8 @@ public static partial class Scenes
         {
             ShootBullets b = ship.AddComponent<ShootBullets>();
             b.shootPoint = point("ShootPoint");
+            b.shootPoint2 = point("ShootPoint2");
+            b.shootPoint2.localPosition += new Vector3(0.1f, 0f, 0f);
             b.shootparticleprefab = Particle("fire");
             shooter = b;
         }

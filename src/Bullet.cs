@@ -217,6 +217,7 @@ public class Bullet : MonoBehaviour {
 			// A following bullet keeps the same offset from its leader, so paired barrels fire
 			// parallel shots.
 			m_targetPosition = follow.m_targetPosition + startPos - follow.transform.position;
+			m_impactPoint = follow.m_impactPoint + startPos - follow.transform.position;
 		}
 		
 		transform.LookAt(m_targetPosition);

@@ -58,16 +58,18 @@ public class WeaponsTests
         Transform ann = Ship(Battle(h, 4004001, Ann), 2).transform;
         h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage");
         int misses = 0;
-        float nearest = float.MaxValue;
+        float nearest = float.MaxValue, farthestMiss = 0f;
         for (int i = 0; i < 400; i++)
         {
             h.Do(":frames 1");
             misses = System.Math.Max(misses, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "miss(Clone)" && p.isPlaying));
+            foreach (ParticleSystem p in Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name == "miss(Clone)" && p.isPlaying))
+                farthestMiss = Mathf.Max(farthestMiss, Vector2.Distance(new Vector2(p.transform.position.x, p.transform.position.z), new Vector2(ann.position.x, ann.position.z)));
             foreach (Bullet b in Object.FindObjectsOfType<Bullet>().Where(b => b.GetComponent<PoolObject>().m_spawned))
                 nearest = Mathf.Min(nearest, Vector3.Distance(b.transform.position, ann.position));
         }
         Assert.Equal(6, h.ToLua.Count(m => m.StartsWith("ShowHPAnim -15\u0001")));
-        Assert.True(misses > 0 && nearest < 0.5f);
+        Assert.True(misses > 0 && nearest < 0.5f && farthestMiss < 0.5f);
     }
 
     [Fact]
