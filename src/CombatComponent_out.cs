@@ -35,9 +35,10 @@ public class CombatComponent_out : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 			
-		if (m_hp <= 0) {
+		if (m_hp <= 0 && !m_isDestroyed) {
 			preDestroy ();
-			SoundManager.PlayRandom2DSound("sfx_bat_ship_sink", false, 3);
+			if (m_isDestroyed)
+				SoundManager.PlayRandom2DSound("sfx_bat_ship_sink", false, 3);
 		}
 		
 		if (m_isDestroyed) {

@@ -135,6 +135,24 @@ public class WeaponsTests
     }
 
     [Fact]
+    public void AnOutShipAtNoHpSinksWithOneSinkSound()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, 4001002, Ann);
+        GameObject hover = Scenes.Make("hover_out", null, go =>
+        {
+            go.AddComponent<CombatComponent_out>().shipCreator = bc; go.AddComponent<MoveComponent>(); go.AddComponent<MoveComponent_out>();
+            ShootBullets_out b = go.AddComponent<ShootBullets_out>();
+            b.shootPoint = go.transform; b.shootparticleprefab = Scenes.Particle("fire"); b.isAttacker = true; b.shipCreator = bc;
+        });
+        System.Func<bool> sinking = () => GameObject.Find("SoundManager").GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name.StartsWith("sfx_bat_ship_sink"));
+        h.Do(":frames 1");
+        Assert.True(hover.GetComponent<CombatComponent_out>().m_isDestroyed && sinking());
+        h.Do(":frames 60");
+        Assert.True(hover != null && !sinking());
+    }
+
+    [Fact]
     public void CityCannonAndMissileLauncherHitTheAttackers()
     {
         Harness h = new Harness();
