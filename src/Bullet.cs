@@ -84,6 +84,8 @@ public class Bullet : MonoBehaviour {
 			return;
 
 		CheckTarget();
+		if(!isEnable)
+			return;
 
 		m_t += Time.deltaTime;
 		mytransform.Translate(mytransform.transform.forward * m_speed * Time.deltaTime, Space.World);

@@ -107,6 +107,8 @@ public class Missile : MonoBehaviour {
 			return;
 
         CheckTarget();
+        if (!isEnable)
+            return;
 
         m_t += Time.deltaTime;
 

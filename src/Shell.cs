@@ -88,6 +88,7 @@ public class Shell : MonoBehaviour
 	{
 		if (!isEnable) return;
 		CheckTarget ();
+		if (!isEnable) return;
         m_t += Time.deltaTime;
         mytransform.Translate(transform.forward * m_speed * Time.deltaTime, Space.World);
 		float height = startY + (m_vSpeed * m_t + m_t * m_t * m_vAcc / 2);

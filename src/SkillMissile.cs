@@ -128,6 +128,8 @@ public class SkillMissile : MonoBehaviour
         }
         waitTime = 0;
         CheckTarget();
+        if (!isEnable)
+        {  return; }
 
         m_t += Time.deltaTime;
 
@@ -191,6 +193,7 @@ public class SkillMissile : MonoBehaviour
         {
             m_trail.particleSystem.Stop();
             m_trailRender.enabled = false;
+            isEnable = false;
             PoolManager.Despawn(gameObject);
         }
     }

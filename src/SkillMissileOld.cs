@@ -84,6 +84,8 @@ public class SkillMissileOld : MonoBehaviour
         if (!isEnable)
             return;
         CheckTarget();
+        if (!isEnable)
+            return;
 
         m_t = m_t + Time.deltaTime;
         mytransform.Translate(flyforward * m_speed * Time.deltaTime, Space.World);
@@ -141,6 +143,7 @@ public class SkillMissileOld : MonoBehaviour
         // effect.
         if (m_target && m_target.GetComponent<ObjectZoom>() && !m_target.GetComponent<ObjectZoom>().isVisible)
         {
+            isEnable = false;
             PoolManager.Despawn(gameObject);
         }
     }

@@ -114,6 +114,8 @@ public class SkillShells : MonoBehaviour
         if (!isEnable)
             return;
         CheckTarget();
+        if (!isEnable)
+            return;
 
         m_t = m_t + Time.deltaTime;
         mytransform.Translate(flyforward * m_speed * Time.deltaTime, Space.World);
@@ -189,6 +191,7 @@ public class SkillShells : MonoBehaviour
 
         if (m_target && m_target.GetComponent<ObjectZoom>() && !m_target.GetComponent<ObjectZoom>().isVisible)
         {
+            isEnable = false;
             PoolManager.Despawn(gameObject);
         }
     }

@@ -59,6 +59,8 @@ public class Torpedo : MonoBehaviour
 		if (!isEnable)
 			return;
 		CheckTarget();
+		if (!isEnable)
+			return;
 		m_t += Time.deltaTime;
 		transform.Translate(transform.forward * m_speed * Time.deltaTime, Space.World);
 		if (m_t >= m_lifetime)
