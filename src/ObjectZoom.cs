@@ -133,6 +133,7 @@ public class ObjectZoom : MonoBehaviour
             else
                 Debug.LogError("Unknown zoomdir");
             transform.localScale = Vector3.one * scalenow;
+            SetVisible(scalenow >= visiblescale);
             zstate = zoomstate.stop;
             zdir = zoomdir.zoom_none;
             return;

@@ -204,6 +204,7 @@ public class Shell : MonoBehaviour
 			// A following shell keeps its offset from the leader's position and flies a parallel
 			// path.
 			m_targetPosition = follow.m_targetPosition + startPos - follow.transform.position;
+			m_impactPoint = follow.m_impactPoint + startPos - follow.transform.position;
 		}
 		startY = startPos.y;
 		transform.LookAt(m_targetPosition);
