@@ -84,6 +84,8 @@ public class Bullet : MonoBehaviour {
 			return;
 
 		CheckTarget();
+		if(!isEnable)
+			return;
 
 		m_t += Time.deltaTime;
 		mytransform.Translate(mytransform.transform.forward * m_speed * Time.deltaTime, Space.World);
@@ -217,6 +219,7 @@ public class Bullet : MonoBehaviour {
 			// A following bullet keeps the same offset from its leader, so paired barrels fire
 			// parallel shots.
 			m_targetPosition = follow.m_targetPosition + startPos - follow.transform.position;
+			m_impactPoint = follow.m_impactPoint + startPos - follow.transform.position;
 		}
 		
 		transform.LookAt(m_targetPosition);

@@ -58,16 +58,18 @@ public class WeaponsTests
         Transform ann = Ship(Battle(h, 4004001, Ann), 2).transform;
         h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage");
         int misses = 0;
-        float nearest = float.MaxValue;
+        float nearest = float.MaxValue, farthestMiss = 0f;
         for (int i = 0; i < 400; i++)
         {
             h.Do(":frames 1");
             misses = System.Math.Max(misses, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "miss(Clone)" && p.isPlaying));
+            foreach (ParticleSystem p in Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name == "miss(Clone)" && p.isPlaying))
+                farthestMiss = Mathf.Max(farthestMiss, Vector2.Distance(new Vector2(p.transform.position.x, p.transform.position.z), new Vector2(ann.position.x, ann.position.z)));
             foreach (Bullet b in Object.FindObjectsOfType<Bullet>().Where(b => b.GetComponent<PoolObject>().m_spawned))
                 nearest = Mathf.Min(nearest, Vector3.Distance(b.transform.position, ann.position));
         }
         Assert.Equal(6, h.ToLua.Count(m => m.StartsWith("ShowHPAnim -15\u0001")));
-        Assert.True(misses > 0 && nearest < 0.5f);
+        Assert.True(misses > 0 && nearest < 0.5f && farthestMiss < 0.5f);
     }
 
     [Fact]
@@ -79,6 +81,24 @@ public class WeaponsTests
         h.Do("SetConst SA_HeroHeadAnimState\\1Enemy_Boat_Destroyed\\13", "UpdateDeadBoat 201\\1-1", ":frames 400");
         Assert.Empty(bc.DefendList);
         Assert.Equal(0, Spawned("shell"));
+    }
+
+    [Theory]
+    [InlineData(4001002, "shell")]
+    [InlineData(4003001, "missile")]
+    [InlineData(4002001, "torpedo")]
+    public void AShipWhoseTargetSinksAsItsFireAnimationStartsLaunchesNothing(int tom, string pool)
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, tom, Ann);
+        CombatComponent shooter = Ship(bc, BattleConfig.TroopDict[tom] % 4 + 4, true);
+        h.Do("StartRefreshDamage", "UpdateTroopsDamage 201\\14001000\\190", "EndRefreshDamage");
+        for (int i = 0; i < 60 && shooter.m_anim.currentStateName != "Fire"; i++)
+            h.Do(":frames 1");
+        Assert.Equal("Fire", shooter.m_anim.currentStateName);
+        h.Do("SetConst SA_HeroHeadAnimState\\1Enemy_Boat_Destroyed\\13", "UpdateDeadBoat 201\\1-1", ":frames 300");
+        Assert.Empty(bc.DefendList);
+        Assert.Equal(0, PoolManager.GetObjects().Count(o => o.name == pool));
     }
 
     /// <summary>
@@ -112,6 +132,24 @@ public class WeaponsTests
         h.Do(":frames 400");
         Assert.Equal(200, Ship(bc, 2).m_hp);
         Assert.Equal(0, Spawned("bullet", "torpedo"));
+    }
+
+    [Fact]
+    public void AnOutShipAtNoHpSinksWithOneSinkSound()
+    {
+        Harness h = new Harness();
+        BattleObjCreator bc = Battle(h, 4001002, Ann);
+        GameObject hover = Scenes.Make("hover_out", null, go =>
+        {
+            go.AddComponent<CombatComponent_out>().shipCreator = bc; go.AddComponent<MoveComponent>(); go.AddComponent<MoveComponent_out>();
+            ShootBullets_out b = go.AddComponent<ShootBullets_out>();
+            b.shootPoint = go.transform; b.shootparticleprefab = Scenes.Particle("fire"); b.isAttacker = true; b.shipCreator = bc;
+        });
+        System.Func<bool> sinking = () => GameObject.Find("SoundManager").GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name.StartsWith("sfx_bat_ship_sink"));
+        h.Do(":frames 1");
+        Assert.True(hover.GetComponent<CombatComponent_out>().m_isDestroyed && sinking());
+        h.Do(":frames 60");
+        Assert.True(hover != null && !sinking());
     }
 
     [Fact]
@@ -153,6 +191,17 @@ public class WeaponsTests
     }
 
     [Fact]
+    public void AReusedMissileLauncherShowsAgain()
+    {
+        Harness h = new Harness();
+        Battle(h, 4001002, Ann);
+        string[] cast = { "StartCastSkill 1", "UpdateSkillDamage 201\\14001000\\160", "EndCastSkill 101\\1302\\19" };
+        h.Do(cast).Do(":frames 120").Do(cast).Do(":frames 1");
+        GameObject launcher = PoolManager.GetObjects().Single(o => o.name == "SkillMissilePre");
+        Assert.True(launcher.GetComponent<PoolObject>().m_spawned && launcher.GetComponentInChildren<Renderer>().enabled);
+    }
+
+    [Fact]
     public void BallLightningHitsTwice()
     {
         Harness h = new Harness();
@@ -176,6 +225,30 @@ public class WeaponsTests
         Assert.True(h.Sent("ShowHPAnim 0\u0001") && Ship(bc, 6, true).m_hp == 500);
         h.Do(gasBomb);
         Assert.Equal(450, Ship(bc, 6, true).m_hp);
+    }
+
+    /// <summary>
+    /// Nothing in the program opens the older shield: a small unit without a hero shield point opens one for a
+    /// second and drives it each frame, as its caller would.
+    /// </summary>
+    [Fact]
+    public void AnOpenedShieldRunsItsOwnTimeThenBreaksAndBallLightningCanStopIt()
+    {
+        Harness h = new Harness();
+        Battle(h, 4001002, Ann);
+        SkillComponent unit = Scenes.Make("ShieldUnit", null, go => go.AddComponent<SkillComponent>()).GetComponent<SkillComponent>();
+        unit.InitShield(Scenes.Particle("ShieldOn"), Scenes.Particle("ShieldHit"), Scenes.Particle("ShieldBreak"));
+        unit.OpenShield(1f);
+        for (int i = 0; i < 40; i++)
+        {
+            Assert.True(i > 25 || unit.needUpdateShield);
+            unit.UpdateShield();
+            h.Do(":frames 1");
+        }
+        Assert.True(unit.m_ShieldDamage.GetComponent<ParticleSystem>().isPlaying && !h.Logged("Exception"));
+        unit.OpenShield(1f);
+        unit.StopNewShield1();
+        Assert.False(unit.needUpdateShield);
     }
 
     [Fact]
