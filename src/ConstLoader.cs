@@ -545,14 +545,14 @@ public static class ConstLoader
     }
 
     /// <summary>
-    /// Registers one value under group v1 and key v2. The first value seen for a key wins; a later
+    /// Registers one value under key in group groupName. The first value seen for a key wins; a later
     /// call with the same pair and a different value is ignored silently, so changing a constant
-    /// means changing it at its first source, not re-sending it. A v1 that is not a registered
-    /// group name throws KeyNotFoundException from the AllConst indexer, and a null v1 or v2 throws
+    /// means changing it at its first source, not re-sending it. A groupName that is not registered
+    /// throws KeyNotFoundException from the AllConst indexer, and a null groupName or key throws
     /// ArgumentNullException from the dictionary, so callers must pass exact, case-sensitive group
     /// names as listed in Init.
     /// </summary>
-    public static void SetConst(string v1, string v2, int value)
+    public static void SetConst(string groupName, string key, int value)
     {
         // Lazy registration: the first SetConst call fills AllConst, so callers never need to run
         // Init themselves. The check relies on AllConst being empty only before Init; it gives no
@@ -566,12 +566,12 @@ public static class ConstLoader
         // key. Replacing this with the indexer setter would let later script values overwrite
         // earlier ones; replacing it with a bare Add would throw ArgumentException on the second
         // registration of a key.
-        if (!AllConst[v1].ContainsKey(v2))
+        if (!AllConst[groupName].ContainsKey(key))
         {
             // Stored once and not updated again by this class. A lookup for a key that was never
             // registered will fail at the reader, not here, so a missing constant shows up where
             // it is read rather than where it should have been sent.
-            AllConst[v1].Add(v2, value);
+            AllConst[groupName].Add(key, value);
         }
     }
 
