@@ -208,9 +208,9 @@ public class LuaMessageMgr
                 Battle_SetIsCityBattle(arg);
                 break;
             case "StartLoadHeroStage":
-                GameObject obj2 = GameObject.Find("LoadNavMesh(Clone)");
-                if(obj2 != null)
-                    obj2.GetComponent<LoadNavMesh>().LoadHeroPrefabs(0);
+                GameObject loadNavMeshObj = GameObject.Find("LoadNavMesh(Clone)");
+                if(loadNavMeshObj != null)
+                    loadNavMeshObj.GetComponent<LoadNavMesh>().LoadHeroPrefabs(0);
                 break;
             case "HeroRota":
                 int Rota_Direction = int.Parse(arg);
@@ -267,8 +267,8 @@ public class LuaMessageMgr
             case "3DTouch":
                 break;
             case "MoveCamerToMyCity":
-                string[] posStr0 = arg.Split("\x01"[0]);
-                MoveCameraToMyCity(float.Parse(posStr0[0]), float.Parse(posStr0[1]));
+                string[] myCityPos = arg.Split("\x01"[0]);
+                MoveCameraToMyCity(float.Parse(myCityPos[0]), float.Parse(myCityPos[1]));
                 break;
             case "FocusPos":
                 string[] focusPos = arg.Split("\x01"[0]);
@@ -496,10 +496,10 @@ public class LuaMessageMgr
                     WorldMapMgr.getInstance().headquater.EnterBattleCreateBoat(long.Parse(createReinforce[0]), createReinforce[1], int.Parse(createReinforce[2]), int.Parse(createReinforce[3]), int.Parse(createReinforce[4]), int.Parse(createReinforce[5]), int.Parse(createReinforce[6]), int.Parse(createReinforce[7]), true, false, int.Parse(createReinforce[8]));
                 break;
             case "P1CreateReinforce":
-                string[] p1reateReinforce = arg.Split("\x01"[0]);
+                string[] p1createReinforce = arg.Split("\x01"[0]);
                 //创建p1战斗援军
                 if (WorldMapMgr.getInstance().headquater != null)
-                    WorldMapMgr.getInstance().headquater.EnterBattleCreateBoat(long.Parse(p1reateReinforce[0]), p1reateReinforce[1], int.Parse(p1reateReinforce[2]), int.Parse(p1reateReinforce[3]), int.Parse(p1reateReinforce[4]), int.Parse(p1reateReinforce[5]), int.Parse(p1reateReinforce[6]), int.Parse(p1reateReinforce[7]), true, true, 0);
+                    WorldMapMgr.getInstance().headquater.EnterBattleCreateBoat(long.Parse(p1createReinforce[0]), p1createReinforce[1], int.Parse(p1createReinforce[2]), int.Parse(p1createReinforce[3]), int.Parse(p1createReinforce[4]), int.Parse(p1createReinforce[5]), int.Parse(p1createReinforce[6]), int.Parse(p1createReinforce[7]), true, true, 0);
                 break;
             case "CreateReinforceInBattle":
                 string[] createReinforceInBattle = arg.Split("\x01"[0]);
@@ -860,7 +860,7 @@ public class LuaMessageMgr
         return m_curCameraGroup;
     }
 
-    private static GameObject GetCuryBGCamera()
+    private static GameObject GetCurBGCamera()
     {
         if (null == m_curBGCamera)
         {
@@ -915,7 +915,7 @@ public class LuaMessageMgr
             case "Game_03_City":
                 cameraGroup = GetCurCameraGroup();
                 mainCamera = GetCurMainCamera();
-                backgroundCamera = GetCuryBGCamera();
+                backgroundCamera = GetCurBGCamera();
                 break;
             case "Game_04_Map":
             default:
