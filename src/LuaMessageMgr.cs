@@ -317,8 +317,7 @@ public class LuaMessageMgr
                 break;
             case "SetSeverTime":
                 // The server time arrives as a double, so fractional values are kept.
-                double tmpDouble = double.Parse(arg);
-                GameUtils.SetServerTime(tmpDouble);
+                GameUtils.SetServerTime(double.Parse(arg));
                 break;
             case "UpdateOceanPoint":
                 string[] infoPoints = arg.Split("\x01"[0]);
@@ -572,7 +571,7 @@ public class LuaMessageMgr
                 string[] str = arg.Split(new char[] { '|' });
 
                 RenderTexture Tex = GetBGRenderTexture();
-                SendMessage("SwfRenderIn3D", str[0] + "|" + (Tex as Texture).GetNativeTexturePtr() + "|" + Tex.width + "|" + Tex.height);
+                SendMessage("SwfRenderIn3D", str[0] + "|" + Tex.GetNativeTexturePtr() + "|" + Tex.width + "|" + Tex.height);
                 break;
 
             case "SetDeviceClass":
@@ -758,8 +757,7 @@ public class LuaMessageMgr
     /// </summary>
     public static void DoVideoMessage(string cmd, string arg)
     {
-        string uri = arg;
-        VideoMgr.getInstance().Play(uri);
+        VideoMgr.getInstance().Play(arg);
     }
 
     static void Battle_SetPlayerInfo(string str)
