@@ -189,7 +189,7 @@ public class CreateOceanTile : MonoBehaviour
     void RefreshOceanObj()
     {
         // 根据当前坐标计算应该请求的数据坐标
-        Vector2 center = (centerPointData);
+        Vector2 center = centerPointData;
 
         System.String data = ((int)center.x).ToString() + '\u0001' + (int)center.y;
         // The first request uses the role's own position instead of the grid centre.
@@ -211,7 +211,7 @@ public class CreateOceanTile : MonoBehaviour
 
         Vector3 v;
 
-        bool shaderSetTag = false;
+        bool centerDataMoved = false;
 
         float deltx = x - centerPoint.x;
         float delty = y - centerPoint.y;
@@ -259,7 +259,7 @@ public class CreateOceanTile : MonoBehaviour
                 // pans.
                 if (curCamera.moveSpeed < 0.5f)
                 {
-                    shaderSetTag = true;
+                    centerDataMoved = true;
                     // 自动寻路时开启
                     centerPointData = WorldMapConfig.CalcGridViewCenter(position);
                     centerPointShow = position;
@@ -272,7 +272,7 @@ public class CreateOceanTile : MonoBehaviour
 
         // The first call always loads data; when canMove is false it is set back to true and that
         // one load is skipped.
-        if (shaderSetTag || !isInitDone)
+        if (centerDataMoved || !isInitDone)
         {
             if (!canMove)
             {
