@@ -195,8 +195,7 @@ public class CombatComponent : MonoBehaviour {
 		}
 
 		// Any outstanding shot damage is handed to ShootBase before the ship goes away.
-		ShootBase s = GetComponent<ShootBase>();
-		s.ProcessLeftDamage();
+		GetComponent<ShootBase>().ProcessLeftDamage();
 	}
 
 	void updateSink ()
@@ -240,7 +239,7 @@ public class CombatComponent : MonoBehaviour {
 		GetComponent<MoveComponent>().StopMove();
 
 		if (m_destroyPrefab != null) {
-			GameObject go =  Instantiate(m_destroyPrefab, transform.position, transform.rotation) as GameObject;
+			Instantiate(m_destroyPrefab, transform.position, transform.rotation);
 		}
 
 		Destroy(gameObject);
