@@ -506,7 +506,7 @@ public class BattleObjCreator : MonoBehaviour
 
 	public void RefreshAttack(int id, int damage)
 	{
-		int pos = (int)BattleConfig.TroopDict[id];
+		int pos = BattleConfig.TroopDict[id];
 		RefreshAttackByPos(pos, damage);
 	}
 
@@ -530,7 +530,7 @@ public class BattleObjCreator : MonoBehaviour
 
 	public void RefreshDefend(int id, int damage)
 	{
-		int pos = (int)BattleConfig.TroopDict[id];
+		int pos = BattleConfig.TroopDict[id];
 		if (id == TROOP_CITY)
 		{
 			// The city troop ignores its table position and always uses the last defend slot.
@@ -548,7 +548,7 @@ public class BattleObjCreator : MonoBehaviour
 		}
 		else
 		{
-            int ShipTypeAndLevel = (int)BattleConfig.TroopDict[boattype];
+            int ShipTypeAndLevel = BattleConfig.TroopDict[boattype];
             // The slot is the ship type's value mod 4 plus the base position given by the server.
             // Example: type value 6 at base 4 gives slot 6.
             pos = ShipTypeAndLevel % 4 + pos;
@@ -578,13 +578,13 @@ public class BattleObjCreator : MonoBehaviour
 		for (int i = 0; i < 8; ++i)
 		{
 			int pos = i + 4;
-			EnterBattleCreateBoat(i, KveFakeConfig.fakeTroopNames[Random.Range(0, 12)], (int)KveFakeConfig.fakeTroopTypes[Random.Range(0, 4)], pos, 100, 100, BOTSTATE_ATTACKER, 0, true);
+			EnterBattleCreateBoat(i, KveFakeConfig.fakeTroopNames[Random.Range(0, 12)], KveFakeConfig.fakeTroopTypes[Random.Range(0, 4)], pos, 100, 100, BOTSTATE_ATTACKER, 0, true);
 		}
 	}
 
 	public void EnterBattleCreateBoat(long troopid, string troopname, int soldiertype, int pos, int hp, int maxhp, int isattacker, int istroopMine, bool isreinforce, bool isinbattle = false,int ismonster=0)
 	{
-		int shipType = (int)BattleConfig.TroopDict[soldiertype];
+		int shipType = BattleConfig.TroopDict[soldiertype];
 		if (isattacker == BOTSTATE_ATTACKER)
 		{
 			// The side's total max HP is counted before the hp <= 0 check, so boats that arrive
@@ -1816,11 +1816,11 @@ public class BattleObjCreator : MonoBehaviour
 			{
 				if (AttackList[i].GetComponent<CombatComponent>().m_isMine)
 				{
-					HeroIconMgr.getInstance().SetHeroHeadState((int)ConstLoader.SA_HeroHeadAnimState["Self_Boat_Destroyed"]);
+					HeroIconMgr.getInstance().SetHeroHeadState(ConstLoader.SA_HeroHeadAnimState["Self_Boat_Destroyed"]);
 				}
 				if (myTroopSide == BOTSTATE_DEFENDER)
 				{
-					HeroIconMgr.getInstance().SetHeroHeadState((int)ConstLoader.SA_HeroHeadAnimState["Enemy_Boat_Destroyed"]);
+					HeroIconMgr.getInstance().SetHeroHeadState(ConstLoader.SA_HeroHeadAnimState["Enemy_Boat_Destroyed"]);
 				}
 				c = AttackList[i].GetComponent<CombatComponent>();
 				// A parent type of -1 kills every boat of the troop. Otherwise only boats under
@@ -1846,11 +1846,11 @@ public class BattleObjCreator : MonoBehaviour
 			{
 				if (DefendList[i].GetComponent<CombatComponent>().m_isMine)
 				{
-					HeroIconMgr.getInstance().SetHeroHeadState((int)ConstLoader.SA_HeroHeadAnimState["Self_Boat_Destroyed"]);
+					HeroIconMgr.getInstance().SetHeroHeadState(ConstLoader.SA_HeroHeadAnimState["Self_Boat_Destroyed"]);
 				}
 				if (myTroopSide == BOTSTATE_ATTACKER)
 				{
-					HeroIconMgr.getInstance().SetHeroHeadState((int)ConstLoader.SA_HeroHeadAnimState["Enemy_Boat_Destroyed"]);
+					HeroIconMgr.getInstance().SetHeroHeadState(ConstLoader.SA_HeroHeadAnimState["Enemy_Boat_Destroyed"]);
 				}
 				c = DefendList[i].GetComponent<CombatComponent>();
 				if (parent_soldiertype == -1)
@@ -2074,7 +2074,7 @@ public class BattleObjCreator : MonoBehaviour
         {
             return;
         }
-        int pos = (int)BattleConfig.TroopDict[id];
+        int pos = BattleConfig.TroopDict[id];
         int index = SkillTargetIndexs.IndexOf(pos);
         if (index < 0)
         {
@@ -2146,9 +2146,9 @@ public class BattleObjCreator : MonoBehaviour
         float skillt = ((float)time) / 1000;
         GameObject destroySkillShowObj = GameObject.Instantiate(Resources.Load("_GameObject/Battle&Worldmap/SkillShowObj")) as GameObject;
 		// The hero defence-up effect reuses the plain defence-up particles with a fixed 3s length.
-		if(skillid == (int)ConstLoader.SA_SkillEffect["EFFECT_DEFENCE_UP_HERO"])
+		if(skillid == ConstLoader.SA_SkillEffect["EFFECT_DEFENCE_UP_HERO"])
 		{
-			skillid = (int)ConstLoader.SA_SkillEffect["EFFECT_DEFENCE_UP"];
+			skillid = ConstLoader.SA_SkillEffect["EFFECT_DEFENCE_UP"];
 			skillt = 3;
 		}
         for (int i = 0; i < AttackList.Count; i++)
@@ -2162,7 +2162,7 @@ public class BattleObjCreator : MonoBehaviour
                 if (AttackList[i].GetComponent<CombatComponent>().m_isMine && !isMainTroop)
                 {
                     isMainTroop = true;
-                    HeroIconMgr.getInstance().SetHeroHeadState((int)ConstLoader.SA_HeroHeadAnimState["Self_Cast_Skill"]);
+                    HeroIconMgr.getInstance().SetHeroHeadState(ConstLoader.SA_HeroHeadAnimState["Self_Cast_Skill"]);
                 }
             }
         }
@@ -2178,7 +2178,7 @@ public class BattleObjCreator : MonoBehaviour
                 if (DefendList[i].GetComponent<CombatComponent>().m_isMine && !isMainTroop)
                 {
                     isMainTroop = true;
-                    HeroIconMgr.getInstance().SetHeroHeadState((int)ConstLoader.SA_HeroHeadAnimState["Self_Cast_Skill"]);
+                    HeroIconMgr.getInstance().SetHeroHeadState(ConstLoader.SA_HeroHeadAnimState["Self_Cast_Skill"]);
                 }
             }
         }
@@ -2299,15 +2299,15 @@ public class BattleObjCreator : MonoBehaviour
     {
         // Only these four damage effects drive fog and missile skills. Any other effect returns
         // with nothing done.
-        if ((effect != (int)ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_GASBOMB"])
-            && (effect != (int)ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_3MISSILE"])
-            && (effect != (int)ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_3BOMB"])
-            && (effect != (int)ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_THUNDER"]))
+        if ((effect != ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_GASBOMB"])
+            && (effect != ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_3MISSILE"])
+            && (effect != ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_3BOMB"])
+            && (effect != ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_THUNDER"]))
         {
             //1.sparkbomb 3*3missile 3bomb thunderbong
             return;
         }
-        if (effect == (int)ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_GASBOMB"])
+        if (effect == ConstLoader.SA_SkillEffect["EFFECT_DAMAGE_GASBOMB"])
         {
             StartSkillFogIn(-3.0f, 7.25f, 150.0f, new Color(0.0f, 0.098f, 0.1098f), 7f, 0.8f, 2.8f);
         }
@@ -2325,7 +2325,7 @@ public class BattleObjCreator : MonoBehaviour
                 SkillPos = AttackList[i].GetComponent<CombatComponent>().m_posIndex;
                 if (AttackList[i].GetComponent<CombatComponent>().m_isMine)
                 {
-                    HeroIconMgr.getInstance().SetHeroHeadState((int)ConstLoader.SA_HeroHeadAnimState["Self_Cast_Skill"]);
+                    HeroIconMgr.getInstance().SetHeroHeadState(ConstLoader.SA_HeroHeadAnimState["Self_Cast_Skill"]);
                 }
                 break;
             }
@@ -2338,7 +2338,7 @@ public class BattleObjCreator : MonoBehaviour
                 SkillPos = DefendList[i].GetComponent<CombatComponent>().m_posIndex;
                 if (DefendList[i].GetComponent<CombatComponent>().m_isMine)
                 {
-                    HeroIconMgr.getInstance().SetHeroHeadState((int)ConstLoader.SA_HeroHeadAnimState["Self_Cast_Skill"]);
+                    HeroIconMgr.getInstance().SetHeroHeadState(ConstLoader.SA_HeroHeadAnimState["Self_Cast_Skill"]);
                 }
                 break;
             }
@@ -2367,7 +2367,7 @@ public class BattleObjCreator : MonoBehaviour
         bool havetarget = false;
         if (isAttacker)
         {
-            if (range == (int)ConstLoader.SA_BattleRange["RANGE_ENEMY_ALL"])
+            if (range == ConstLoader.SA_BattleRange["RANGE_ENEMY_ALL"])
             {
                 havetarget = m_atkSkill.StartAllTargetSonSkill(troopid, SkillPos, effect);
             }
@@ -2384,7 +2384,7 @@ public class BattleObjCreator : MonoBehaviour
         }
         else
         {
-            if (range == (int)ConstLoader.SA_BattleRange["RANGE_ENEMY_ALL"])
+            if (range == ConstLoader.SA_BattleRange["RANGE_ENEMY_ALL"])
             {
                 havetarget = m_defSkill.StartAllTargetSonSkill(troopid, SkillPos, effect);
             }
