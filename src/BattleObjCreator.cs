@@ -683,7 +683,7 @@ public class BattleObjCreator : MonoBehaviour
 			m_totalMyHp += maxhp;
 			// myTroopSide takes the side constants, 1 for attacker and 3 for defender. SetBoatDead
 			// compares against it to choose the enemy-destroyed head state.
-			myTroopSide = (isattacker == 1) ? 1 : 3;
+			myTroopSide = (isattacker == BOTSTATE_ATTACKER) ? BOTSTATE_ATTACKER : BOTSTATE_DEFENDER;
 		}
 		else
 		{
@@ -1285,7 +1285,7 @@ public class BattleObjCreator : MonoBehaviour
 
     void UpdateSkillFog()
     {
-        if (m_skillFogState == 0)
+        if (m_skillFogState == BattleConfig.SkillFogState.k_None)
         {
             return;
         }
@@ -1300,12 +1300,12 @@ public class BattleObjCreator : MonoBehaviour
         {
             //lerp in
             RenderSettings.fogEndDistance = m_skillFogLerp - (m_skillFogT / m_skillFogInT) * (m_skillFogLerp - m_skillFogEndDis);
-            m_skillFogState = 1;
+            m_skillFogState = BattleConfig.SkillFogState.k_In;
         }
         else if (m_skillFogT <= m_skillFogInT + m_skillFogKeepT)
         {
             //keep
-            if (m_skillFogState == 2)
+            if (m_skillFogState == BattleConfig.SkillFogState.k_Keep)
             {
                 m_skillFogT += Time.deltaTime;
                 return;
@@ -1313,7 +1313,7 @@ public class BattleObjCreator : MonoBehaviour
             else
             {
                 RenderSettings.fogEndDistance = m_skillFogEndDis;
-                m_skillFogState = 2;
+                m_skillFogState = BattleConfig.SkillFogState.k_Keep;
             }
 
         }
@@ -1321,7 +1321,7 @@ public class BattleObjCreator : MonoBehaviour
         {
             //lerp out
             RenderSettings.fogEndDistance = m_skillFogEndDis + (m_skillFogT - (m_skillFogInT + m_skillFogKeepT)) / m_skillFogOutT * (m_skillFogLerp - m_skillFogEndDis);
-            m_skillFogState = 3;
+            m_skillFogState = BattleConfig.SkillFogState.k_Out;
         }
         m_skillFogT += Time.deltaTime;
     }
@@ -1330,7 +1330,7 @@ public class BattleObjCreator : MonoBehaviour
         RenderSettings.fog = false;
         RenderSettings.fogStartDistance = m_skillFogStartDis;
         RenderSettings.fogEndDistance = m_skillFogLerp;
-        m_skillFogState = 0;
+        m_skillFogState = BattleConfig.SkillFogState.k_None;
     }
 
     public void StartSkillFogIn(float fogstartdis, float fogenddis, float foglerp, Color color, float Tcount, float startT, float endT)
@@ -1348,7 +1348,7 @@ public class BattleObjCreator : MonoBehaviour
         RenderSettings.fogStartDistance = m_skillFogStartDis;
         RenderSettings.fogColor = color;
         m_skillFogT = 0;
-        m_skillFogState = 1;
+        m_skillFogState = BattleConfig.SkillFogState.k_In;
 	}
 
 	private void UpdateEndBattleCamera()
