@@ -1525,17 +1525,17 @@ public class BattleObjCreator : MonoBehaviour
 					m_isCityHPShow = true;
 					LuaMessageMgr.SendMessage("ShowCityHP", string.Empty);
 				}
-				int a = c.m_hp;
-				int b = c.m_maxHp;
+				int hp = c.m_hp;
+				int maxhp = c.m_maxHp;
 
 				Vector3 pos = Camera.main.WorldToScreenPoint(item.transform.position);
 				int x = GameUtils.TransTo2DFlashX((int)pos.x);
 				int y = GameUtils.TransTo2DFlashY((int)pos.y);
 				string name = c.m_name;
 				int per = 0;
-				if (b != 0)
+				if (maxhp != 0)
 				{
-					per = (a * 100 / b);
+					per = (hp * 100 / maxhp);
 				}
 				LuaMessageMgr.SendMessage("UpdateCityHP", per.ToString() + HpSplit + x + HpSplit + y + HpSplit + name);
 				return;
@@ -1565,7 +1565,6 @@ public class BattleObjCreator : MonoBehaviour
 			int x = GameUtils.TransTo2DFlashX((int)pos.x);
 			int y = GameUtils.TransTo2DFlashY((int)pos.y);
 			string name = c.m_name;
-			int per = 0;
 			LuaMessageMgr.SendMessage("UpdateAllBar", "0" + HpSplit + x + HpSplit + y + HpSplit + name);
 		}
 		foreach (GameObject boat in AttackList)
@@ -1616,7 +1615,6 @@ public class BattleObjCreator : MonoBehaviour
 				int x = GameUtils.TransTo2DFlashX((int)pos.x);
 				int y = GameUtils.TransTo2DFlashY((int)pos.y);
 				string name = c.m_name;
-				int per = 0;
 				LuaMessageMgr.SendMessage("UpdateAllBar", "0" + HpSplit + x + HpSplit + y + HpSplit + name);
 			}
 		}
