@@ -798,7 +798,7 @@ public class BattleObjCreator : MonoBehaviour
 		{
 			Debug.LogError("impossible, attacker hurt but damage count is 0");
 		}
-		// Defender damage totals are spread across live attackers: each gets allDamage / live
+		// Attacker damage totals are spread across live defenders: each gets allDamage / live
 		// defender count, with the last one taking whatever is left. Example: 10 damage over 3
 		// defenders gives 3, 3, then the remaining 4.
 		int avgDamage = allDamage / realDefenderCount;
