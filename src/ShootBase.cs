@@ -108,7 +108,7 @@ public class ShootBase : MonoBehaviour {
 		m_targetIndex = 0;
 		m_shootIndex = 0;
 		// Gives 0, 0.2, 0.4 or 0.6 s, since the int Range excludes 4.
-		m_waitTBeforeFirst = Random.Range ((int)0, (int)4) * 0.2f;
+		m_waitTBeforeFirst = Random.Range (0, 4) * 0.2f;
 		hasProcessLeftDamage = false;
 	}
 

@@ -74,7 +74,7 @@ public class ShootBullets : ShootBase {
 		}
 		shootparticle2.Play();
 		
-		GameObject bullet = (GameObject)PoolManager.Spawn("bullet");
+		GameObject bullet = PoolManager.Spawn("bullet");
 		bullet.transform.parent = allBullets.transform;
 		bullet.GetComponent<Bullet>().Init(shootPoint2.position,target,m_speed,0,follow.GetComponent<Bullet>());
 	}
@@ -150,7 +150,7 @@ public class ShootBullets : ShootBase {
 
 		shootparticle.Play();
 
-		GameObject bullet = (GameObject)PoolManager.Spawn("bullet");
+		GameObject bullet = PoolManager.Spawn("bullet");
 		bullet.transform.parent = allBullets.transform;
 		bullet.GetComponent<Bullet>().Init(shootPoint.position,target,m_speed,damage,null);
 		GetComponent<CombatComponent>().playShoot();

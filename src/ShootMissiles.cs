@@ -105,7 +105,7 @@ public class ShootMissiles : ShootBase {
 			return;
 		}
 
-		GameObject missile = (GameObject)PoolManager.Spawn("missile");
+		GameObject missile = PoolManager.Spawn("missile");
 		missile.transform.parent = allBullets.transform;
 
 		// Only the first missile of a shot carries damage, plays the sound and the hull effect;

@@ -159,7 +159,7 @@ public class ShootShells : ShootBase {
 			return;
 		}
 		
-		GameObject shell = (GameObject)PoolManager.Spawn("shell");
+		GameObject shell = PoolManager.Spawn("shell");
 		shell.transform.parent = allBullets.transform;
 		
 		// The first animation event after a shot delivers the stored damage; later ones deliver 0.
