@@ -121,7 +121,7 @@ public class ShootBullets : ShootBase {
 		
 		CalcDamageCount();
 
-		InitShoot(3.5f , 15, ConstLoader.SA_HitRatio["ShootBullet_Ratio"]/100.0f);
+		InitShoot(BattleConfig.BattleTime.RoundAttackTime, 15, ConstLoader.SA_HitRatio["ShootBullet_Ratio"]/100.0f);
 	}
 
 	public override void ShootTarget (Transform target , int damage , bool isShootDamage)

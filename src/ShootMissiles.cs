@@ -46,7 +46,7 @@ public class ShootMissiles : ShootBase {
 		
 		CalcDamageCount();
 		
-		InitShoot(3.5f , 1, ConstLoader.SA_HitRatio["ShootMissile_Ratio"]/100.0f);
+		InitShoot(BattleConfig.BattleTime.RoundAttackTime, 1, ConstLoader.SA_HitRatio["ShootMissile_Ratio"]/100.0f);
 	}
 	
 	public override void ShootTarget (Transform target , int damage , bool isShootDamage)

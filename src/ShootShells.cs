@@ -104,9 +104,9 @@ public class ShootShells : ShootBase {
 		// hit.
 		if(TutorialMgr.getInstance().isInTutorialMapBattle() && TutorialMgr.getInstance().m_tutorialMap.GetBattleIndex() == (int)TutorialMapBattle.index.SEC_2) 
 		{
-			InitShoot(3.5f , 3 , 1f);
+			InitShoot(BattleConfig.BattleTime.RoundAttackTime, 3 , 1f);
 		}else{
-			InitShoot(3.5f , 3 , ConstLoader.SA_HitRatio["ShootShell_Ratio"]/100.0f);
+			InitShoot(BattleConfig.BattleTime.RoundAttackTime, 3 , ConstLoader.SA_HitRatio["ShootShell_Ratio"]/100.0f);
 		}
 	}
 	

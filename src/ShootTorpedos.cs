@@ -16,7 +16,7 @@ public class ShootTorpedos : ShootBase
 
         CalcDamageCount();
         // The table value is a percentage scaled to 0..1; for example, 40 becomes 0.4.
-        InitShoot(3.5f, 2, ConstLoader.SA_HitRatio["ShootTorpedo_Ratio"] / 100.0f);
+        InitShoot(BattleConfig.BattleTime.RoundAttackTime, 2, ConstLoader.SA_HitRatio["ShootTorpedo_Ratio"] / 100.0f);
     }
 
     public override void ShootTarget(Transform target, int damage, bool isShootDamage)
