@@ -31,9 +31,9 @@ public class ShootBullets_out : ShootBase {
 		}
 		
 		shootparticle.Play ();
-		GameObject tmpBullet = PoolManager.Spawn ("bullet");
-		tmpBullet.transform.parent = allBullets.transform;
-		tmpBullet.GetComponent<Bullet>().Init(shootPoint.position, target, 2, damage, null);
+		GameObject bullet = PoolManager.Spawn ("bullet");
+		bullet.transform.parent = allBullets.transform;
+		bullet.GetComponent<Bullet>().Init(shootPoint.position, target, 2, damage, null);
 		base.GetComponent<CombatComponent_out>().playShoot();
 		SoundManager.PlayRandom2DSound ("sfx_bat_hovercraft_fire", false, 6);
 	}
@@ -72,8 +72,8 @@ public class ShootBullets_out : ShootBase {
 		}
 		// Shot k is due once m_t reaches k * 0.35 s. At most one fires per frame, so a slow frame
 		// delays shots rather than bunching them.
-		int tmpShootNum = (int)(m_t * shootCount / shootTime);
-		if (tmpShootNum >= m_shootNum) {
+		int dueShots = (int)(m_t * shootCount / shootTime);
+		if (dueShots >= m_shootNum) {
 			SelectTarget ();
 			CalcDamageShoot();
 		}

@@ -85,8 +85,8 @@ public class ShootMissiles_out : ShootBase {
 			return;
 		}
 		// Shot 0 is due at once, and shot 1 once m_t reaches 1.75 s.
-		int tmpShootNum = (int)(m_t * shootCount / shootTime);
-		if (tmpShootNum >= m_shootNum) {
+		int dueShots = (int)(m_t * shootCount / shootTime);
+		if (dueShots >= m_shootNum) {
 			SelectTarget ();
 			CalcDamageShoot();
 		}

@@ -55,13 +55,13 @@ public class ShootShells_out : ShootBase
             shootTarget = shootTargetList[0];
         }
 
-        Transform ShootPoint = shootPoints[shootindex];
-        if (ShootPoint == null) { Debug.Log("Wrong shoot point index" + shootindex); return; }
+        Transform point = shootPoints[shootindex];
+        if (point == null) { Debug.Log("Wrong shoot point index" + shootindex); return; }
 
-        GameObject bulletObject = PoolManager.Spawn("shell");
-        bulletObject.transform.parent = allBullets.transform;
+        GameObject shell = PoolManager.Spawn("shell");
+        shell.transform.parent = allBullets.transform;
 
-        bulletObject.GetComponent<Shell>().Init(ShootPoint.position, shootTarget, 2, 0,null);
+        shell.GetComponent<Shell>().Init(point.position, shootTarget, 2, 0,null);
         shootparticles[shootindex].Play();
 
         SoundManager.PlayRandom2DSound("sfx_bat_gunboat_fire", false, 6);
