@@ -183,21 +183,21 @@ public class Bullet : MonoBehaviour {
 			Vector3 MissTargetPos = Vector3.zero;
 			// Picks an offset between 0.1 and 0.25 in either direction on each axis, never inside
 			// 0.1, so misses land visibly off target.
-			float JitateX = UnityEngine.Random.Range(-1f, 1f);
-			if(JitateX>0)
+			float jitterX = UnityEngine.Random.Range(-1f, 1f);
+			if(jitterX>0)
 			{
-				// E.g. JitateX 0.5 gives 0.1 + 0.15 * 0.5 = 0.175.
-				RadiusJit.x = MinRadius + (MaxRadius - MinRadius) * JitateX;
+				// E.g. jitterX 0.5 gives 0.1 + 0.15 * 0.5 = 0.175.
+				RadiusJit.x = MinRadius + (MaxRadius - MinRadius) * jitterX;
 			}else{
-				RadiusJit.x = -MinRadius + (MaxRadius - MinRadius) * JitateX;
+				RadiusJit.x = -MinRadius + (MaxRadius - MinRadius) * jitterX;
 			}
 			
-			float JitateZ = UnityEngine.Random.Range(-1f, 1f);
-			if(JitateZ>0)
+			float jitterZ = UnityEngine.Random.Range(-1f, 1f);
+			if(jitterZ>0)
 			{
-				RadiusJit.y = MinRadius + (MaxRadius - MinRadius) * JitateZ;
+				RadiusJit.y = MinRadius + (MaxRadius - MinRadius) * jitterZ;
 			}else{
-				RadiusJit.y = -MinRadius + (MaxRadius - MinRadius) * JitateZ;
+				RadiusJit.y = -MinRadius + (MaxRadius - MinRadius) * jitterZ;
 			}
 
 			float jmissValue = UnityEngine.Random.value;

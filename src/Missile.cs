@@ -119,13 +119,13 @@ public class Missile : MonoBehaviour {
 
 		mytransform.Translate(flyforward * iSpeed * Time.deltaTime, Space.World);
 
-		float i_y = startY + m_vSpeed * m_t + m_t * m_t * m_vAcc / 2;
+		float height = startY + m_vSpeed * m_t + m_t * m_t * m_vAcc / 2;
 		// The pitch follows the tangent of the path: vertical speed over horizontal speed.
 		float ang = Mathf.Atan((m_vSpeed + m_t * m_vAcc) / iSpeed) * Mathf.Rad2Deg;
-		mytransform.position = new Vector3(mytransform.position.x, i_y, mytransform.position.z);
+		mytransform.position = new Vector3(mytransform.position.x, height, mytransform.position.z);
 		Vector3 rot = new Vector3 (-ang, mytransform.rotation.eulerAngles.y, mytransform.rotation.eulerAngles.z);
-		Quaternion i_rot = Quaternion.Euler (rot);
-		mytransform.rotation = i_rot;
+		Quaternion wantedRotation = Quaternion.Euler (rot);
+		mytransform.rotation = wantedRotation;
 
 		if (m_t >= m_lifetime)
 		{
@@ -136,8 +136,8 @@ public class Missile : MonoBehaviour {
 	void SetStartRotate() {
 		float ang = Mathf.Atan(m_vSpeed / m_speed) * Mathf.Rad2Deg;
 		Vector3 rot = new Vector3 (-ang, mytransform.rotation.eulerAngles.y, mytransform.rotation.eulerAngles.z);
-		Quaternion i_rot = Quaternion.Euler (rot);
-		mytransform.rotation = i_rot;
+		Quaternion wantedRotation = Quaternion.Euler (rot);
+		mytransform.rotation = wantedRotation;
 	}
 
     private void CheckTarget()
@@ -235,26 +235,26 @@ public class Missile : MonoBehaviour {
 
         Vector2 offset = Vector2.zero;
 			
-        float trX = Random.Range(-1.0f, 1.0f);
+        float jitterX = Random.Range(-1.0f, 1.0f);
         // The offset magnitude falls between 0.1 and 0.35, never under 0.1, so a missed shot
         // always lands visibly off the target.
-        if (trX > 0)
+        if (jitterX > 0)
         {
-            offset.x = minOffset + (maxOffset - minOffset) * trX;
+            offset.x = minOffset + (maxOffset - minOffset) * jitterX;
         }
         else
         {
-            offset.x = -minOffset + (maxOffset - minOffset) * trX;
+            offset.x = -minOffset + (maxOffset - minOffset) * jitterX;
         }
 
-        float trY = Random.Range(-1.0f, 1.0f);
-        if (trY > 0)
+        float jitterZ = Random.Range(-1.0f, 1.0f);
+        if (jitterZ > 0)
         {
-            offset.y = minOffset + (maxOffset - minOffset) * trY;
+            offset.y = minOffset + (maxOffset - minOffset) * jitterZ;
         }
         else
         {
-            offset.y = -minOffset + (maxOffset - minOffset) * trY;
+            offset.y = -minOffset + (maxOffset - minOffset) * jitterZ;
         }
 
         float rand = Random.value;

@@ -172,29 +172,29 @@ public class Shell : MonoBehaviour
 		m_target = target;
 		m_speed = speed;
 		if (follow == null) {
-			float aa = 0.1f;
-			float bb = 0.25f;
-			Vector2 disV2 = Vector2.zero;
-			float a1 = Random.Range (-1f, 1f);
+			float minOffset = 0.1f;
+			float maxOffset = 0.25f;
+			Vector2 offset = Vector2.zero;
+			float jitterX = Random.Range (-1f, 1f);
 			// Each axis offset falls in 0.1..0.25 or -0.25..-0.1, so a missing shell never lands
 			// within 0.1 of the target centre on either axis.
-			if (a1 > 0) {
-				disV2.x = (aa + (bb - aa) * a1);
+			if (jitterX > 0) {
+				offset.x = (minOffset + (maxOffset - minOffset) * jitterX);
 			} else {
-				disV2.x = (-aa + (bb - aa) * a1);
+				offset.x = (-minOffset + (maxOffset - minOffset) * jitterX);
 			}
-			float a2 = Random.Range (-1f, 1f);
-			if (a2 > 0) {
-				disV2.y = (aa + (bb - aa) * a2);
+			float jitterZ = Random.Range (-1f, 1f);
+			if (jitterZ > 0) {
+				offset.y = (minOffset + (maxOffset - minOffset) * jitterZ);
 			} else {
-				disV2.y = (-aa + (bb - aa) * a2);
+				offset.y = (-minOffset + (maxOffset - minOffset) * jitterZ);
 			}
 
 			float accChance = Random.value;
 			if (damage > 0) {
 				m_impactPoint = GameUtils.GetVector3NoHeight(m_target.position);
 			} else {
-				m_impactPoint.Set(m_target.position.x + disV2.x, 0, m_target.position.z + disV2.y);
+				m_impactPoint.Set(m_target.position.x + offset.x, 0, m_target.position.z + offset.y);
 
 			}
 			// The aim point sits at launch height so LookAt stays level. Forward movement is then
