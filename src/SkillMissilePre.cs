@@ -22,7 +22,7 @@ public class SkillMissilePre : MonoBehaviour
     bool needEableTrail;
 
     BattleObjCreator m_shipCreator;
-    bool m_isAttacker;
+    bool m_aimAtAttackers;
 
     /// <summary>
     /// Shared parent for all fired missiles, created by the first launcher. Fired missiles are not
@@ -127,9 +127,9 @@ public class SkillMissilePre : MonoBehaviour
         SetAllTrailEnable(true);
         SetAllMissileVisible(true);
         m_shipCreator = shipcreator;
-        // The flag is stored inverted: a launcher for the attacker reads DefendPos below, and one
-        // for the defender reads AttackPos.
-        m_isAttacker = !isattacker;
+        // A launcher for the attacker aims at DefendPos below, and one for the defender at
+        // AttackPos.
+        m_aimAtAttackers = !isattacker;
 
         SoundManager.Play2DSound("sfx_hero_skill_1_sergeant_palis_attack", false);
     }
@@ -175,12 +175,12 @@ public class SkillMissilePre : MonoBehaviour
             return;
         }
 
-        bool needmax0 = false;
+        bool isMain = false;
         // With several targets, a first target at position index 12 or above shifts the aim to the
         // second block of 12 positions.
         if (skillmissile.enemyCombat.Count > 1)
         {
-            needmax0 = true;
+            isMain = true;
             if (skillmissile.enemyCombat[0].m_posIndex > 11)
                 offpos = 12;
         }
@@ -192,21 +192,21 @@ public class SkillMissilePre : MonoBehaviour
         // between slots 1 and 2. Any other index leaves mapPos at zero.
         if (index == 0)
         {
-            if (m_isAttacker)
+            if (m_aimAtAttackers)
                 mapPos = m_shipCreator.AttackPos[3 + offpos].position;
             else
                 mapPos = m_shipCreator.DefendPos[3 + offpos].position;
         }
         else if(index == 1)
         {
-            if (m_isAttacker)
+            if (m_aimAtAttackers)
                 mapPos = (m_shipCreator.AttackPos[0 + offpos].position + m_shipCreator.AttackPos[1 + offpos].position) / 2;
             else
                 mapPos = (m_shipCreator.DefendPos[0 + offpos].position + m_shipCreator.DefendPos[1 + offpos].position) / 2;
         }
         else if (index == 2)
         {
-            if (m_isAttacker)
+            if (m_aimAtAttackers)
                 mapPos = (m_shipCreator.AttackPos[2 + offpos].position + m_shipCreator.AttackPos[1 + offpos].position) / 2;
             else
                 mapPos = (m_shipCreator.DefendPos[2 + offpos].position + m_shipCreator.DefendPos[1 + offpos].position) / 2;
@@ -216,9 +216,9 @@ public class SkillMissilePre : MonoBehaviour
         // (index + 1) * 0.2 gives 0.2, 0.4 and 0.6 for missiles 0 to 2; only missile 0 passes true
         // as the last argument.
         if (index == 0)
-            skillmissile.Init(m_missiles[index].position, targetTransform, m_speed, needmax0, mapPos,(index+1)*0.2f, true);
+            skillmissile.Init(m_missiles[index].position, targetTransform, m_speed, isMain, mapPos,(index+1)*0.2f, true);
         else
-            skillmissile.Init(m_missiles[index].position, targetTransform, m_speed, needmax0, mapPos, (index + 1) * 0.2f, false); 
+            skillmissile.Init(m_missiles[index].position, targetTransform, m_speed, isMain, mapPos, (index + 1) * 0.2f, false); 
     }
 
     public void ShakeCamera()
