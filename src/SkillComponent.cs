@@ -345,9 +345,9 @@ public class SkillComponent : MonoBehaviour
         }
         if (m_lifeTime <= 0)
         {
-            // Type 0 matches SkillConfig.skillTypeSingle and removes only its particle. Any other
-            // type destroys this whole object.
-            if (m_skillType == 0)
+            // A single-target skill removes only its particle. Any other type destroys this whole
+            // object.
+            if (m_skillType == SkillConfig.skillTypeSingle)
             {
                 Destroy(m_skillParticle.gameObject);
             }
