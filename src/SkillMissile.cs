@@ -145,7 +145,7 @@ public class SkillMissile : MonoBehaviour
             transform.eulerAngles = Vector3.zero;
 
             GameUtils.SetVisible(m_skillMissileMesh, false);
-            float num = Random.value;
+            float tProb = Random.value;
             // A forced miss may still play the explosion when requested, but it deals no damage.
             if (isForceMiss)
             {
@@ -237,7 +237,7 @@ public class SkillMissile : MonoBehaviour
 		m_startPos = startPos;
 
 
-        Vector2 tmpvec = Random.insideUnitCircle;
+        Vector2 random = Random.insideUnitCircle;
         // Main missiles aim at targetPosition, others at the target's current spot. Both are
         // flattened to height 0.
         if (isMain)
