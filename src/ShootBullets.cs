@@ -74,7 +74,7 @@ public class ShootBullets : ShootBase {
 		}
 		shootparticle2.Play();
 		
-		GameObject bullet = (GameObject)PoolManager.Spawn("bullet");
+		GameObject bullet = PoolManager.Spawn("bullet");
 		bullet.transform.parent = allBullets.transform;
 		bullet.GetComponent<Bullet>().Init(shootPoint2.position,target,m_speed,0,follow.GetComponent<Bullet>());
 	}
@@ -121,7 +121,7 @@ public class ShootBullets : ShootBase {
 		
 		CalcDamageCount();
 
-		InitShoot(3.5f , 15, ConstLoader.SA_HitRatio["ShootBullet_Ratio"]/100.0f);
+		InitShoot(BattleConfig.BattleTime.RoundAttackTime, 15, ConstLoader.SA_HitRatio["ShootBullet_Ratio"]/100.0f);
 	}
 
 	public override void ShootTarget (Transform target , int damage , bool isShootDamage)
@@ -150,7 +150,7 @@ public class ShootBullets : ShootBase {
 
 		shootparticle.Play();
 
-		GameObject bullet = (GameObject)PoolManager.Spawn("bullet");
+		GameObject bullet = PoolManager.Spawn("bullet");
 		bullet.transform.parent = allBullets.transform;
 		bullet.GetComponent<Bullet>().Init(shootPoint.position,target,m_speed,damage,null);
 		GetComponent<CombatComponent>().playShoot();

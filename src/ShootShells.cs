@@ -104,9 +104,9 @@ public class ShootShells : ShootBase {
 		// hit.
 		if(TutorialMgr.getInstance().isInTutorialMapBattle() && TutorialMgr.getInstance().m_tutorialMap.GetBattleIndex() == (int)TutorialMapBattle.index.SEC_2) 
 		{
-			InitShoot(3.5f , 3 , 1f);
+			InitShoot(BattleConfig.BattleTime.RoundAttackTime, 3 , 1f);
 		}else{
-			InitShoot(3.5f , 3 , ConstLoader.SA_HitRatio["ShootShell_Ratio"]/100.0f);
+			InitShoot(BattleConfig.BattleTime.RoundAttackTime, 3 , ConstLoader.SA_HitRatio["ShootShell_Ratio"]/100.0f);
 		}
 	}
 	
@@ -159,7 +159,7 @@ public class ShootShells : ShootBase {
 			return;
 		}
 		
-		GameObject shell = (GameObject)PoolManager.Spawn("shell");
+		GameObject shell = PoolManager.Spawn("shell");
 		shell.transform.parent = allBullets.transform;
 		
 		// The first animation event after a shot delivers the stored damage; later ones deliver 0.
