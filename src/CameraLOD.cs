@@ -20,9 +20,9 @@ public class CameraLOD : MonoBehaviour {
 		var objects = PoolManager.GetObjects();
 		foreach(var obj in objects) {
 			if(obj) {
-				LodControl temp = obj.GetComponent<LodControl>();
-				if(temp) {
-					temp.SetLodLevel(LodLevel.LodHightest);
+				LodControl lod = obj.GetComponent<LodControl>();
+				if(lod) {
+					lod.SetLodLevel(LodLevel.LodHightest);
 				}
 			}
 		}
@@ -32,9 +32,9 @@ public class CameraLOD : MonoBehaviour {
 		var objects = PoolManager.GetObjects();
 		foreach(var obj in objects) {
 			if(obj) {
-				LodControl temp = obj.GetComponent<LodControl>();
-				if(temp) {
-					temp.SetLodLevel(LodLevel.LodAuto);
+				LodControl lod = obj.GetComponent<LodControl>();
+				if(lod) {
+					lod.SetLodLevel(LodLevel.LodAuto);
 				}
 			}
 		}
