@@ -33,7 +33,7 @@ public class CityCameraAni : MonoBehaviour
         // scripting is told.
         GetCurCityCameraScript().OnFTEAniEnd();
         
-        Animator ani = ((Animator)GameObject.Find("Game_03_City").transform.GetComponent<Animator>());
+        Animator ani = GameObject.Find("Game_03_City").transform.GetComponent<Animator>();
         ani.enabled = false;
         LuaMessageMgr.SendMessage("FTECityCameraAniEnd", string.Empty);
     }
