@@ -79,7 +79,7 @@ public class CameraControlWorld : MonoBehaviour
 	public void SetParam()
 	{
 		// A speedHori of zero marks the setting as unset, so the defaults apply instead.
-		CameraCitySetting camSetting = gameObject.GetComponent<CameraCitySetting>() as CameraCitySetting;
+		CameraCitySetting camSetting = gameObject.GetComponent<CameraCitySetting>();
 		if(camSetting == null || camSetting.speedHori == 0) {
 			SetParamDefault();
 		} else {
@@ -744,7 +744,7 @@ public class CameraControlWorld : MonoBehaviour
 			string name = hit.collider.name;
 			if (name == "evil_castle")
 			{
-				Vector3 pos = (hit.collider.gameObject.transform as Transform).position;
+				Vector3 pos = hit.collider.gameObject.transform.position;
 				Vector3 newPos = WorldMapConfig.PosToCoordinate(pos.x, pos.z);
 				
 				int key;
