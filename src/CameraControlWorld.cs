@@ -443,10 +443,10 @@ public class CameraControlWorld : MonoBehaviour
 		long playerID = RoleMgr.CurrentRole.playerID;
 		foreach (Base b in WorldMapMgr.getInstance().m_allBase)
 		{
-			Vector3 aa = camera.WorldToViewportPoint(b.transform.position);
-			float tx = aa.x;
-			float ty = aa.y;
-			if ( tx > 0 && tx < 1 && ty > 0 && ty < 1 && aa.z > 0)
+			Vector3 viewPos = camera.WorldToViewportPoint(b.transform.position);
+			float tx = viewPos.x;
+			float ty = viewPos.y;
+			if ( tx > 0 && tx < 1 && ty > 0 && ty < 1 && viewPos.z > 0)
 			{
 				// Every base's parent is assumed to carry ForDemoFakeBase, because fb is used
 				// without a null check.
@@ -467,8 +467,7 @@ public class CameraControlWorld : MonoBehaviour
 		}
 		if (result != null)
 		{
-			GameObject temp = result.transform.parent.gameObject;
-			typeTrans.SetHeadquater(temp);
+			typeTrans.SetHeadquater(result.transform.parent.gameObject);
 		}
 		else
 		{
@@ -488,11 +487,11 @@ public class CameraControlWorld : MonoBehaviour
 		bool hasOut = false;
 		float x = Camera.main.transform.position.x - m_inBattleCamera.position.x;
 		float z = Camera.main.transform.position.z - m_inBattleCamera.position.z;
-		Vector3 temp3 = new Vector3(x,0,z).normalized;
+		Vector3 offsetDir = new Vector3(x,0,z).normalized;
 		float dis = new Vector2(x,z).magnitude;
 		
-		float xDif = dis * Vector3.Dot(temp3, GameUtils.GetVector3NoHeight(m_inBattleCamera.right).normalized);
-		float yDif = dis * Vector3.Dot(temp3, GameUtils.GetVector3NoHeight(m_inBattleCamera.forward).normalized);
+		float xDif = dis * Vector3.Dot(offsetDir, GameUtils.GetVector3NoHeight(m_inBattleCamera.right).normalized);
+		float yDif = dis * Vector3.Dot(offsetDir, GameUtils.GetVector3NoHeight(m_inBattleCamera.forward).normalized);
 		
 		if(Mathf.Abs(xDif) > m_inBattleLimit.x) 
 		{
@@ -691,12 +690,12 @@ public class CameraControlWorld : MonoBehaviour
 	{
 	    moveSpeed = Mathf.Sqrt(x * x + y * y) * horizonFactor * typeTrans.GetCurrentMoveFactor();
 		
-		Vector3 dir1 = -GameUtils.GetVector3NoHeight(Camera.main.transform.forward).normalized;
-		Vector3 dir2 = -GameUtils.GetVector3NoHeight(Camera.main.transform.right).normalized;
+		Vector3 backDir = -GameUtils.GetVector3NoHeight(Camera.main.transform.forward).normalized;
+		Vector3 leftDir = -GameUtils.GetVector3NoHeight(Camera.main.transform.right).normalized;
 		
 		// Moving the finger drags the map, so the camera moves against the finger along its
 		// ground-projected axes.
-		moveDir = dir1 * y + dir2 * x;
+		moveDir = backDir * y + leftDir * x;
 		moveDir.Set(moveDir.x, 0, moveDir.z);
 		moveDir.Normalize();
 		
@@ -745,10 +744,10 @@ public class CameraControlWorld : MonoBehaviour
 			if (name == "evil_castle")
 			{
 				Vector3 pos = hit.collider.gameObject.transform.position;
-				Vector3 newPos = WorldMapConfig.PosToCoordinate(pos.x, pos.z);
+				Vector3 castleCoordinate = WorldMapConfig.PosToCoordinate(pos.x, pos.z);
 				
 				int key;
-				WorldMapConfig.GenMapKey((int)newPos.x, (int)newPos.y, out key);
+				WorldMapConfig.GenMapKey((int)castleCoordinate.x, (int)castleCoordinate.y, out key);
 				
 				LuaMessageMgr.SendMessage("ClickIsland", "EvilCastle" + '\x0001' + key);
 			}
@@ -784,16 +783,16 @@ public class CameraControlWorld : MonoBehaviour
 			}
 		}
 		// Packs the coordinate the same way as role positions: x * 10000 + y.
-		int key1 = (int)curCoordinate.x * 10000 + (int)curCoordinate.y;
-		int value = 0;
+		int tileKey = (int)curCoordinate.x * 10000 + (int)curCoordinate.y;
+		int anchorKey = 0;
 		bool isBossCity = false;
 		// A boss area maps several tiles onto one city: selection moves to its anchor tile, and
 		// the marker is drawn three times larger.
-		isBossCity = WorldMapMgr.getInstance().IsKVEBossArea(key1, out value);//禁用部分图块
+		isBossCity = WorldMapMgr.getInstance().IsKVEBossArea(tileKey, out anchorKey);//禁用部分图块
 		if(isBossCity)
 		{
-			curCoordinate.x = value / 10000;
-			curCoordinate.y = value % 10000;
+			curCoordinate.x = anchorKey / 10000;
+			curCoordinate.y = anchorKey % 10000;
 			realPos2 = WorldMapConfig.CoordinateToPos(curCoordinate);
 		}
 		if(!demo) {
@@ -804,7 +803,7 @@ public class CameraControlWorld : MonoBehaviour
 			if(WorldMapMgr.getInstance().ProcessSelectTroop(curCoordinate))
 				return;
 			
-			if (TerrainManager.getInstance().GetCurrentMapStaticType().ContainsKey(isBossCity ? value : key1))
+			if (TerrainManager.getInstance().GetCurrentMapStaticType().ContainsKey(isBossCity ? anchorKey : tileKey))
 				return;
 		}
 	
