@@ -126,7 +126,7 @@ public class CameraTypeTransWorld : MonoBehaviour {
 		m_t += -y * m_liftfactor ;
 
 		//test
-		if( m_TypeNow == 0)
+		if( m_TypeNow == (int)CameraType.BATTLE)
 		{
 			if(m_t < 0)
 				m_t = 0;
