@@ -191,7 +191,7 @@ public class CameraTypeTransWorld : MonoBehaviour {
 					{
 						if(battleID != 0)
 						{
-							base.GetComponent<CameraControlWorld>().m_inBattleCamera = headquater.FindChild("Base").GetComponent<BattleObjCreator>().nearCamera;
+							GetComponent<CameraControlWorld>().m_inBattleCamera = headquater.FindChild("Base").GetComponent<BattleObjCreator>().nearCamera;
 							
 							//此时开始进入战场
 							headquater.FindChild("Base").GetComponent<BattleObjCreator>().ReadyToTransIn();
@@ -277,8 +277,7 @@ public class CameraTypeTransWorld : MonoBehaviour {
 		else
 		{
 			headquater = obj.transform;
-			BattleObjCreator bc = obj.GetComponentInChildren<BattleObjCreator>();
-			WorldMapMgr.getInstance().headquater = bc;
+			WorldMapMgr.getInstance().headquater = obj.GetComponentInChildren<BattleObjCreator>();
 		}
 		
 		
