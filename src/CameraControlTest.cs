@@ -134,19 +134,19 @@ public class CameraControlTest : MonoBehaviour
                 }
                 // Release inertia decays quadratically over decT seconds. Example: releaseSpeed
                 // 1.5 with half of decT left gives 1.5 * 0.25 / 1.2 = 0.3125 degrees per frame.
-                float scale = tnow / decT;
-				rotateSpeed = releaseSpeed * (scale*scale)/1.2f;
+                float lerpFactor = tnow / decT;
+				rotateSpeed = releaseSpeed * (lerpFactor*lerpFactor)/1.2f;
             }
             // Applies to drag speed as well as decaying speed, so a fast swipe never exceeds
             // rotateMaxSpeed per frame.
             rotateSpeed = Mathf.Clamp (rotateSpeed, -rotateMaxSpeed, rotateMaxSpeed);
                 if (rotateAxis != null)
                 {
-                    Vector3 newV = Vector3.zero;
+                    Vector3 axisPoint = Vector3.zero;
                     // The pivot is flattened to y = 0 so orbiting never changes the camera's
                     // height relative to the ground.
-                    newV.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
-                    transform.RotateAround(newV, rotateAxis.up, rotateSpeed);
+                    axisPoint.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
+                    transform.RotateAround(axisPoint, rotateAxis.up, rotateSpeed);
                 }
             else
                 transform.RotateAround(Vector3.zero, Vector3.up, rotateSpeed);
@@ -720,8 +720,7 @@ public class CameraControlTest : MonoBehaviour
             return;
         }
         Vector3 euler = transform.eulerAngles;
-        Quaternion q = Quaternion.Euler(new Vector3(euler.x + forceUpDownAngle, euler.y, euler.z));
-        transform.rotation = q;
+        transform.rotation = Quaternion.Euler(new Vector3(euler.x + forceUpDownAngle, euler.y, euler.z));
         forceUpDownNow++;
     }
 
