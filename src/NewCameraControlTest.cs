@@ -148,10 +148,10 @@ public class NewCameraControlTest : CSharpClass
         }
 
         // Turns only the yaw to face the pivot and keeps the original pitch.
-        Vector3 temrot = Camera.main.transform.eulerAngles;
+        Vector3 oldEuler = Camera.main.transform.eulerAngles;
         Camera.main.transform.LookAt(rotateAxis);
-        Vector3 temrot2 = Camera.main.transform.eulerAngles;
-        Camera.main.transform.eulerAngles = new Vector3(temrot.x, temrot2.y, temrot2.z);
+        Vector3 lookEuler = Camera.main.transform.eulerAngles;
+        Camera.main.transform.eulerAngles = new Vector3(oldEuler.x, lookEuler.y, lookEuler.z);
 
         m_cameraCitySetting = gameObject.GetComponent<CameraCitySetting>();
         m_setting[0].minYAngle = 22;
@@ -299,10 +299,8 @@ public class NewCameraControlTest : CSharpClass
     {
         // args[0] becomes the horizontal rotate factor of the current view and args[1] the inertia
         // time. Both must be boxed floats.
-        float f1 = (float)args[0];
-        float f2 = (float)args[1];
-        m_setting[m_cameraType].rotateFactorX = f1;
-        decT = f2;
+        m_setting[m_cameraType].rotateFactorX = (float)args[0];
+        decT = (float)args[1];
     }
 
     float scale;
@@ -391,9 +389,9 @@ public class NewCameraControlTest : CSharpClass
                 // total orbit never leaves ±limitRotAngle (30 for the outer view).
                 if (!currentSetting.limitRot)
                 {
-                    Vector3 temp = Vector3.zero;
-                    temp.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
-                    transform.RotateAround(temp, rotateAxis.up, rotateSpeedX);
+                    Vector3 pivot = Vector3.zero;
+                    pivot.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
+                    transform.RotateAround(pivot, rotateAxis.up, rotateSpeedX);
                 }
                 else
                 {
@@ -404,9 +402,9 @@ public class NewCameraControlTest : CSharpClass
                     transform.rotation = currentSetting.parent_rotation_init;
                     transform.position = currentSetting.parent_position_init;
 
-                    Vector3 temp = Vector3.zero;
-                    temp.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
-                    transform.RotateAround(temp, rotateAxis.up, currentSetting.rotedAngle);
+                    Vector3 pivot = Vector3.zero;
+                    pivot.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
+                    transform.RotateAround(pivot, rotateAxis.up, currentSetting.rotedAngle);
                 }
 
             }
@@ -976,15 +974,15 @@ public class NewCameraControlTest : CSharpClass
     /// </summary>
     float GetSpeedFactor(float lerpFactor)
     {
-        float value1 = m_cameraCitySetting.normalRotFactorNear.Evaluate(lerpFactor);
-        float value2 = m_cameraCitySetting.normalRotFactorFar.Evaluate(lerpFactor);
+        float nearFactor = m_cameraCitySetting.normalRotFactorNear.Evaluate(lerpFactor);
+        float farFactor = m_cameraCitySetting.normalRotFactorFar.Evaluate(lerpFactor);
 
         float distanceLerp = (Camera.main.fieldOfView - currentSetting.minAutoFov) / (currentSetting.maxFov - currentSetting.minAutoFov);
         float distanceFactor = m_cameraCitySetting.m_rotaFactorLerp.Evaluate(distanceLerp);
         // The lerp curve may return values outside 0..1. The clamp keeps the result between the
         // near and far values.
         distanceFactor = Mathf.Clamp01(distanceFactor);
-        float result = Mathf.Lerp(value1, value2, distanceFactor);
+        float result = Mathf.Lerp(nearFactor, farFactor, distanceFactor);
         result *= 2;
         return result;
     }
@@ -1199,17 +1197,17 @@ public class NewCameraControlTest : CSharpClass
         float step = y * 2.6f;
 
         transform.Rotate(step, 0, 0);
-        float RorX = transform.eulerAngles.x;
+        float pitch = transform.eulerAngles.x;
         
         Vector3 tempRot = transform.eulerAngles;
 
-        if (RorX > currentSetting.maxYAngle)
+        if (pitch > currentSetting.maxYAngle)
         {
             // Yaw and roll are rounded to two decimals when the pitch is pinned.
             tempRot = new Vector3(currentSetting.maxYAngle, (float)System.Math.Round(tempRot.y, 2), (float)System.Math.Round(tempRot.z, 2));
             transform.eulerAngles = tempRot;
         }
-        else if (RorX < currentSetting.minYAngle)
+        else if (pitch < currentSetting.minYAngle)
         {
             tempRot = new Vector3(currentSetting.minYAngle, (float)System.Math.Round(tempRot.y, 2), (float)System.Math.Round(tempRot.z, 2));
             transform.eulerAngles = tempRot;
@@ -1250,10 +1248,10 @@ public class NewCameraControlTest : CSharpClass
             {
                 if (rotateAxis != null)
                 {
-                    Vector3 temp = Vector3.zero;
-                    temp.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
+                    Vector3 pivot = Vector3.zero;
+                    pivot.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
                     // Applies the orbit in equal parts over autoMoveFrame frames.
-                    transform.RotateAround(temp, rotateAxis.up, forceRotateAngle / currentSetting.autoMoveFrame);
+                    transform.RotateAround(pivot, rotateAxis.up, forceRotateAngle / currentSetting.autoMoveFrame);
                 }
                 else
                 {
@@ -1263,8 +1261,7 @@ public class NewCameraControlTest : CSharpClass
             if (forceUpDownAngle != 0)
             {
                 Vector3 euler = transform.eulerAngles;
-                Quaternion neweuler = Quaternion.Euler(new Vector3(euler.x + forceUpDownAngle, euler.y, euler.z));
-                transform.rotation = neweuler;
+                transform.rotation = Quaternion.Euler(new Vector3(euler.x + forceUpDownAngle, euler.y, euler.z));
             }
             m_autoMoveCounter++;
         }
@@ -1379,9 +1376,9 @@ public class NewCameraControlTest : CSharpClass
         {
             if (rotateAxis != null)
             {
-                Vector3 temp = Vector3.zero;
-                temp.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
-                transform.RotateAround(temp, rotateAxis.up, forceRotateAngle / forceRotateFrame);
+                Vector3 pivot = Vector3.zero;
+                pivot.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
+                transform.RotateAround(pivot, rotateAxis.up, forceRotateAngle / forceRotateFrame);
             }
             else
             {
@@ -1422,8 +1419,7 @@ public class NewCameraControlTest : CSharpClass
         else
         {
             Vector3 euler = transform.eulerAngles;
-            Quaternion neweuler = Quaternion.Euler(new Vector3(euler.x + forceUpDownAngle, euler.y, euler.z));
-            transform.rotation = neweuler;
+            transform.rotation = Quaternion.Euler(new Vector3(euler.x + forceUpDownAngle, euler.y, euler.z));
             forceUpDownNow++;
         }
     }
@@ -1485,9 +1481,9 @@ public class NewCameraControlTest : CSharpClass
         {
             if (rotateAxis != null)
             {
-                Vector3 temp = Vector3.zero;
-                temp.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
-                transform.RotateAround(temp, rotateAxis.up, forceRotateAngle);
+                Vector3 pivot = Vector3.zero;
+                pivot.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
+                transform.RotateAround(pivot, rotateAxis.up, forceRotateAngle);
             }
             else
             {
@@ -1519,9 +1515,9 @@ public class NewCameraControlTest : CSharpClass
         {
             if (rotateAxis != null)
             {
-                Vector3 temp = Vector3.zero;
-                temp.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
-                transform.RotateAround(temp, rotateAxis.up, -forceRotateAngle);
+                Vector3 pivot = Vector3.zero;
+                pivot.Set(rotateAxis.position.x, 0, rotateAxis.position.z);
+                transform.RotateAround(pivot, rotateAxis.up, -forceRotateAngle);
             }
             else
             {
