@@ -36,12 +36,12 @@ public class CameraWonder : MonoBehaviour
     {
         if (Camera.main != null)
         {
-            Vector3 CenterPositon = WorldMapConfig.CalcSeaLevelPos();
+            Vector3 centerPos = WorldMapConfig.CalcSeaLevelPos();
             float scale = 1.0f;
             // 处于边缘
-            if (CenterPositon.magnitude > radius)
+            if (centerPos.magnitude > radius)
             {
-                Vector2 pos = new Vector2(CenterPositon.x, CenterPositon.z);
+                Vector2 pos = new Vector2(centerPos.x, centerPos.z);
                 Vector2 coord = WorldMapConfig.PosToCoordinate(pos);
                 Vector2 point = GetCrossPointSquar(pos);
 
@@ -58,9 +58,9 @@ public class CameraWonder : MonoBehaviour
                 Color lerp = Color.Lerp(normal, wonder, scale);
                 tile.renderer.sharedMaterial.SetColor("_BaseColor", lerp);
             }
-            else if (CenterPositon.magnitude < radius && CenterPositon.magnitude > 0.01f)
+            else if (centerPos.magnitude < radius && centerPos.magnitude > 0.01f)
             {
-                scale = 1f - CenterPositon.magnitude / radius;
+                scale = 1f - centerPos.magnitude / radius;
                 Color lerp = Color.Lerp(wonder, center, scale);
                 tile.renderer.sharedMaterial.SetColor("_BaseColor", lerp);
             }
