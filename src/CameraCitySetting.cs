@@ -133,9 +133,8 @@ public class CameraCitySetting : MonoBehaviour
 
 	public void LoadCameraOtherSetting( )
     {
-        string xmlPath = null;
         // An absent file is not an error: the inspector values stay in effect.
-        xmlPath = CustomResManager.docResPath + "/CameraSetting.xml";
+        string xmlPath = CustomResManager.docResPath + "/CameraSetting.xml";
 
 		FileInfo f = new FileInfo(xmlPath);
 		if(!f.Exists)
@@ -143,8 +142,7 @@ public class CameraCitySetting : MonoBehaviour
 			return;
 		}
 
-		System.DateTime curTime = new System.DateTime();
-		curTime = f.LastWriteTimeUtc;
+		System.DateTime curTime = f.LastWriteTimeUtc;
 		// Reload is skipped when the file's UTC last-write time, compared as text, equals the time
 		// stored on the previous successful read.
 		if(curTime.ToString() == fileModifyTime)
@@ -160,10 +158,10 @@ public class CameraCitySetting : MonoBehaviour
 		doc.XmlResolver = null;
 		doc.Load(xmlPath);
 		Debug.Log("Read file: " + xmlPath);
-		XmlNode can = doc.SelectSingleNode("/Config");
+		XmlNode config = doc.SelectSingleNode("/Config");
 		// Each child must carry name, type and value attributes; a missing attribute or a name
 		// matching no public field throws and stops the remaining entries.
-		foreach(XmlNode node in can.ChildNodes)
+		foreach(XmlNode node in config.ChildNodes)
 		{
 			string name = node.Attributes["name"].Value;
 			string type = node.Attributes["type"].Value;
