@@ -174,8 +174,7 @@ public class CityDive : MonoBehaviour {
 					
 					transform.position = pos;
 
-					float scale = realScale;				
-					transform.localScale = new Vector3(scale, scale, scale);										
+					transform.localScale = new Vector3(realScale, realScale, realScale);										
 				}
 			}		
 		}
