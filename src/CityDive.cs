@@ -70,14 +70,14 @@ public class CityDive : MonoBehaviour {
 					m_time = 0.0f;
 					transform.position = m_endPos;
 					m_startPos = m_endPos;
-					// The shrink phase drops m_DiveDepth and drifts 1.5 units away from the camera
+					// The shrink phase drops m_DiveDepth and drifts 1.5 units toward the camera
 					// on the ground plane.
 					m_endPos.y -= m_DiveDepth;
 
-					Vector3 forward = -Camera.main.transform.forward;
-					forward.y = 0f;					
-					forward.Normalize();
-					m_endPos += forward * 1.5f;
+					Vector3 backward = -Camera.main.transform.forward;
+					backward.y = 0f;					
+					backward.Normalize();
+					m_endPos += backward * 1.5f;
 				}
 				else
 				{
@@ -278,18 +278,18 @@ public class CityDive : MonoBehaviour {
 		m_time = 0.0f;
 		m_endPos = pos;
 		// Starts the rise s_CityHeight below the target, a further m_UpFromDepth down, and 1.5
-		// units away from the camera.
+		// units toward the camera.
 		m_endPos.y -= s_CityHeight;
 		m_startPos = m_endPos;
 		m_startPos.y -= m_UpFromDepth;
 		
-		Vector3 forward = -Camera.main.transform.forward;
+		Vector3 backward = -Camera.main.transform.forward;
 		
-		forward.y = 0f;
+		backward.y = 0f;
 		
-		forward.Normalize();
+		backward.Normalize();
 		
-		m_startPos += forward * 1.5f;
+		m_startPos += backward * 1.5f;
 		
 		transform.position = m_startPos;
 		
