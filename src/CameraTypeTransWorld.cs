@@ -126,7 +126,7 @@ public class CameraTypeTransWorld : MonoBehaviour {
 		m_t += -y * m_liftfactor ;
 
 		//test
-		if( m_TypeNow == 0)
+		if( m_TypeNow == (int)CameraType.BATTLE)
 		{
 			if(m_t < 0)
 				m_t = 0;
@@ -191,7 +191,7 @@ public class CameraTypeTransWorld : MonoBehaviour {
 					{
 						if(battleID != 0)
 						{
-							base.GetComponent<CameraControlWorld>().m_inBattleCamera = headquater.FindChild("Base").GetComponent<BattleObjCreator>().nearCamera;
+							GetComponent<CameraControlWorld>().m_inBattleCamera = headquater.FindChild("Base").GetComponent<BattleObjCreator>().nearCamera;
 							
 							//此时开始进入战场
 							headquater.FindChild("Base").GetComponent<BattleObjCreator>().ReadyToTransIn();
@@ -277,8 +277,7 @@ public class CameraTypeTransWorld : MonoBehaviour {
 		else
 		{
 			headquater = obj.transform;
-			BattleObjCreator bc = obj.GetComponentInChildren<BattleObjCreator>();
-			WorldMapMgr.getInstance().headquater = bc;
+			WorldMapMgr.getInstance().headquater = obj.GetComponentInChildren<BattleObjCreator>();
 		}
 		
 		
