@@ -58,32 +58,32 @@ public class ForDemoFakeHeadQuaters : ForDemoFakeBase {
 
 	private void UpdateSpecialState() {
         double serverTime = GameUtils.GetServerTime();
-		bool show = false;
-		bool show2 = false;
-		bool show3 = false;
-		bool show4 = false;
+		bool showBurn = false;
+		bool showSmoke = false;
+		bool showShield = false;
+		bool showAntiScout = false;
 
 		// While the base is inactive, burning is not shown; smoke and shield still are.
 		if (!IsBaseActive) {
 			
 		}else if (burnEndTime > 0 && serverTime < burnEndTime) {
-			show = true;
+			showBurn = true;
 		}
 
 		if (smokeEndTime > 0 && serverTime < smokeEndTime) {
-			show2 = true;
+			showSmoke = true;
 		}
 
 		if (shieldEndTime > 0 && serverTime < shieldEndTime) {
-			show3 = true;
+			showShield = true;
 		}
 
 		if (antiScoutEndTime > 0 && serverTime < antiScoutEndTime) {
-			show4 = true;
+			showAntiScout = true;
 		}
 
 		//显示护盾没有动画
-		if (show3) {
+		if (showShield) {
 			SetShield(true);
 		}else {
 			SetShield(false);
@@ -120,11 +120,11 @@ public class ForDemoFakeHeadQuaters : ForDemoFakeBase {
 				if (state != 1) {
 					city.StartFighting();
 				}
-		}else if (show) {
+		}else if (showBurn) {
 				if (state != 2) {
 					city.setState(2);
 				}
-		}else if (show2) {
+		}else if (showSmoke) {
 				if (state != 3) {
 					city.setState(3);
 				}
