@@ -23,7 +23,7 @@ public class Base : MonoBehaviour {
     // Use this for initialization
     void Awake() {
         m_cPos = WorldMapConfig.PosToCoordinate (this.transform.position.x, this.transform.position.z);
-        m_state = 0;
+        m_state = BaseConfig.BaseState.k_normal;
         // Hides every effect, so a base starts with none showing whatever the prefab had active.
         resetAllParticle ();
         isFighting = false;
@@ -151,7 +151,7 @@ public class Base : MonoBehaviour {
     /// </summary>
     public void OnSpawn() {
         WorldMapMgr.getInstance().m_allBase.Add(this);
-        m_state = 0;
+        m_state = BaseConfig.BaseState.k_normal;
         resetAllParticle ();
         isFighting = false;
     }
@@ -159,7 +159,7 @@ public class Base : MonoBehaviour {
     public void OnDespawn() {
         // Leaves the manager's list so a pooled base is not tracked while inactive.
         WorldMapMgr.getInstance().m_allBase.Remove(this);
-        m_state = 0;
+        m_state = BaseConfig.BaseState.k_normal;
         resetAllParticle ();
         isFighting = false;
     }

@@ -101,7 +101,7 @@ public class ForDemoFakeHeadQuaters : ForDemoFakeBase {
 		// While the battle hides objects, the city is kept at state 0 and the resource point is
 		// hidden once, on the change into this mode.
 		if (WorldMapMgr.getInstance().hideObjectForBattle) {
-			city.setState(0);
+			city.setState(BaseConfig.BaseState.k_normal);
 			if (!isHide) {
 				HideObjectForBattle(false);
 			}
@@ -117,20 +117,20 @@ public class ForDemoFakeHeadQuaters : ForDemoFakeBase {
 		// Priority: battle beats burn beats smoke beats idle; setState runs only on a change so
 		// effects are not restarted.
 		if (battleID != 0 && !isHide) {
-				if (state != 1) {
+				if (state != BaseConfig.BaseState.k_inBattle) {
 					city.StartFighting();
 				}
 		}else if (showBurn) {
-				if (state != 2) {
-					city.setState(2);
+				if (state != BaseConfig.BaseState.k_battleFail) {
+					city.setState(BaseConfig.BaseState.k_battleFail);
 				}
 		}else if (showSmoke) {
-				if (state != 3) {
-					city.setState(3);
+				if (state != BaseConfig.BaseState.k_battleWin) {
+					city.setState(BaseConfig.BaseState.k_battleWin);
 				}
 		}else {
-			if (state != 0) {
-				city.setState(0);
+			if (state != BaseConfig.BaseState.k_normal) {
+				city.setState(BaseConfig.BaseState.k_normal);
 			}
 		}
 	}
