@@ -158,8 +158,7 @@ public class ForDemoFakeBase : MonoBehaviour {
             // The flag point height is set before projecting, so the icon sits where the flag is
             // for the current zoom.
             UpdateMapFlagPos();
-            Vector3 screenPoint = mapFlagPoint.position;
-			Vector3 viewPoint = Camera.main.WorldToViewportPoint(screenPoint);
+			Vector3 viewPoint = Camera.main.WorldToViewportPoint(mapFlagPoint.position);
 
 			// Fields are separated by \x01: key, viewport x, viewport y, icon type; RemoveIconWar
 			// and OnMapFlagClicked use the same key.
@@ -186,8 +185,7 @@ public class ForDemoFakeBase : MonoBehaviour {
 				return;
 			}
             UpdateMapFlagPos();
-            Vector3 screenPoint = mapFlagPoint.position;
-			Vector3 viewPoint = Camera.main.WorldToViewportPoint(screenPoint);
+			Vector3 viewPoint = Camera.main.WorldToViewportPoint(mapFlagPoint.position);
 
 			LuaMessageMgr.SendMessage("AddIconWar", key.ToString() + "\x01" + viewPoint.x.ToString() + "\x01" + viewPoint.y.ToString() + "\x01" + type);
 			WorldMapMgr.getInstance().m_allIconWarPointEnemy.Add(this);
@@ -212,8 +210,7 @@ public class ForDemoFakeBase : MonoBehaviour {
 				return;
 			}
             UpdateMapFlagPos();
-            Vector3 screenPoint = mapFlagPoint.position;
-			Vector3 viewPoint = Camera.main.WorldToViewportPoint(screenPoint);
+			Vector3 viewPoint = Camera.main.WorldToViewportPoint(mapFlagPoint.position);
 
 			LuaMessageMgr.SendMessage("AddIconWar", key.ToString() + "\x01" + viewPoint.x.ToString() + "\x01" + viewPoint.y.ToString() + "\x01" + "Third");
 			WorldMapMgr.getInstance().m_allIconWarThird.Add(this);
