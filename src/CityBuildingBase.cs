@@ -119,8 +119,8 @@ public class CityBuildingBase : CSharpClass {
 		}
 
 		{
-			MyDelegate m_functor = new MyDelegate(GetBuildingBySlot);
-			m_funcList.Add("GetBuildingBySlot", m_functor);
+			MyDelegate fun = new MyDelegate(GetBuildingBySlot);
+			m_funcList.Add("GetBuildingBySlot", fun);
 		}
 
 		
@@ -146,8 +146,8 @@ public class CityBuildingBase : CSharpClass {
 	void AddBuilding(params object[] args)
 	{
 		int slot = (int)args[0];
-		int newbuild = (int)args[1];
-		int upgrade = newbuild/1000;
+		int buildingId = (int)args[1];
+		int buildingType = buildingId/1000;
 		// Slots above 43 are ignored here and in SetBuildingFlag. Negative or unknown slots are
 		// not checked and make the m_pointList lookup throw.
 		if(slot > 43)
@@ -156,12 +156,12 @@ public class CityBuildingBase : CSharpClass {
 		}
 		// The "_new" prefab is preferred, with the plain name as the fallback. If neither exists,
 		// Instantiate gets null.
-		GameObject buildingPerb = Resources.Load("_GameObject/Building/Building" + upgrade.ToString() + "_new") as GameObject ;
-		if(buildingPerb == null)
+		GameObject buildingPrefab = Resources.Load("_GameObject/Building/Building" + buildingType.ToString() + "_new") as GameObject ;
+		if(buildingPrefab == null)
 		{
-			buildingPerb = Resources.Load("_GameObject/Building/Building" + upgrade.ToString()) as GameObject ;
+			buildingPrefab = Resources.Load("_GameObject/Building/Building" + buildingType.ToString()) as GameObject ;
 		}
-		GameObject building = GameObject.Instantiate(buildingPerb) as GameObject;
+		GameObject building = GameObject.Instantiate(buildingPrefab) as GameObject;
 		
 		if(GlobalSetting.m_DeviceClass == GlobalSetting.DeviceClass.ANDROID_LOW)
 		{
@@ -170,11 +170,11 @@ public class CityBuildingBase : CSharpClass {
 
 		// Models are also tracked in the shared list keyed by id / 1000. RemoveBuilding must pass
 		// an id with the same quotient, or the model stays in that list.
-		if(!(CSBuildingMgr.buildingList.ContainsKey(upgrade)))
+		if(!(CSBuildingMgr.buildingList.ContainsKey(buildingType)))
 		{
-			CSBuildingMgr.buildingList.Add(upgrade, new List<GameObject>());
+			CSBuildingMgr.buildingList.Add(buildingType, new List<GameObject>());
 		}
-		CSBuildingMgr.buildingList[upgrade].Add(building);
+		CSBuildingMgr.buildingList[buildingType].Add(building);
 
 		building.transform.parent = m_pointList[slot].transform;
 		building.transform.localPosition = Vector3.zero;
@@ -251,15 +251,15 @@ public class CityBuildingBase : CSharpClass {
 	void RemoveBuilding(params object[] args)
 	{
 		int slotID = (int)args[0];
-		int newBuildID = (int)args[1];
+		int buildingId = (int)args[1];
 
 		// This key must equal the one used in AddBuilding, or the list lookup throws when the key
 		// is absent.
-		int newUp = newBuildID / 1000;
+		int buildingType = buildingId / 1000;
 		GameObject building = GetBuildingModel(slotID);
 		if(building != null)
 		{
-			CSBuildingMgr.buildingList[newUp].Remove(building);
+			CSBuildingMgr.buildingList[buildingType].Remove(building);
 			// The address marker is reactivated before Destroy, while the model is still under the
 			// slot point; SetAddressObjActive looks it up through the model's parent.
 			SetAddressObjActive(building,true);
@@ -274,10 +274,10 @@ public class CityBuildingBase : CSharpClass {
 	{
 		if(obj != null)
 		{
-			Transform tmp = obj.transform.parent.FindChild("BuildingPoint/Address");
-			if(tmp != null)
+			Transform address = obj.transform.parent.FindChild("BuildingPoint/Address");
+			if(address != null)
 			{
-				tmp.gameObject.SetActive(b);
+				address.gameObject.SetActive(b);
 			}
 		}
 	}
@@ -291,10 +291,10 @@ public class CityBuildingBase : CSharpClass {
 		// skipped.
 		foreach ( Transform child in m_pointList[slotId].transform)
 		{
-			LuaMono tmp = Common.GetLuaMonoComp(child.gameObject, "CityBuildingUpgradeAnimtorPlayer");
-			if(tmp != null)
+			LuaMono player = Common.GetLuaMonoComp(child.gameObject, "CityBuildingUpgradeAnimtorPlayer");
+			if(player != null)
 			{
-				tmp.CallVoidFunction("PlayAnim" , state);
+				player.CallVoidFunction("PlayAnim" , state);
 				break;
 			}
 		}
@@ -341,8 +341,8 @@ public class CityBuildingBase : CSharpClass {
 			GameObject effect = null;
 			// The effect suffix is keyed by building type (id / 1000), e.g. 12003 looks up 12. A
 			// type missing from the table throws KeyNotFoundException.
-			int id = buildingId / 1000;
-			string extName = GetUpAnimExtName(id);
+			int buildingType = buildingId / 1000;
+			string extName = GetUpAnimExtName(buildingType);
 
 
 			if(effectFlag == ConstLoader.SA_BuildingEffect["StartUp"] || 
@@ -412,23 +412,23 @@ public class CityBuildingBase : CSharpClass {
 			return;
 		}
 		GameObject pointModel = m_pointList[slotId];
-		LuaMono anim = null;
+		LuaMono info = null;
 		
 		
 		// The info object is found once per slot by a deep search and cached. A null cached entry
 		// is searched for again.
 		if(m_infoList.ContainsKey(slotId) && m_infoList[slotId] != null)
 		{
-			anim = Common.GetLuaMonoComp(m_infoList[slotId], "CityBuildingInfo");
-			anim.CallVoidFunction("SetBuildingFlag" , bshow, itemState, serverTime);
+			info = Common.GetLuaMonoComp(m_infoList[slotId], "CityBuildingInfo");
+			info.CallVoidFunction("SetBuildingFlag" , bshow, itemState, serverTime);
 		}
 		else
 		{
 			Transform t = GameUtils.TraverseFindChildObj(pointModel.transform , "BuildingInfo");
 			GameObject buildingInfo = t.gameObject;
 			m_infoList[slotId] = buildingInfo;
-			anim = Common.GetLuaMonoComp(m_infoList[slotId], "CityBuildingInfo");
-			anim.CallVoidFunction("SetBuildingFlag" , bshow, itemState, serverTime);
+			info = Common.GetLuaMonoComp(m_infoList[slotId], "CityBuildingInfo");
+			info.CallVoidFunction("SetBuildingFlag" , bshow, itemState, serverTime);
 		}
 	}
 
@@ -446,9 +446,9 @@ public class CityBuildingBase : CSharpClass {
 		return m_pointList[slotId];
 	}
 
-	string GetUpAnimExtName(int slotId)
+	string GetUpAnimExtName(int buildingType)
 	{
-		return m_updateAnimPrebName[slotId];
+		return m_updateAnimPrebName[buildingType];
 	}
 
 	void Init()
