@@ -405,7 +405,7 @@ public class CityBuildingBase : CSharpClass {
 		int slotId = (int)args[1];
 		int buildingId = (int)args[2];
 		int itemState = (int)args[3];
-		int serverTime = (int)args[4];
+		int level = (int)args[4];
 
 		if(slotId > 43)
 		{
@@ -420,7 +420,7 @@ public class CityBuildingBase : CSharpClass {
 		if(m_infoList.ContainsKey(slotId) && m_infoList[slotId] != null)
 		{
 			info = Common.GetLuaMonoComp(m_infoList[slotId], "CityBuildingInfo");
-			info.CallVoidFunction("SetBuildingFlag" , bshow, itemState, serverTime);
+			info.CallVoidFunction("SetBuildingFlag" , bshow, itemState, level);
 		}
 		else
 		{
@@ -428,7 +428,7 @@ public class CityBuildingBase : CSharpClass {
 			GameObject buildingInfo = t.gameObject;
 			m_infoList[slotId] = buildingInfo;
 			info = Common.GetLuaMonoComp(m_infoList[slotId], "CityBuildingInfo");
-			info.CallVoidFunction("SetBuildingFlag" , bshow, itemState, serverTime);
+			info.CallVoidFunction("SetBuildingFlag" , bshow, itemState, level);
 		}
 	}
 

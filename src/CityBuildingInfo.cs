@@ -40,7 +40,7 @@ public class CityBuildingInfo : CSharpClass {
 	{
 		bool bshow = (bool)args[0];
 		int itemState = (int)args[1];
-		int serverTime = (int)args[2];
+		int level = (int)args[2];
 		
 		// The object is hidden or shown first, so a hide request skips all the marker work.
 		SetObjActive(new object[]{bshow});
@@ -49,15 +49,14 @@ public class CityBuildingInfo : CSharpClass {
 			return;
 		}
 
-		// Locked takes priority: it shows the locked marker and no icon is updated. serverTime is
-		// passed as the level.
+		// Locked takes priority: it shows the locked marker and no icon is updated.
 		if((itemState & ConstLoader.SA_BuildingFlag["Locked"]) != 0)
 		{
 			SetBuildingLevel(transform.parent.parent.gameObject, -1 , "Building_Lv_Point");
 		}
 		else
 		{
-			SetBuildingLevel(transform.parent.parent.gameObject, serverTime , "Building_Lv_Point");
+			SetBuildingLevel(transform.parent.parent.gameObject, level , "Building_Lv_Point");
 
 			// Repair outranks upgrade when both bits are set.
 			if((itemState & ConstLoader.SA_BuildingFlag["RepairIcon"]) != 0)
