@@ -131,9 +131,9 @@ public class CityBuildingInfo : CSharpClass {
 		{
 			if(iconState != type)
 			{
-				Transform tmp;
-				tmp = build.transform.FindChild("buildingIcon");
-				GameObject.Destroy(tmp.gameObject);
+				Transform oldIcon;
+				oldIcon = build.transform.FindChild("buildingIcon");
+				GameObject.Destroy(oldIcon.gameObject);
 			}
 			else
 			{

@@ -20,11 +20,11 @@ public class CityBuildingUpAnimEvent : MonoBehaviour {
 	
 	}
 
-	public void OnAnimationEnd(string anim)
+	public void OnAnimationEnd(string eventName)
 	{
 		if(m_parentAnim != null)
 		{
-			m_parentAnim.CallVoidFunction("OnAnimationEnd" , anim);
+			m_parentAnim.CallVoidFunction("OnAnimationEnd" , eventName);
 		}
 	}
 }

@@ -95,21 +95,21 @@ public class CityBuildingUpgradeAnimtorPlayer : CSharpClass {
 
 	void OnAnimationEnd(params object[] args)
 	{
-		string anim = args[0] as string;
+		string eventName = args[0] as string;
 
 		// While playing forward, the end-of-clip marker is ignored. While playing in reverse, the
 		// start marker is ignored, because reverse reaches "OnEndStart" first.
-		if(m_animState == ConstLoader.SA_BuildingEffect["StartUp"] && anim == "OnEndEnd"
+		if(m_animState == ConstLoader.SA_BuildingEffect["StartUp"] && eventName == "OnEndEnd"
 			||
-			m_animState == ConstLoader.SA_BuildingEffect["StartBuild"] && anim == "OnEndEnd"
+			m_animState == ConstLoader.SA_BuildingEffect["StartBuild"] && eventName == "OnEndEnd"
 		   )
 		{
 			return;
 		}
 		if(
-			m_animState == ConstLoader.SA_BuildingEffect["EndUp"] && anim == "OnEndStart"
+			m_animState == ConstLoader.SA_BuildingEffect["EndUp"] && eventName == "OnEndStart"
 			||
-			m_animState == ConstLoader.SA_BuildingEffect["EndBuild"] && anim == "OnEndStart"
+			m_animState == ConstLoader.SA_BuildingEffect["EndBuild"] && eventName == "OnEndStart"
 		   )
 		{
 			return;
@@ -118,11 +118,11 @@ public class CityBuildingUpgradeAnimtorPlayer : CSharpClass {
 
 		// "OnEndEnd" removes the effect object. "OnEndStart" moves a start state on to its looping
 		// state.
-		if(anim == "OnEndEnd")
+		if(eventName == "OnEndEnd")
 		{
 			Destroy(gameObject);
 		}
-		else if(anim == "OnEndStart")
+		else if(eventName == "OnEndStart")
 		{
 			if( m_animState == ConstLoader.SA_BuildingEffect["StartUp"] )
 			{
