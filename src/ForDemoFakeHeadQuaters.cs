@@ -58,32 +58,32 @@ public class ForDemoFakeHeadQuaters : ForDemoFakeBase {
 
 	private void UpdateSpecialState() {
         double serverTime = GameUtils.GetServerTime();
-		bool show = false;
-		bool show2 = false;
-		bool show3 = false;
-		bool show4 = false;
+		bool showBurn = false;
+		bool showSmoke = false;
+		bool showShield = false;
+		bool showAntiScout = false;
 
 		// While the base is inactive, burning is not shown; smoke and shield still are.
 		if (!IsBaseActive) {
 			
 		}else if (burnEndTime > 0 && serverTime < burnEndTime) {
-			show = true;
+			showBurn = true;
 		}
 
 		if (smokeEndTime > 0 && serverTime < smokeEndTime) {
-			show2 = true;
+			showSmoke = true;
 		}
 
 		if (shieldEndTime > 0 && serverTime < shieldEndTime) {
-			show3 = true;
+			showShield = true;
 		}
 
 		if (antiScoutEndTime > 0 && serverTime < antiScoutEndTime) {
-			show4 = true;
+			showAntiScout = true;
 		}
 
 		//显示护盾没有动画
-		if (show3) {
+		if (showShield) {
 			SetShield(true);
 		}else {
 			SetShield(false);
@@ -101,7 +101,7 @@ public class ForDemoFakeHeadQuaters : ForDemoFakeBase {
 		// While the battle hides objects, the city is kept at state 0 and the resource point is
 		// hidden once, on the change into this mode.
 		if (WorldMapMgr.getInstance().hideObjectForBattle) {
-			city.setState(0);
+			city.setState(BaseConfig.BaseState.k_normal);
 			if (!isHide) {
 				HideObjectForBattle(false);
 			}
@@ -117,20 +117,20 @@ public class ForDemoFakeHeadQuaters : ForDemoFakeBase {
 		// Priority: battle beats burn beats smoke beats idle; setState runs only on a change so
 		// effects are not restarted.
 		if (battleID != 0 && !isHide) {
-				if (state != 1) {
+				if (state != BaseConfig.BaseState.k_inBattle) {
 					city.StartFighting();
 				}
-		}else if (show) {
-				if (state != 2) {
-					city.setState(2);
+		}else if (showBurn) {
+				if (state != BaseConfig.BaseState.k_battleFail) {
+					city.setState(BaseConfig.BaseState.k_battleFail);
 				}
-		}else if (show2) {
-				if (state != 3) {
-					city.setState(3);
+		}else if (showSmoke) {
+				if (state != BaseConfig.BaseState.k_battleWin) {
+					city.setState(BaseConfig.BaseState.k_battleWin);
 				}
 		}else {
-			if (state != 0) {
-				city.setState(0);
+			if (state != BaseConfig.BaseState.k_normal) {
+				city.setState(BaseConfig.BaseState.k_normal);
 			}
 		}
 	}
