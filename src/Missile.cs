@@ -124,8 +124,7 @@ public class Missile : MonoBehaviour {
 		float ang = Mathf.Atan((m_vSpeed + m_t * m_vAcc) / iSpeed) * Mathf.Rad2Deg;
 		mytransform.position = new Vector3(mytransform.position.x, height, mytransform.position.z);
 		Vector3 rot = new Vector3 (-ang, mytransform.rotation.eulerAngles.y, mytransform.rotation.eulerAngles.z);
-		Quaternion wantedRotation = Quaternion.Euler (rot);
-		mytransform.rotation = wantedRotation;
+		mytransform.rotation = Quaternion.Euler (rot);
 
 		if (m_t >= m_lifetime)
 		{
@@ -136,8 +135,7 @@ public class Missile : MonoBehaviour {
 	void SetStartRotate() {
 		float ang = Mathf.Atan(m_vSpeed / m_speed) * Mathf.Rad2Deg;
 		Vector3 rot = new Vector3 (-ang, mytransform.rotation.eulerAngles.y, mytransform.rotation.eulerAngles.z);
-		Quaternion wantedRotation = Quaternion.Euler (rot);
-		mytransform.rotation = wantedRotation;
+		mytransform.rotation = Quaternion.Euler (rot);
 	}
 
     private void CheckTarget()
